@@ -1,0 +1,264 @@
+namespace DiagramLib
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Drawing;
+    using System.Windows.Forms;
+    using System.Xml;
+
+    using DejaVu;
+
+    using DiagramLib.Dialoge;
+
+    /// <summary>
+    /// Diagram element that emits an LCDINIT instruction with the selected display type.
+    /// </summary>
+    public class DeLcdInit : DiagramElement
+    {
+        #region Private Fields
+
+        private DiagramPanel _panel;
+
+        /// <summary>
+        /// comment, don't work with this instance member, use 'Description'-Property!
+        /// </summary>
+        private UndoRedo<string> _description = new UndoRedo<string>("");
+
+        private int _lcdTyp;
+
+        #endregion Private Fields
+
+        #region Public Constructors
+
+        public DeLcdInit(DiagramPanel dpanel)
+        {
+            this.Size = new Size(140, 40);
+            this.Panel = dpanel;
+        }
+
+        #endregion Public Constructors
+
+        #region Public Properties
+
+        public DiagramPanel Panel
+        {
+            get { return this._panel; }
+            set { this._panel = value; }
+        }
+
+        public string Description
+        {
+            get { return this._description.Value; }
+            set { this._description.Value = value; }
+        }
+
+        public int LcdTyp
+        {
+            get
+            {
+                return this._lcdTyp;
+            }
+
+            set
+            {
+                this._lcdTyp = value;
+            }
+        }
+
+        #endregion Public Properties
+
+        #region Public Methods and Operators
+
+        public override bool IsDefinitionOk()
+        {
+            return true;
+        }
+
+        public override object Clone()
+        {
+            // The clone shares the panel and gets a fresh undo holder for its own description.
+            DeLcdInit deClone = new DeLcdInit(this.Panel);
+            deClone.Description = this.Description;
+            deClone.LcdTyp = this.LcdTyp;
+            return deClone;
+        }
+
+        /// <summary>
+        /// WriteCode instructions for this element.
+        /// </summary>
+        /// <param name="cg">Code Generator</param>
+        /// <returns>Returns the code instructions as string array</returns>
+        public override string[] WriteCode(CodeGenerator cg)
+        {
+            List<string> cl = new List<string>();
+
+            // The label column is left blank, padded to 12 characters, and the mnemonic to 8, so
+            // the type lands in the operand column, e.g. 13 spaces, "LCDINIT ", then "2".
+            cl.Add(string.Format("{0,-12} {1,-8} {2}", "", "LCDINIT", LcdTyp.ToString()));
+
+            return cl.ToArray();
+        }
+
+        /// <summary>
+        /// Render this LCD INIT element to the given graphics.
+        /// </summary>
+        /// <param name="g"></param>
+        /// <param name="pos"></param>
+        public override void Render(Graphics g, Point pos)
+        {
+            int colCenter = pos.X;
+            // pos arrives as the top centre; it is moved to the left edge so Location is the
+            // top-left corner.
+            pos.X = pos.X - Size.Width / 2;
+            int rowCenter = pos.Y + Size.Height / 2;
+
+            this.Location = pos;
+            if (g != null)
+            {
+                var gp1 = GraphRenderer.CreateInOut(Size, Location);
+
+                // draw box with brushes to fill the box
+                Brush b1 = new SolidBrush(Color.LightGray);
+                Pen p1;
+                if (this.State == ElementState.SELECTED)
+                    p1 = new Pen(Brushes.Red, 2);
+                else
+                    p1 = new Pen(Color.Gray);
+
+                SolidBrush br1 = new SolidBrush(Color.Black);
+
+                Color cCol = Color.Violet;
+                Color cText = Color.Black;
+
+                g.FillPath(b1, gp1);
+
+                g.DrawPath(p1, gp1);
+
+                // write the text in the middle of the box
+                Font f1 = new Font("Verdana", 8.0f);
+                Point pText = new Point();
+                string text = "LCD Init";
+                SizeF size = g.MeasureString(text, f1);
+
+                pText.X = colCenter - (int)size.Width / 2;
+                pText.Y = rowCenter - (int)size.Height / 2;
+                g.DrawString(text, f1, br1, pText);
+
+                // The comment label is drawn only for a non-empty description, matching the extra
+                // width added in GetSize.
+                if (this.Description != "")
+                {
+                    GraphRenderer.DrawCommentLabel(g, this.Description, f1, this.Location, this.Size, cCol, cText);
+                }
+
+                base.Render(g, pos);
+            }
+        }
+
+        /// <summary>
+        /// Check if the given position fits to an element in this design.
+        /// Return this object if found.
+        /// </summary>
+        /// <param name="position">Position to check for.</param>
+        /// <returns></returns>
+        public override object GetElement(Point position)
+        {
+            return base.GetElement(position);
+        }
+
+        /// <summary>
+        /// Save this instance to the given XML writer.
+        /// </summary>
+        /// <param name="writer"></param>
+        public override void SaveToXml(XmlWriter writer)
+        {
+            writer.WriteStartElement("element");
+
+            writer.WriteElementString("type", "lcdinit");
+            writer.WriteElementString("description", this.Description);
+            writer.WriteElementString("lcdtyp", this.LcdTyp.ToString());
+
+            writer.WriteEndElement();
+        }
+
+        /// <summary>
+        /// Load instance from given XML node.
+        /// </summary>
+        /// <param name="node"></param>
+        public override void LoadFromXml(XmlNode node)
+        {
+            if (node != null)
+            {
+                XmlElement e = node["description"];
+                if (e != null)
+                {
+                    this.Description = e.InnerText;
+                }
+
+                e = node["lcdtyp"];
+                if (e != null)
+                {
+                    // Int32.Parse throws on a non-numeric lcdtyp value.
+                    this.LcdTyp = Int32.Parse(e.InnerText);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Get the drawn size for this LCD INIT symbol.
+        /// </summary>
+        /// <returns>The Size.</returns>
+        public override Size GetSize(Graphics g, enPathWidthSide side)
+        {
+            // Example with the 140 wide symbol: All gives 250 with a comment or 140 without, Left
+            // gives 70, Right gives 180 with a comment or 70 without.
+            const int commentWidth = 110;
+            int width = this.Size.Width;
+            switch (side)
+            {
+                case enPathWidthSide.All:
+                    // symbol size and comment
+                    if (this.Description != "") width += commentWidth;
+                    break;
+                case enPathWidthSide.Left:
+                    // left side is half symbol
+                    width = width / 2;
+                    break;
+                case enPathWidthSide.Right:
+                    // right side is half symbol and all comment
+                    if (this.Description != "") width= width / 2 + commentWidth;
+                    else width = width / 2;
+                    break;
+            }
+            return new Size(width, this.Size.Height);
+        }
+
+        public override DialogResult ShowDialog(GraphDesignerTabPage tabPage)
+        {
+            DialogLcdInit dlg = new DialogLcdInit(tabPage);
+            dlg.Comment = this.Description;
+            dlg.LcdTyp = this.LcdTyp;
+
+            if (dlg.ShowDialog() == DialogResult.OK)
+            {
+                // Both values are set in one transaction so a single undo restores them together.
+                using (UndoRedoManager.Start("SetParameter DeLcdStrOut"))
+                {
+                    this.Description = dlg.Comment;
+                    this.LcdTyp = dlg.LcdTyp;
+                    UndoRedoManager.Commit();
+                }
+
+                if (this.Panel != null) this.Panel.Invalidate();
+                return DialogResult.OK;
+            }
+            else 
+                return DialogResult.Cancel;
+        }
+
+        #endregion Public Methods and Operators
+
+
+
+    }
+}

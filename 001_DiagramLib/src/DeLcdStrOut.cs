@@ -1,0 +1,285 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using DiagramLib.Dialoge;
+using System.Drawing.Drawing2D;
+using System.Xml;
+using DejaVu;
+using IP.Components;
+
+namespace DiagramLib
+{
+    /// <summary>
+    /// Flowchart block that prints a text on the display, optionally after moving the cursor to
+    /// PositionX/PositionY.
+    /// </summary>
+    public class DeLcdStrOut : DiagramElement
+    {
+        private DiagramPanel _panel;
+        /// <summary>
+        /// Description and Text are wrapped in UndoRedo so that changes made inside an
+        /// UndoRedoManager transaction can be undone; the position fields and EnablePosition are
+        /// plain fields and are not tracked.
+        /// </summary>
+        private UndoRedo<string> _description = new UndoRedo<string>("");
+        private UndoRedo<string> _text = new UndoRedo<string>("");
+        private int _positionX;
+        private int _positionY;
+        private bool _enablePosition;
+        /// <summary>
+        /// Label picked in GetConstants and reused by WriteCode, so GetConstants must run first for
+        /// the same element; otherwise WriteCode emits an empty label or one left over from an
+        /// earlier run.
+        /// </summary>
+        private string tempLabel = "";
+
+        public DeLcdStrOut(DiagramPanel dpanel)
+        {
+            Size = new Size(140, 40);
+            Panel = dpanel;
+        }
+
+        #region Properties
+
+        public DiagramPanel Panel
+        {
+            get { return _panel; }
+            set { _panel = value; }
+        }
+
+        public string Description
+        {
+            get { return _description.Value; }
+            set { _description.Value = value; }
+        }
+
+        public string Text
+        {
+            get { return _text.Value; }
+            set { _text.Value = value; }
+        }
+
+        public int PositionX
+        {
+            get { return _positionX; }
+            set { _positionX = value; }
+        }
+
+        public int PositionY
+        {
+            get { return _positionY; }
+            set { _positionY = value; }
+        }
+
+        public bool EnablePosition
+        {
+            get { return _enablePosition; }
+            set { _enablePosition = value; }
+        }
+
+        #endregion
+
+        public override bool IsDefinitionOk()
+        {
+            return true;
+        }
+
+        public override object Clone()
+        {
+            // Position values are ints and strings are immutable, so these assignments are enough
+            // for an independent copy.
+            DeLcdStrOut lo = new DeLcdStrOut(Panel);
+            lo.Description = Description;
+            lo.PositionX = PositionX;
+            lo.PositionY = PositionY;
+            lo.Text = Text;
+            lo.EnablePosition = EnablePosition;
+            return lo;
+        }
+
+        /// <summary>
+        /// gets called by double clicking this element in the designer
+        /// </summary>
+        public override DialogResult ShowDialog(GraphDesignerTabPage tabPage)
+        {
+            DialogLcdStrOut dlg = new DialogLcdStrOut(tabPage);
+            dlg.Comment = Description;
+            dlg.PositionX = PositionX;
+            dlg.PositionY = PositionY;
+            dlg.OutText = Text;
+            dlg.EnablePosition = EnablePosition;
+            // Values are written back only on OK; on Cancel the element stays unchanged and no
+            // undo step is recorded.
+            if (dlg.ShowDialog() == DialogResult.OK)
+            {
+                // we have changed an UndoRedoValue in a transaction...
+                using (UndoRedoManager.Start("SetParameter DeLcdStrOut"))
+                {
+                    // All five assignments sit inside one transaction, so a single undo restores
+                    // Description and Text together.
+                    Description = dlg.Comment;
+                    PositionX = dlg.PositionX;
+                    PositionY = dlg.PositionY;
+                    Text = dlg.OutText;
+                    EnablePosition = dlg.EnablePosition;
+                    UndoRedoManager.Commit();
+                }
+                if (Panel != null)
+                    Panel.Invalidate();
+                return DialogResult.OK;
+            }
+            else
+                return DialogResult.Cancel;
+
+        }
+
+        public override List<KeyValuePair<string, string>> GetConstants()
+        {
+            List<KeyValuePair<string, string>> constants = new List<KeyValuePair<string, string>>();
+            // An empty or null Text yields no constant and leaves tempLabel as it was, yet
+            // WriteCode still emits LCDPUTS with that label.
+            if (!string.IsNullOrEmpty(Text))
+            {
+                tempLabel = CodeGenerator.GetNextFreeLabel();
+                // The text is quoted between single quotes and followed by a 0 byte as terminator;
+                // a Text containing a single quote would break the quoting.
+                string codestring = "'" + Text + "',0";
+                constants.Add(new KeyValuePair<string, string>(tempLabel, codestring));
+            }
+            return constants;
+        }
+
+        public override string[] WriteCode(CodeGenerator cg)
+        {
+            List<string> lines = new List<string>();
+            // The cursor is positioned only when enabled: R0 = X and R1 = Y loaded as bytes, then
+            // LCDXY.
+            if (EnablePosition)
+            {
+                lines.Add(string.Format("{0,-12} {1,-8} {2}, {3}", "", "MOVI.B", "R0", PositionX.ToString()));
+                lines.Add(string.Format("{0,-12} {1,-8} {2}, {3}", "", "MOVI.B", "R1", PositionY.ToString()));
+                lines.Add(string.Format("{0,-12} {1,-8} {2}, {3}", "", "LCDXY", "R0", "R1"));
+            }
+            // R0 gets the address of the string constant, then LCDPUTS prints it.
+            lines.Add(string.Format("{0,-12} {1,-8} {2}, {3}", "", "MOVI.L", "R0", tempLabel));
+            lines.Add(string.Format("{0,-12} {1,-8} {2}", "", "LCDPUTS", "R0"));
+
+            return lines.ToArray();
+        }
+
+        public override void Render(Graphics g, Point pos)
+        {
+            int centerX = pos.X;
+            // pos arrives as the top centre of the block; shifting left by half the width, e.g.
+            // 140/2 = 70, gives the top-left corner.
+            pos.X = pos.X - Size.Width / 2;
+            int centerY = pos.Y + Size.Height / 2;
+            // Location is updated even when g is null, so layout passes without a Graphics still
+            // position the block.
+            Location = pos;
+            if (g == null) return;
+            GraphicsPath path = GraphRenderer.CreateInOut(Size, Location);
+            Brush brush = new SolidBrush(Color.LightGray);
+            Pen pen;
+            if (State == ElementState.SELECTED)
+                pen = new Pen(Brushes.Red, 2);
+            else
+                pen = new Pen(Color.Gray);
+            SolidBrush b = new SolidBrush(Color.Black);
+            Color c = Color.Violet;
+            Color c1 = Color.Black;
+
+            g.FillPath(brush, path);
+            g.DrawPath(pen, path);
+            Font font = new Font("Verdana", 8);
+            Point textPos = new Point();
+            string text = "LCD Text";
+            SizeF size = g.MeasureString(text, font);
+            textPos.X = centerX - (int)size.Width / 2;
+            textPos.Y = centerY - (int)size.Height / 2;
+            g.DrawString(text, font, b, textPos);
+
+            // The comment label is drawn in violet with black text beside the block.
+            if (Description != "")
+            {
+                GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size, c, c1);
+            }
+
+            base.Render(g, pos);
+        }
+
+        public override object GetElement(Point position)
+        {
+            return base.GetElement(position);
+        }
+
+        public override void SaveToXml(XmlWriter writer)
+        {
+            writer.WriteStartElement("element");
+            writer.WriteElementString("type", "lcdstrout");
+            writer.WriteElementString("description", Description);
+            writer.WriteElementString("positionx", PositionX.ToString());
+            writer.WriteElementString("positiony", PositionY.ToString());
+            writer.WriteElementString("text", Text);
+            writer.WriteElementString("enablepos", EnablePosition.ToString());
+            writer.WriteEndElement();
+        }
+
+        public override void LoadFromXml(XmlNode node)
+        {
+            if (node != null)
+            {
+                XmlElement elem = node["description"];
+                if (elem != null)
+                {
+                    Description = elem.InnerText;
+                }
+                elem = node["positionx"];
+                if (elem != null)
+                {
+                    // int.Parse and bool.Parse throw on malformed text; missing elements just keep
+                    // the current values.
+                    PositionX = int.Parse(elem.InnerText);
+                }
+                elem = node["positiony"];
+                if (elem != null)
+                {
+                    PositionY = int.Parse(elem.InnerText);
+                }
+                elem = node["text"];
+                if (elem != null)
+                {
+                    Text = elem.InnerText;
+                }
+                elem = node["enablepos"];
+                if (elem != null)
+                {
+                    EnablePosition = bool.Parse(elem.InnerText);
+                }
+            }
+        }
+
+        public override Size GetSize(Graphics g, enPathWidthSide side)
+        {
+            // 110 extra pixels reserve room for the comment label to the right of the block.
+            int colWidth = 100 + 10;
+            int width = Size.Width;
+            switch (side)
+            {
+                case enPathWidthSide.All:
+                    if (Description != "") width += colWidth;
+                    break;
+                case enPathWidthSide.Left:
+                    width = width / 2;
+                    break;
+                case enPathWidthSide.Right:
+                    // The right half plus the label column, e.g. 140/2 + 110 = 180.
+                    if (Description != "") width = width / 2 + colWidth;
+                    else width = width / 2;
+                    break;
+            }
+            return new Size(width, Size.Height);
+        }
+
+    }
+}

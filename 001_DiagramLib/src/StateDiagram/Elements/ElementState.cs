@@ -1,0 +1,24 @@
+using DiagramLib.StateDiagram;
+using System.Windows.Forms;
+using IP.DLL.dejavu;
+
+namespace DiagramLib.StateDiagram.Elements
+{
+    #region Enumerations
+
+    /// <summary>
+    /// State of an element.
+    /// </summary>
+    public enum ElementState
+    {
+        /// <summary>
+        /// Normal unselected state.
+        /// </summary>
+        NONE,
+        /// <summary>
+        /// Selcted state.
+        /// </summary>
+        SELECTED
+    };
+    #endregion
+}

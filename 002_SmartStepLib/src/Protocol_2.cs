@@ -382,16 +382,14 @@ namespace SmartStepLib
                     break;
 
                 case enParameterType.DPT_U32:
+                case enParameterType.DPT_S32:
                     {
-                        uint valueTemp = (uint)pinfo.value;
+                        uint valueTemp = (uint)Convert.ToInt64(pinfo.value);
                         stream.WriteByte((byte)(valueTemp >> 24));
                         stream.WriteByte((byte)(valueTemp >> 16));
                         stream.WriteByte((byte)(valueTemp >> 8));
                         stream.WriteByte((byte)(valueTemp));
                     }
-                    break;
-
-                case enParameterType.DPT_S32:
                     break;
 
                 case enParameterType.DPT_STRING:

@@ -226,15 +226,13 @@ namespace SmartStepLib
             {
                 case 0x80:
                     this.ChannelState[boardAddress, channel].Ready = true;
-                    // The event is raised with the constant 1 and not with the channel decoded
-                    // above, so a subscriber cannot tell channels apart from this argument.
                     if (OnChannelReady != null)
-                        OnChannelReady(1);
+                        OnChannelReady(channel + 1);
                     break;
                 case 0xf0:
                     this.ChannelState[boardAddress, channel].ReferenceFailed = true;
                     if(OnReferenceFailed != null)
-                        OnReferenceFailed(1);
+                        OnReferenceFailed(channel + 1);
                     break;
                 case 0xe0:
                     break;
@@ -2295,21 +2293,20 @@ namespace SmartStepLib
 
                     // zweiten Nibbel einstellen
                     tmpByte += tmpChar;
-                    i++;
 
                     ms_telegram.WriteByte((Byte)(tmpByte));					// 
-                    // i has already moved on twice when this is reached, so it is 3, 5 and so on
-                    // here, and only case 3 can match. maxaddr depends on that.
+                    // i stands on the second digit of the pair: 2 = length, 4 and 6 = the
+                    // address, first byte in lo.
                     switch (i)
                     {
-                        case 1:
+                        case 2:
                             len = tmpByte;
 
                             break;
-                        case 2:
+                        case 4:
                             lo = (byte)(tmpByte);
                             break;
-                        case 3:
+                        case 6:
                             hi = (byte)(tmpByte);
                             break;
                     }

@@ -346,7 +346,8 @@ namespace SmartStepLib
     /// </summary>
     public enum enDebugOutType
     {
-        Register
+        Register,
+        DO_TEXT_MSG         // text followed by a 32-bit value
     }
 
 

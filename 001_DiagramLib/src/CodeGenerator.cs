@@ -5,7 +5,6 @@ using DiagramLib;
 using DiagramLib.StateDiagram;
 using System.Drawing;
 using DiagramLib.StateDiagram.Elements;
-using DiagramLib.Interfaces;
 
 namespace DiagramLib
 {

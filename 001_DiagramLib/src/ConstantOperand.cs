@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Xml;
 using DiagramLib;
-using DiagramLib.Interfaces;
 using DiagramLib.Properties;
 
 namespace DiagramLib

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Xml;
 using System.Windows.Forms;
-using IP.Diagram;
 using DejaVu;
 
 namespace DiagramLib

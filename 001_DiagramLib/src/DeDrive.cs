@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using DiagramLib.Dialoge;
 using System.Xml;
-using TaskManager_Core;
 using DejaVu;
 
 namespace DiagramLib

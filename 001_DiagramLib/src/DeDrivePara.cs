@@ -374,14 +374,14 @@ namespace DiagramLib
                     {
                         // The local path loads the variable straight into R0 and passes it to
                         // DRVSETF undivided.
-                        DriveFrequency.AddCodeLines(codeLines, "R0", "// Drive", Panel);
+                        DriveFrequency.AddCodeLines(codeLines, "R0", "// Drive", Panel, SelectedDevice, cg);
                         codeLines.Add(string.Format("{0,-8}{1,-9}{2},{3,-31}// Drive", "", "DRVSETF", 1, "R0"));
                     }
                     else
                     {
                         // The variable goes to R1 so that R0 can hold 7500000 for the DIV. This
                         // mirrors 7500000 / frequency from the constant case at run time.
-                        DriveFrequency.AddCodeLines(codeLines, "R1", "// Drive", Panel);
+                        DriveFrequency.AddCodeLines(codeLines, "R1", "// Drive", Panel, SelectedDevice, cg);
                         codeLines.Add(string.Format("{0,-8}{1,-8}{2,-34}", "", "MOVI.L", "R0, 7500000"));
                         codeLines.Add(string.Format("{0,-8}{1,-8}{2,-34}", "", "DIV", "R0, R1"));
                         writeTxDrvFreq(codeLines, endLabel);

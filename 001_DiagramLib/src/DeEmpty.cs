@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Xml;
-using IP.Diagram;
 using System.Windows.Forms;
 
 namespace DiagramLib

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Xml;
-using IP.Diagram;
 using DiagramLib.Dialoge;
 using System.Windows.Forms;
 using DejaVu;

@@ -229,9 +229,9 @@ namespace DiagramLib
             }
             else
                 //R0 wird immer durch ....hole erster Operand von der source Struktur
-                Expression.Source.AddCodeLines(codeLines, "R0", "", Panel);
+                Expression.Source.AddCodeLines(codeLines, "R0", "", Panel, SelectedDevice, cg);
             //R1 wird immer durch ......hole zweiten Operand von der source Struktur
-            Expression.Operand2.AddCodeLines(codeLines, "R1", "", Panel);
+            Expression.Operand2.AddCodeLines(codeLines, "R1", "", Panel, SelectedDevice, cg);
 
             //vergleiche beides
             codeLines.Add(string.Format("{0,-8}{1,-8}{2,-34}", "", "CMP", "R0, R1"));

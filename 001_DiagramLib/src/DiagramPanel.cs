@@ -9,7 +9,7 @@ namespace DiagramLib
     using DejaVu;
     using DiagramLib.AdditionalControls;
     using System.Xml;
-    using IP.Components.HostToolbox;
+    using HostItem = IP.Components.HostToolbox.HostItem;
     using DejaVu.Collections.Generic;
     using DiagramLib.Properties;
 
@@ -92,11 +92,6 @@ namespace DiagramLib
             DejaVu.UndoRedoManager.CommandDone += new EventHandler<CommandDoneEventArgs>(UndoRedoManager_CommandDone);
             id = this.GetHashCode().ToString();
             this.myFormat = DataFormats.GetFormat("DiagramElementFormat");
-            // This Graphics object is kept for the life of the control and is used only to measure
-            // element sizes, for example during the layout pass where DrawPath gets a null
-            // Graphics.
-            this.myGraphics = CreateGraphics();
-            Dock = DockStyle.Fill;
             vScrollBar = new VScrollBar();
             // The scroll bars are docked children of this control. Because the panel paints
             // itself, the diagram is drawn underneath them, which is why SetScrollBarValues adds
@@ -110,6 +105,11 @@ namespace DiagramLib
             hScrollBar.ValueChanged += HScrollBar_ValueChanged;
             FontZoomInfo = new Font("Arial", 10.0f);
             BrushZoomInfo = new SolidBrush(Color.FromArgb(200, Color.Red));
+            // This Graphics object is kept for the life of the control and is used only to measure
+            // element sizes, for example during the layout pass where DrawPath gets a null
+            // Graphics. Created last, as its SizeChanged and Paint handlers use the fields above.
+            this.myGraphics = CreateGraphics();
+            Dock = DockStyle.Fill;
         }
 
         /// <summary>
@@ -341,7 +341,7 @@ namespace DiagramLib
         /// <returns></returns>
         public DiagramPath CreateNewPath()
         {
-            DiagramPath newPath = new DiagramPath(this);
+            DiagramPath newPath = new DiagramPath(this, false);
             DiagramPaths.Add(newPath);
             return newPath;
         }
@@ -1035,7 +1035,7 @@ namespace DiagramLib
             {
                 if (dNode.Name == "path")
                 {
-                    DiagramPath newPath = new DiagramPath(this);
+                    DiagramPath newPath = new DiagramPath(this, false);
                     newPath.Name = dNode.GetAttribute("name");
                     newPath.LoadFromXml(dNode);
                     DiagramPaths.Add(newPath);
@@ -1447,7 +1447,7 @@ namespace DiagramLib
             path.Insert(index, element);
             DeDecisionEnd endDecision = new DeDecisionEnd();
             path.Insert(index + 1, endDecision);
-            DiagramPath newPath = new DiagramPath(this);
+            DiagramPath newPath = new DiagramPath(this, false);
             DiagramPaths.Add(newPath);
             element.DecisionEnd = endDecision;
             element.DestinationPath = newPath;

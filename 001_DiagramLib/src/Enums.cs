@@ -14,7 +14,7 @@ namespace DiagramLib
     /// </summary>
     public delegate List<SmartStepDeviceInfo> delegateGetDevices();
 
-    public enum enCompileMode { Release=0, Debug=1 }
+    public enum enCompileMode { Release=0, Debug=1, FPGA=2 }
 
     /// <summary>
     /// Layout sizes used for drawing the diagram, in pixels.

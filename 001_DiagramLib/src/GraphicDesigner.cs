@@ -301,8 +301,7 @@ namespace DiagramLib
                             XmlElement sheetType = (XmlElement)node["sheettype"];
                             if (sheetType != null)
                             {
-                                // This file format knows only diagram and source sheets; other
-                                // sheet types are skipped without notice.
+                                // Unknown sheet types are skipped without notice.
                                 switch (sheetType.InnerText)
                                 {
                                     case "diagram":
@@ -317,6 +316,11 @@ namespace DiagramLib
                                         SourceEditorTabPage sourceTabPage = new SourceEditorTabPage(false, this);
                                         tabControl1.TabPages.Add(sourceTabPage);
                                         sourceTabPage.LoadFromXmlNode(node);
+                                        break;
+                                    case "statediagram":
+                                        DiagramLib.StateDiagram.StateDiagramTabPage sDiagramTabPage = new DiagramLib.StateDiagram.StateDiagramTabPage(false, this);
+                                        tabControl1.TabPages.Add(sDiagramTabPage);
+                                        sDiagramTabPage.LoadFromXmlNode(node);
                                         break;
                                 }
                             }

@@ -6,7 +6,6 @@ using System.Xml;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 
-using SourceEditor;
 
 namespace DiagramLib
 {

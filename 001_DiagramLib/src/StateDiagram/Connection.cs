@@ -359,6 +359,7 @@ namespace DiagramLib.StateDiagram
                             Expression = dc.Expression;
                             Label = dc.Label;
                             Align = dc.Align;
+                            UndoRedoManager.Commit();
                         }
                     }
                 }

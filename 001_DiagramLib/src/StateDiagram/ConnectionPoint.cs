@@ -6,6 +6,8 @@ using DiagramLib.StateDiagram.Elements;
 
 namespace DiagramLib.StateDiagram
 {
+    using DiagramElement = DiagramLib.StateDiagram.Elements.DiagramElement;
+
     /// <summary>
     /// Attachment point on a diagram element. Location is relative to Parent, and the point holds
     /// the connections wired to it.

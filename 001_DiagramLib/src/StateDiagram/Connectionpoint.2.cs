@@ -1,5 +1,3 @@
-using IP.DLL.dejavu;
-
 namespace DiagramLib.StateDiagram
 {
     /// <summary>

@@ -12,6 +12,8 @@ using DejaVu.Collections.Generic;
 using DiagramLib.StateDiagram.Elements;
 
 namespace DiagramLib.StateDiagram {
+    using DiagramElement = DiagramLib.StateDiagram.Elements.DiagramElement;
+    using ElementState = DiagramLib.StateDiagram.Elements.ElementState;
     /// <summary>
     /// panel for a single state diagram
     /// </summary>
@@ -26,8 +28,6 @@ namespace DiagramLib.StateDiagram {
             ControlStyles.OptimizedDoubleBuffer, true);
             UndoRedoManager.CommandDone += UndoRedoManager_CommandDone;
 
-            myGraphics = CreateGraphics();
-
             vScrollBar = new VScrollBar();
             vScrollBar.Parent = this;
             vScrollBar.Dock = DockStyle.Right;
@@ -40,6 +40,7 @@ namespace DiagramLib.StateDiagram {
 
             FontZoomInfo = new Font("Arial", 10);
             BrushZoomInfo = new SolidBrush(Color.FromArgb(200, Color.Red));
+            myGraphics = CreateGraphics();
 
             //Hinzufuegen des StartSymbols
             var startElement = new StateElement(this);
@@ -603,7 +604,7 @@ namespace DiagramLib.StateDiagram {
                 if (diagramElement is StateElement) {
                     if (diagramElement.OutputConnectionPoints[0].ConnectionList.Count > 0) {
                         foreach (var connection in diagramElement.OutputConnectionPoints[0].ConnectionList) {
-                            connection.WriteToXml(writer);
+                            connection.WriteToXml(writer, null);
                         }
                     }
                 }

@@ -198,6 +198,7 @@ namespace DiagramLib.StateDiagram
             // 
             this.Scroll += new System.Windows.Forms.ScrollEventHandler(this.DiagramTabPage_Scroll);
             this.SizeChanged += new System.EventHandler(this.diagramTabPage_SizeChanged);
+            this.diagramPanel.OnShowProperties += new StateDiagramPanel.onShowPropertiesDelegate(this.diagramPanel_OnShowProperties);
             this.ResumeLayout(false);
 
         }

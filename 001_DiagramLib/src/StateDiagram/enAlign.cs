@@ -1,5 +1,4 @@
 using DiagramLib.StateDiagram.Elements;
-using IP.DLL.dejavu;
 
 namespace DiagramLib.StateDiagram
 {

@@ -1,6 +1,5 @@
 using DiagramLib.StateDiagram;
 using System.Windows.Forms;
-using IP.DLL.dejavu;
 
 namespace DiagramLib.StateDiagram.Elements
 {

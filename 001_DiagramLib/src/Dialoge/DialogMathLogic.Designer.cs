@@ -1,0 +1,183 @@
+using System.Windows.Forms;
+using System.Drawing;
+namespace DiagramLib.Dialoge
+{
+    partial class DialogMathLogic
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.label3 = new System.Windows.Forms.Label();
+            this.tbComment = new System.Windows.Forms.TextBox();
+            this.groupBox1 = new System.Windows.Forms.GroupBox();
+            this.selectSourceControlDest = new DiagramLib.SelectSourceControl();
+            this.groupBox2 = new System.Windows.Forms.GroupBox();
+            this.selectSourceControlOp1 = new DiagramLib.SelectSourceControl();
+            this.label1 = new System.Windows.Forms.Label();
+            this.comboBoxOperator = new System.Windows.Forms.ComboBox();
+            this.selectSourceControlOp2 = new DiagramLib.SelectSourceControl();
+            this.button1 = new System.Windows.Forms.Button();
+            this.button2 = new System.Windows.Forms.Button();
+            this.groupBox1.SuspendLayout();
+            this.groupBox2.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // label3
+            // 
+            this.label3.AutoSize = true;
+            this.label3.Location = new System.Drawing.Point(12, 9);
+            this.label3.Name = "label3";
+            this.label3.Size = new System.Drawing.Size(60, 13);
+            this.label3.TabIndex = 0;
+            this.label3.Text = "Kommentar";
+            // 
+            // tbComment
+            // 
+            this.tbComment.Location = new System.Drawing.Point(12, 28);
+            this.tbComment.Name = "tbComment";
+            this.tbComment.Size = new System.Drawing.Size(326, 20);
+            this.tbComment.TabIndex = 1;
+            // 
+            // groupBox1
+            // 
+            this.groupBox1.Controls.Add(this.selectSourceControlDest);
+            this.groupBox1.Location = new System.Drawing.Point(12, 62);
+            this.groupBox1.Name = "groupBox1";
+            this.groupBox1.Size = new System.Drawing.Size(326, 56);
+            this.groupBox1.TabIndex = 2;
+            this.groupBox1.TabStop = false;
+            this.groupBox1.Text = "Ergebnisvariable";
+            // 
+            // selectSourceControlDest
+            // 
+            this.selectSourceControlDest.Location = new System.Drawing.Point(10, 20);
+            this.selectSourceControlDest.Name = "selectSourceControlDest";
+            this.selectSourceControlDest.Size = new System.Drawing.Size(306, 26);
+            this.selectSourceControlDest.TabIndex = 0;
+            // 
+            // groupBox2
+            // 
+            this.groupBox2.Controls.Add(this.selectSourceControlOp1);
+            this.groupBox2.Controls.Add(this.label1);
+            this.groupBox2.Controls.Add(this.comboBoxOperator);
+            this.groupBox2.Controls.Add(this.selectSourceControlOp2);
+            this.groupBox2.Location = new System.Drawing.Point(12, 128);
+            this.groupBox2.Name = "groupBox2";
+            this.groupBox2.Size = new System.Drawing.Size(326, 120);
+            this.groupBox2.TabIndex = 3;
+            this.groupBox2.TabStop = false;
+            this.groupBox2.Text = "Berechnung";
+            // 
+            // selectSourceControlOp1
+            // 
+            this.selectSourceControlOp1.Location = new System.Drawing.Point(10, 20);
+            this.selectSourceControlOp1.Name = "selectSourceControlOp1";
+            this.selectSourceControlOp1.Size = new System.Drawing.Size(306, 26);
+            this.selectSourceControlOp1.TabIndex = 0;
+            // 
+            // label1
+            // 
+            this.label1.AutoSize = true;
+            this.label1.Location = new System.Drawing.Point(10, 57);
+            this.label1.Name = "label1";
+            this.label1.Size = new System.Drawing.Size(48, 13);
+            this.label1.TabIndex = 1;
+            this.label1.Text = "Operator";
+            // 
+            // comboBoxOperator
+            // 
+            this.comboBoxOperator.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboBoxOperator.FormattingEnabled = true;
+            this.comboBoxOperator.Location = new System.Drawing.Point(80, 54);
+            this.comboBoxOperator.Name = "comboBoxOperator";
+            this.comboBoxOperator.Size = new System.Drawing.Size(100, 21);
+            this.comboBoxOperator.TabIndex = 2;
+            // 
+            // selectSourceControlOp2
+            // 
+            this.selectSourceControlOp2.Location = new System.Drawing.Point(10, 84);
+            this.selectSourceControlOp2.Name = "selectSourceControlOp2";
+            this.selectSourceControlOp2.Size = new System.Drawing.Size(306, 26);
+            this.selectSourceControlOp2.TabIndex = 3;
+            // 
+            // button1
+            // 
+            this.button1.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.button1.Location = new System.Drawing.Point(182, 262);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(75, 23);
+            this.button1.TabIndex = 5;
+            this.button1.Text = "Abbrechen";
+            this.button1.UseVisualStyleBackColor = true;
+            // 
+            // button2
+            // 
+            this.button2.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.button2.Location = new System.Drawing.Point(263, 262);
+            this.button2.Name = "button2";
+            this.button2.Size = new System.Drawing.Size(75, 23);
+            this.button2.TabIndex = 4;
+            this.button2.Text = "OK";
+            this.button2.UseVisualStyleBackColor = true;
+            // 
+            // DialogMathLogic
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.CancelButton = this.button1;
+            this.ClientSize = new System.Drawing.Size(350, 297);
+            this.Controls.Add(this.button2);
+            this.Controls.Add(this.button1);
+            this.Controls.Add(this.groupBox2);
+            this.Controls.Add(this.groupBox1);
+            this.Controls.Add(this.tbComment);
+            this.Controls.Add(this.label3);
+            this.Name = "DialogMathLogic";
+            this.ShowIcon = false;
+            this.Text = "Arithmetik/Logik - Parameter";
+            this.groupBox1.ResumeLayout(false);
+            this.groupBox2.ResumeLayout(false);
+            this.groupBox2.PerformLayout();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+
+        #endregion
+
+        private Label label3;
+        private TextBox tbComment;
+        private GroupBox groupBox1;
+        private SelectSourceControl selectSourceControlDest;
+        private GroupBox groupBox2;
+        private SelectSourceControl selectSourceControlOp1;
+        private Label label1;
+        private ComboBox comboBoxOperator;
+        private SelectSourceControl selectSourceControlOp2;
+        private Button button1;
+        private Button button2;
+    }
+}

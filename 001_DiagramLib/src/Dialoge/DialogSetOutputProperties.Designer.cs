@@ -1,0 +1,157 @@
+using System.Windows.Forms;
+using System.Drawing;
+namespace DiagramLib.Dialoge
+{
+    partial class DialogSetOutputProperties
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.label3 = new System.Windows.Forms.Label();
+            this.tbComment = new System.Windows.Forms.TextBox();
+            this.label1 = new System.Windows.Forms.Label();
+            this.comboBoxOutput = new System.Windows.Forms.ComboBox();
+            this.groupBox1 = new System.Windows.Forms.GroupBox();
+            this.selectSourceControl1 = new DiagramLib.SelectSourceControl();
+            this.button1 = new System.Windows.Forms.Button();
+            this.button2 = new System.Windows.Forms.Button();
+            this.groupBox1.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // label3
+            // 
+            this.label3.AutoSize = true;
+            this.label3.Location = new System.Drawing.Point(12, 9);
+            this.label3.Name = "label3";
+            this.label3.Size = new System.Drawing.Size(60, 13);
+            this.label3.TabIndex = 0;
+            this.label3.Text = "Kommentar";
+            // 
+            // tbComment
+            // 
+            this.tbComment.Location = new System.Drawing.Point(12, 28);
+            this.tbComment.Name = "tbComment";
+            this.tbComment.Size = new System.Drawing.Size(326, 20);
+            this.tbComment.TabIndex = 1;
+            // 
+            // label1
+            // 
+            this.label1.AutoSize = true;
+            this.label1.Location = new System.Drawing.Point(12, 62);
+            this.label1.Name = "label1";
+            this.label1.Size = new System.Drawing.Size(46, 13);
+            this.label1.TabIndex = 2;
+            this.label1.Text = "Ausgang";
+            // 
+            // comboBoxOutput
+            // 
+            this.comboBoxOutput.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboBoxOutput.FormattingEnabled = true;
+            this.comboBoxOutput.Items.AddRange(new object[] {
+            "Ausgang 1",
+            "Ausgang 2",
+            "Ausgang 3",
+            "Ausgang 4",
+            "Ausgang 5",
+            "Ausgang 6",
+            "Ausgang 7",
+            "Ausgang 8"});
+            this.comboBoxOutput.Location = new System.Drawing.Point(12, 81);
+            this.comboBoxOutput.Name = "comboBoxOutput";
+            this.comboBoxOutput.Size = new System.Drawing.Size(160, 21);
+            this.comboBoxOutput.TabIndex = 3;
+            // 
+            // groupBox1
+            // 
+            this.groupBox1.Controls.Add(this.selectSourceControl1);
+            this.groupBox1.Location = new System.Drawing.Point(12, 116);
+            this.groupBox1.Name = "groupBox1";
+            this.groupBox1.Size = new System.Drawing.Size(326, 56);
+            this.groupBox1.TabIndex = 4;
+            this.groupBox1.TabStop = false;
+            this.groupBox1.Text = "Wert (0 = aus, sonst ein)";
+            // 
+            // selectSourceControl1
+            // 
+            this.selectSourceControl1.Location = new System.Drawing.Point(10, 20);
+            this.selectSourceControl1.Name = "selectSourceControl1";
+            this.selectSourceControl1.Size = new System.Drawing.Size(306, 26);
+            this.selectSourceControl1.TabIndex = 0;
+            // 
+            // button1
+            // 
+            this.button1.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.button1.Location = new System.Drawing.Point(182, 186);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(75, 23);
+            this.button1.TabIndex = 6;
+            this.button1.Text = "Abbrechen";
+            this.button1.UseVisualStyleBackColor = true;
+            // 
+            // button2
+            // 
+            this.button2.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.button2.Location = new System.Drawing.Point(263, 186);
+            this.button2.Name = "button2";
+            this.button2.Size = new System.Drawing.Size(75, 23);
+            this.button2.TabIndex = 5;
+            this.button2.Text = "OK";
+            this.button2.UseVisualStyleBackColor = true;
+            // 
+            // DialogSetOutputProperties
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.CancelButton = this.button1;
+            this.ClientSize = new System.Drawing.Size(350, 221);
+            this.Controls.Add(this.button2);
+            this.Controls.Add(this.button1);
+            this.Controls.Add(this.groupBox1);
+            this.Controls.Add(this.comboBoxOutput);
+            this.Controls.Add(this.label1);
+            this.Controls.Add(this.tbComment);
+            this.Controls.Add(this.label3);
+            this.Name = "DialogSetOutputProperties";
+            this.ShowIcon = false;
+            this.Text = "Ausgang setzen - Parameter";
+            this.groupBox1.ResumeLayout(false);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+
+        #endregion
+
+        private Label label3;
+        private TextBox tbComment;
+        private Label label1;
+        public ComboBox comboBoxOutput;
+        private GroupBox groupBox1;
+        private SelectSourceControl selectSourceControl1;
+        private Button button1;
+        private Button button2;
+    }
+}

@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml;
+using DejaVu;
+using DiagramLib;
+using Xunit;
+
+namespace DiagramLib.Tests
+{
+    /// <summary>
+    /// The drive and LCD elements: placed on the main sheet, given their settings the way their
+    /// dialogs hand them over on OK, saved and loaded as the host does and compiled. The designer
+    /// knows two boards: the host and a second one on bus address 2.
+    /// </summary>
+    public class DriveLcdElementTests
+    {
+        private static readonly SmartStepDeviceInfo host = new SmartStepDeviceInfo { Name = "SmartStep", Address = 1 };
+        private static readonly SmartStepDeviceInfo remote = new SmartStepDeviceInfo { Name = "Achse2", Address = 2 };
+
+        private static GraphicDesigner NewDesigner()
+        {
+            GraphicDesigner designer = new GraphicDesigner();
+            designer.HostDevice = host;
+            designer.GetDevices = () => new List<SmartStepDeviceInfo> { host, remote };
+            return designer;
+        }
+
+        private static DiagramPanel MainPanel(GraphicDesigner designer)
+        {
+            return ((DiagramTabPage)designer.GetTabPages()[0]).GetDiagramPanel();
+        }
+
+        /// <summary>
+        /// New project, element inserted after Start and set up, each in one undo command as the
+        /// toolbox drop and the element's ShowDialog do.
+        /// </summary>
+        private static GraphicDesigner DesignerWith<T>(Func<DiagramPanel, T> create, Action<T> setUp) where T : DiagramElement
+        {
+            GraphicDesigner designer = NewDesigner();
+            designer.CreateNewProject();
+            DiagramPanel panel = MainPanel(designer);
+            T element = create(panel);
+            using (UndoRedoManager.Start("Insert New element"))
+            {
+                panel.DiagramPaths[0].Insert(1, element);
+                UndoRedoManager.Commit();
+            }
+            using (UndoRedoManager.Start("SetParameter"))
+            {
+                setUp(element);
+                UndoRedoManager.Commit();
+            }
+            return designer;
+        }
+
+        private static GraphicDesigner SaveAndLoad(GraphicDesigner designer)
+        {
+            StringBuilder sb = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(sb))
+            {
+                designer.SaveProject(writer);
+            }
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(sb.ToString());
+
+            GraphicDesigner loaded = NewDesigner();
+            loaded.LoadProject(doc.DocumentElement);
+            loaded.ProjectLoadComplete();
+            return loaded;
+        }
+
+        private static DiagramElement Loaded(GraphicDesigner designer, Type type)
+        {
+            return MainPanel(designer).DiagramPaths[0].Items.Single(e => e.GetType() == type);
+        }
+
+        /// <summary>
+        /// Compiles as the host does; blanks are folded to one and cut at line ends.
+        /// </summary>
+        private static string Compile(GraphicDesigner designer)
+        {
+            List<string> messages = new List<string>();
+            designer.OnMessageOut += (m, c, i) => messages.Add(m);
+            string file = Path.GetTempFileName();
+            try
+            {
+                CodeGenerator.enCGErrorCodes err = designer.Compile(file, enCompileMode.Debug);
+                Assert.True(err == CodeGenerator.enCGErrorCodes.CG_NO_ERROR, err + ": " + string.Join("; ", messages));
+                string text = Regex.Replace(File.ReadAllText(file).Replace("\r\n", "\n"), "[ \t]+", " ");
+                return text.Replace(" \n", "\n");
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void Drive_LocalRelativeMove_UsesTheDriveInstructions()
+        {
+            GraphicDesigner designer = DesignerWith(p => new DeDrive(p), d =>
+            {
+                d.SelectedDevice = host;
+                d.NumberOfSteps = new ConstantOperand { Value = 1000 };
+                d.Direction = enDirection.Right;
+                d.DriveFrequency = new ConstantOperand { Value = 2000 };
+                d.ModeRefDrive = enReferenceMode.Initiator;
+                d.WaitUntilDriveReady = true;
+                d.Description = "vor";
+            });
+
+            GraphicDesigner loaded = SaveAndLoad(designer);
+            DeDrive drive = (DeDrive)Loaded(loaded, typeof(DeDrive));
+            Assert.Equal("vor", drive.Description);
+            Assert.Equal(1000u, ((ConstantOperand)drive.NumberOfSteps).Value);
+            string code = Compile(loaded);
+            Assert.Matches(@"\n DRVSREF 1,1 // Drive\n DRVSETFI 1,2000 // Drive\n DRVMOVEI 1,1,1000\n(lbl_\d+) JMPNRDY 1,\1\n", code);
+            Assert.DoesNotContain("TXSBUF", code);
+            Assert.DoesNotContain("_comm_error, R0", code);
+        }
+
+        [Fact]
+        public void Drive_OnAnotherBoard_SendsAbsoluteMoveAndPollsUntilReady()
+        {
+            GraphicDesigner designer = DesignerWith(p => new DeDrive(p), d =>
+            {
+                d.SelectedDevice = remote;
+                d.SelectedChannel = 0;
+                d.IsPosAbsolut = true;
+                d.NumberOfSteps = new VariableOperand { SymbolName = "target", VarType = enVariableType.UNSIGNED_32 };
+                d.WaitUntilDriveReady = true;
+            });
+
+            GraphicDesigner loaded = SaveAndLoad(designer);
+            DeDrive drive = (DeDrive)Loaded(loaded, typeof(DeDrive));
+            Assert.Same(remote, drive.SelectedDevice);
+            string code = Compile(loaded);
+            Assert.Contains("\n_c_txd_1_1_29 db 1, 1, 29\n", code);
+            Assert.Matches(@"\n LD.L R0, target\n SETBSYI 2, 1, 1\n STSBUFI.B 0, 1\n STSBUFI.W 1, 0x1A05\n STSBUF.L 3, R0\n TXSBUF 2, 7, 0\n JMPNEQ (lbl_\d+)\n"
+                + @"(lbl_\d+) MOVI.L R0, 50\n CALL _utils_delay\n TXREQ 2, _c_txd_1_1_29\n JMPNEQ \1\n LD.L R0, RESPBUFF\n SHRI.L R0, 24\n ANDI.L R0, 1\n CMPI.L R0,0\n JMPNEQ \2\n"
+                + @" MOVI.L R0, 0\n JUMP (lbl_\d+)\n\1 MOVI.L R0, 1\n\3 ST.L _comm_error, R0\n", code);
+            Assert.Contains("\n_utils_delay\n", code);
+            Assert.DoesNotContain("DRVTOA", code);
+        }
+
+        [Fact]
+        public void DrivePara_SetsOnlyTheEnabledParameters()
+        {
+            // DeDrivePara is internal to DiagramLib; it is built as the toolbox drop does and set
+            // through its public properties.
+            Type type = typeof(DiagramElement).Assembly.GetType("DiagramLib.DeDrivePara");
+            Action<DiagramElement, string, object> set = (e, name, value) => type.GetProperty(name).SetValue(e, value);
+            GraphicDesigner designer = DesignerWith(p => (DiagramElement)Activator.CreateInstance(type, p), d =>
+            {
+                set(d, "SelectedDevice", host);
+                set(d, "SetDriveFrequencyEnable", true);
+                set(d, "DriveFrequency", new ConstantOperand { Value = 1500 });
+                set(d, "SetDriveCurrentEnable", true);
+                set(d, "DriveCurrentPercent", 60);
+                set(d, "DirectionEnable", true);
+                set(d, "Direction", enDirection.Left);
+                set(d, "OnOffOutputStageEnable", false);
+            });
+
+            GraphicDesigner loaded = SaveAndLoad(designer);
+            DiagramElement para = Loaded(loaded, type);
+            Assert.Equal(60, type.GetProperty("DriveCurrentPercent").GetValue(para));
+            string code = Compile(loaded);
+            Assert.Contains("\n DRVSETFI 1,1500 // Drive\n MOVI.L R0, 60\n STIDRV 1,R0\n DRVDIRI 1,0\n", code);
+            Assert.DoesNotContain("ENDRVI", code);
+        }
+
+        [Fact]
+        public void LcdInitAndXY_WriteTypeAndCursor()
+        {
+            GraphicDesigner init = DesignerWith(p => new DeLcdInit(p), d => { d.LcdTyp = 2; d.Description = "Display"; });
+            GraphicDesigner xy = DesignerWith(p => new DeLcdXY(p), d => { d.PositionX = 3; d.PositionY = 1; });
+
+            GraphicDesigner loadedInit = SaveAndLoad(init);
+            Assert.Equal("Display", ((DeLcdInit)Loaded(loadedInit, typeof(DeLcdInit))).Description);
+            Assert.Contains("\n LCDINIT 2\n", Compile(loadedInit));
+            Assert.Contains("\n MOVI.B R0, 3\n MOVI.B R1, 1\n LCDXY R0, R1\n", Compile(SaveAndLoad(xy)));
+        }
+
+        [Fact]
+        public void LcdOut_PrintsTheOperandWithItsFormatByte()
+        {
+            GraphicDesigner designer = DesignerWith(p => new DeLcdOut(p), d =>
+            {
+                d.SelectedDevice = host;
+                d.SourceObject = new VariableOperand { SymbolName = "temp", VarType = enVariableType.UNSIGNED_32 };
+                d.NumberType = enNumberType.NtSigned;
+                d.Base = enBase.BaseHex;
+                d.Align = enAlign.AlignRight;
+                d.ShowLeadingZeros = true;
+                d.FieldWidth = 5;
+                d.EnablePosition = true;
+                d.PositionX = 2;
+                d.PositionY = 1;
+            });
+
+            GraphicDesigner loaded = SaveAndLoad(designer);
+            DeLcdOut lcd = (DeLcdOut)Loaded(loaded, typeof(DeLcdOut));
+            Assert.Same(host, lcd.SelectedDevice);
+            // Format byte: leading zeros 32 | hex 64 | width 5 = 101; right-aligned sets no bit.
+            Assert.Contains("\n LD.L R13, temp // LcdOut\n MOVI.B R0, 2\n MOVI.B R1, 1\n LCDXY R0, R1\n MOVI.B R12, 101\n LCDS32 R13, R12\n", Compile(loaded));
+        }
+
+        [Fact]
+        public void LcdStrOut_PrintsItsTextConstant()
+        {
+            GraphicDesigner designer = DesignerWith(p => new DeLcdStrOut(p), d => { d.Text = "Hallo Welt"; });
+
+            string code = Compile(SaveAndLoad(designer));
+            Assert.Matches(@"\n(lbl_\d+) db 'Hallo Welt',0\n(.*\n)* MOVI.L R0, \1\n LCDPUTS R0\n", code);
+            Assert.DoesNotContain("LCDXY", code);
+        }
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml;
+using Xunit;
+
+namespace DiagramLib.Tests
+{
+    [Collection("UndoRedoManager")]
+    public class SourceSheetTests : IDisposable
+    {
+        private static readonly string[] SheetLines =
+        {
+            "start",
+            "        ADDI.L  R0, 0x10    // Zähler",
+            "",
+            "\t\tDBGREG  txt, R0",
+            "        JUMP    start",
+        };
+
+        private readonly string file = Path.Combine(Path.GetTempPath(), "srcsheet_" + Guid.NewGuid().ToString("N") + ".asm");
+
+        public void Dispose()
+        {
+            File.Delete(file);
+        }
+
+        /// <summary>
+        /// The designer's project node holding one source sheet named "Mein Code" with SheetLines.
+        /// </summary>
+        private static XmlElement ProjectNode()
+        {
+            StringBuilder sb = new StringBuilder();
+            sb.Append("<graphicdesigner><sheets><sheet><name>Mein Code</name><sheettype>source</sheettype><ismacro>True</ismacro><lines>");
+            foreach (string line in SheetLines)
+                sb.Append("<line>").Append(System.Security.SecurityElement.Escape(line)).Append("</line>");
+            sb.Append("</lines></sheet></sheets><globalvars /></graphicdesigner>");
+
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(sb.ToString());
+            return doc.DocumentElement;
+        }
+
+        private static XmlElement Save(GraphicDesigner gd)
+        {
+            StringBuilder sb = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(sb))
+            {
+                gd.SaveProject(writer);
+            }
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(sb.ToString());
+            return doc.DocumentElement;
+        }
+
+        private static GraphicDesigner Load(XmlElement project)
+        {
+            GraphicDesigner gd = new GraphicDesigner();
+            gd.LoadProject(project);
+            gd.ProjectLoadComplete();
+            return gd;
+        }
+
+        [Fact]
+        public void SourceSheet_SavedAndLoaded_KeepsNameFlagAndLines()
+        {
+            GraphicDesigner loaded = Load(Save(Load(ProjectNode())));
+
+            SourceEditorTabPage page = Assert.IsType<SourceEditorTabPage>(Assert.Single(loaded.GetTabPages()));
+            Assert.Equal("Mein Code", page.Text);
+            Assert.True(page.IsMacroTabPage);
+            Assert.Equal(SheetLines, page.GetLines());
+
+            XmlElement sheet = (XmlElement)Save(loaded)["sheets"]["sheet"];
+            Assert.Equal("source", sheet["sheettype"].InnerText);
+            Assert.Equal(SheetLines, sheet["lines"].ChildNodes.Cast<XmlNode>().Select(n => n.InnerText).ToArray());
+        }
+
+        [Fact]
+        public void SourceSheet_Compiled_WritesItsLinesVerbatimUnderItsLabel()
+        {
+            GraphicDesigner gd = Load(ProjectNode());
+
+            Assert.Equal(CodeGenerator.enCGErrorCodes.CG_NO_ERROR, gd.Compile(file, enCompileMode.Debug));
+
+            string[] output = File.ReadAllLines(file);
+            int label = Array.IndexOf(output, "Mein_Code");
+            Assert.True(label > 0, "label missing");
+            Assert.Equal(SheetLines, output.Skip(label + 1).Take(SheetLines.Length).ToArray());
+        }
+
+        [Fact]
+        public void SourceSheet_CompiledForFpga_DropsDebugLines()
+        {
+            GraphicDesigner gd = Load(ProjectNode());
+
+            Assert.Equal(CodeGenerator.enCGErrorCodes.CG_NO_ERROR, gd.Compile(file, enCompileMode.FPGA));
+
+            string[] output = File.ReadAllLines(file);
+            int label = Array.IndexOf(output, "Mein_Code");
+            Assert.Equal(SheetLines.Where(l => !l.Contains("DBGREG")), output.Skip(label + 1).Take(SheetLines.Length - 1));
+            Assert.DoesNotContain(output, l => l.Contains("DBGREG"));
+        }
+    }
+}

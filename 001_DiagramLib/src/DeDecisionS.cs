@@ -227,8 +227,8 @@ namespace DiagramLib
         /// <returns>DialogResult mit dem Ergebniss des Dialoges</returns>
         public override DialogResult ShowDialog(GraphDesignerTabPage tabPage)
         {
-            // The dialog receives the live Expression object, so edits inside the dialog may
-            // already touch it before OK; only the assignments below are recorded for undo.
+            // The dialog edits a copy of the Expression; only the assignments below are recorded
+            // for undo.
             Dialoge.DialogDecisionProperties newDialog = new Dialoge.DialogDecisionProperties(tabPage);
             newDialog.Expression = Expression;
             newDialog.Comment = Description;

@@ -243,6 +243,8 @@ namespace DiagramLib
         /// </summary>
         public void ClearProject()
         {
+            // No selected sheet while the sheets are removed: Mono's tab control would look one up.
+            tabControl1.SelectedIndex = -1;
             tabControl1.TabPages.Clear();
             if (GlobalVariableList.Count == 0)
             {
@@ -259,6 +261,7 @@ namespace DiagramLib
             // back into the old one.
             using (DejaVu.UndoRedoManager.StartInvisible("Neues Diagramm"))
             {
+                tabControl1.SelectedIndex = -1;
                 tabControl1.TabPages.Clear();
                 // The first page is created with false, unlike sheets added from the menu, which
                 // pass true.

@@ -27,16 +27,6 @@ namespace SmartStepApp
             smartStep.OnConnectionStateChanged += new SmartStep.connectionChangedDelegate(smartStep_OnConnectionStateChanged);
         }
 
-        public GraphicDesigner Designer
-        {
-            get { return graphicDesigner1; }
-        }
-
-        public string ConnectionText
-        {
-            get { return toolStripStatusLabelConnection.Text; }
-        }
-
         private List<SmartStepDeviceInfo> GetDevices()
         {
             return devices;

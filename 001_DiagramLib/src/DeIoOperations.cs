@@ -211,7 +211,9 @@ namespace DiagramLib
             dlg.Input = Input;
             dlg.AnaInput = AnaInput;
             dlg.Output = Output;
-            dlg.SourceObject = SourceObject;
+            // The dialog's controls change a constant in place, so they get a copy: Cancel
+            // leaves the element's own operand untouched.
+            dlg.SourceObject = (DecisionOperandBase)SourceObject.Clone();
             dlg.Comment = Description;
             if (dlg.ShowDialog() == DialogResult.OK)
             {

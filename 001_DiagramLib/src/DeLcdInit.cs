@@ -24,7 +24,7 @@ namespace DiagramLib
         /// </summary>
         private UndoRedo<string> _description = new UndoRedo<string>("");
 
-        private int _lcdTyp;
+        private UndoRedo<int> _lcdTyp = new UndoRedo<int>();
 
         #endregion Private Fields
 
@@ -56,12 +56,12 @@ namespace DiagramLib
         {
             get
             {
-                return this._lcdTyp;
+                return this._lcdTyp.Value;
             }
 
             set
             {
-                this._lcdTyp = value;
+                this._lcdTyp.Value = value;
             }
         }
 

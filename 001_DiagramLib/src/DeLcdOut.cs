@@ -23,21 +23,21 @@ namespace DiagramLib
         private UndoRedo<string> _description = new UndoRedo<string>("");
         private UndoRedo<DecisionOperandBase> _sourceObject = new UndoRedo<DecisionOperandBase>(new ConstantOperand());
         // holds how many chars or spaces will be used to display the value
-        private int _fieldWidth;
-        private enAlign _align;
-        private bool _showLeadingZeros;
+        private UndoRedo<int> _fieldWidth = new UndoRedo<int>();
+        private UndoRedo<enAlign> _align = new UndoRedo<enAlign>();
+        private UndoRedo<bool> _showLeadingZeros = new UndoRedo<bool>();
         /// <summary>
         /// Selects LCDU32 for unsigned values and LCDS32 otherwise.
         /// </summary>
-        private enNumberType _numberType;
+        private UndoRedo<enNumberType> _numberType = new UndoRedo<enNumberType>();
         // defines in which format the number will be displayed
-        private enBase enBase;
+        private UndoRedo<enBase> _base = new UndoRedo<enBase>();
         // Position for the LCD cursor
-        private int _positionX;
+        private UndoRedo<int> _positionX = new UndoRedo<int>();
         // Position for the LCD cursor
-        private int _positionY;
+        private UndoRedo<int> _positionY = new UndoRedo<int>();
         // if set to true the position will be set
-        private bool _enablePosition;
+        private UndoRedo<bool> _enablePosition = new UndoRedo<bool>();
         private string tempLabel = "";
         /// <summary>
         /// After LoadFromXml this may be a placeholder holding only a Name; ProjektLoadComplete
@@ -92,8 +92,8 @@ namespace DiagramLib
         /// </summary>
         public int FieldWidth
         {
-            get { return _fieldWidth; }
-            set { _fieldWidth = value; }
+            get { return _fieldWidth.Value; }
+            set { _fieldWidth.Value = value; }
         }
         /// <summary>
         /// Property get or set Align
@@ -102,16 +102,16 @@ namespace DiagramLib
         /// </summary>
         public enAlign Align
         {
-            get { return _align; }
-            set { _align = value; }
+            get { return _align.Value; }
+            set { _align.Value = value; }
         }
         /// <summary>
         /// Property get or set ShowLeadingZeros
         /// </summary>
         public bool ShowLeadingZeros
         {
-            get { return _showLeadingZeros; }
-            set { _showLeadingZeros = value; }
+            get { return _showLeadingZeros.Value; }
+            set { _showLeadingZeros.Value = value; }
         }
         /// <summary>
         /// Property get or set NumberType
@@ -119,8 +119,8 @@ namespace DiagramLib
         /// </summary>
         public enNumberType NumberType
         {
-            get { return _numberType; }
-            set { _numberType = value; }
+            get { return _numberType.Value; }
+            set { _numberType.Value = value; }
         }
         /// <summary>
         /// Property get or set Base
@@ -128,24 +128,24 @@ namespace DiagramLib
         /// </summary>
         public enBase Base
         {
-            get { return this.enBase; }
-            set { this.enBase = value; }
+            get { return _base.Value; }
+            set { _base.Value = value; }
         }
         /// <summary>
         /// Property get or set PositionX
         /// </summary>
         public int PositionX
         {
-            get { return _positionX; }
-            set { _positionX = value; }
+            get { return _positionX.Value; }
+            set { _positionX.Value = value; }
         }
         /// <summary>
         /// Property get or set PositionY
         /// </summary>
         public int PositionY
         {
-            get { return _positionY; }
-            set { _positionY = value; }
+            get { return _positionY.Value; }
+            set { _positionY.Value = value; }
         }
         /// <summary>
         /// Property get or set EnablePosition
@@ -153,8 +153,8 @@ namespace DiagramLib
         /// </summary>
         public bool EnablePosition
         {
-            get { return _enablePosition; }
-            set { _enablePosition = value; }
+            get { return _enablePosition.Value; }
+            set { _enablePosition.Value = value; }
         }
 
         /// <summary>

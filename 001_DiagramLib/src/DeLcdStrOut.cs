@@ -17,15 +17,14 @@ namespace DiagramLib
     {
         private DiagramPanel _panel;
         /// <summary>
-        /// Description and Text are wrapped in UndoRedo so that changes made inside an
-        /// UndoRedoManager transaction can be undone; the position fields and EnablePosition are
-        /// plain fields and are not tracked.
+        /// All settings are wrapped in UndoRedo so that changes made inside an UndoRedoManager
+        /// transaction can be undone.
         /// </summary>
         private UndoRedo<string> _description = new UndoRedo<string>("");
         private UndoRedo<string> _text = new UndoRedo<string>("");
-        private int _positionX;
-        private int _positionY;
-        private bool _enablePosition;
+        private UndoRedo<int> _positionX = new UndoRedo<int>();
+        private UndoRedo<int> _positionY = new UndoRedo<int>();
+        private UndoRedo<bool> _enablePosition = new UndoRedo<bool>();
         /// <summary>
         /// Label picked in GetConstants and reused by WriteCode, so GetConstants must run first for
         /// the same element; otherwise WriteCode emits an empty label or one left over from an
@@ -61,20 +60,20 @@ namespace DiagramLib
 
         public int PositionX
         {
-            get { return _positionX; }
-            set { _positionX = value; }
+            get { return _positionX.Value; }
+            set { _positionX.Value = value; }
         }
 
         public int PositionY
         {
-            get { return _positionY; }
-            set { _positionY = value; }
+            get { return _positionY.Value; }
+            set { _positionY.Value = value; }
         }
 
         public bool EnablePosition
         {
-            get { return _enablePosition; }
-            set { _enablePosition = value; }
+            get { return _enablePosition.Value; }
+            set { _enablePosition.Value = value; }
         }
 
         #endregion
@@ -116,7 +115,7 @@ namespace DiagramLib
                 using (UndoRedoManager.Start("SetParameter DeLcdStrOut"))
                 {
                     // All five assignments sit inside one transaction, so a single undo restores
-                    // Description and Text together.
+                    // all of them together.
                     Description = dlg.Comment;
                     PositionX = dlg.PositionX;
                     PositionY = dlg.PositionY;

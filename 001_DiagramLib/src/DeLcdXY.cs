@@ -20,9 +20,9 @@ namespace DiagramLib
         /// </summary>
         private DiagramPanel _panel;
         // Position for the LCD cursor
-        private int _positionX;
+        private UndoRedo<int> _positionX = new UndoRedo<int>();
         // Position for the LCD cursor
-        private int _positionY;
+        private UndoRedo<int> _positionY = new UndoRedo<int>();
         private UndoRedo<string> _description = new UndoRedo<string>("");
         private string tempLabel = "";
 
@@ -62,8 +62,8 @@ namespace DiagramLib
         /// </summary>
         public int PositionX
         {
-            get { return _positionX; }
-            set { _positionX = value; }
+            get { return _positionX.Value; }
+            set { _positionX.Value = value; }
         }
 
         /// <summary>
@@ -71,8 +71,8 @@ namespace DiagramLib
         /// </summary>
         public int PositionY
         {
-            get { return _positionY; }
-            set { _positionY = value; }
+            get { return _positionY.Value; }
+            set { _positionY.Value = value; }
         }
         #endregion "Properties"
 

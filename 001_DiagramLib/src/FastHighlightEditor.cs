@@ -111,12 +111,12 @@ namespace DiagramLib
                         }
                         if (al != null)
                         {
-                            // Each hint gets a new ToolTip, shown for 10000 ms, with its title and
-                            // body taken from the matching autocomplete item.
+                            // Each hint gets a new ToolTip, shown below the mouse for 10000 ms, with
+                            // its title and body taken from the matching autocomplete item.
                             this.ToolTip = new System.Windows.Forms.ToolTip();
                             this.ToolTip.UseFading = true;
                             this.ToolTip.ToolTipTitle = al.ToolTipTitle;
-                            this.ToolTip.Show(al.ToolTipText, this, 10000);
+                            this.ToolTip.Show(al.ToolTipText, this, new Point(mousePoint.X + 10, mousePoint.Y + 16), 10000);
 
                         }
 

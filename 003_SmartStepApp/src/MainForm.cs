@@ -116,9 +116,16 @@ namespace SmartStepApp
                 return;
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.Indent = true;
-            using (XmlWriter writer = XmlWriter.Create(saveFileDialog1.FileName, settings))
+            try
             {
-                graphicDesigner1.SaveProject(writer);
+                using (XmlWriter writer = XmlWriter.Create(saveFileDialog1.FileName, settings))
+                {
+                    graphicDesigner1.SaveProject(writer);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

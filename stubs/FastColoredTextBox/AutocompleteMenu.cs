@@ -1,5 +1,7 @@
 // Replacement for the FastColoredTextBox library: only the members DiagramLib calls, written from its callers.
-// A drop-down list below the caret that offers the items starting with the word being typed.
+// A list below the caret that offers the items starting with the word being typed. It is a child
+// of the editor control (not a ToolStripDropDown, which under Mono captures the keyboard), so the
+// keys keep going to the text box.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -99,7 +101,6 @@ namespace FastColoredTextBoxNS
     public class AutocompleteMenu : IDisposable
     {
         private readonly FastColoredTextBox fctb;
-        private readonly ToolStripDropDown dropDown = new ToolStripDropDown();
         private readonly AutocompleteListView listView = new AutocompleteListView();
         private readonly ToolTip toolTip = new ToolTip();
         private bool inserting;
@@ -113,18 +114,14 @@ namespace FastColoredTextBoxNS
             ToolTipDuration = 3000;
 
             // The focus stays in the editor, which passes the navigation keys on (ProcessKey).
-            dropDown.AutoClose = false;
-            dropDown.Padding = Padding.Empty;
-            ToolStripControlHost host = new ToolStripControlHost(listView);
-            host.AutoSize = false;
-            host.Margin = Padding.Empty;
-            host.Padding = Padding.Empty;
-            host.Size = listView.Size;
-            dropDown.Items.Add(host);
+            listView.Visible = false;
+            listView.TabStop = false;
+            fctb.Controls.Add(listView);
 
             listView.SelectedIndexChanged += new EventHandler(listView_SelectedIndexChanged);
             listView.ItemActivate += new EventHandler(listView_ItemActivate);
             fctb.TextBox.MouseDown += new MouseEventHandler(TextBox_MouseDown);
+            fctb.TextBox.LostFocus += new EventHandler(TextBox_LostFocus);
         }
 
         /// <summary>
@@ -152,7 +149,7 @@ namespace FastColoredTextBoxNS
 
         internal bool Visible
         {
-            get { return dropDown.Visible; }
+            get { return listView.Visible; }
         }
 
         /// <summary>
@@ -168,17 +165,21 @@ namespace FastColoredTextBoxNS
             }
 
             RichTextBox rtb = fctb.TextBox;
-            Point p = rtb.GetPositionFromCharIndex(rtb.SelectionStart);
+            Point p = fctb.PointToClient(rtb.PointToScreen(rtb.GetPositionFromCharIndex(rtb.SelectionStart)));
             p.Y += rtb.Font.Height + 2;
-            if (!dropDown.Visible)
-                dropDown.Show(rtb, p);
+            // Near the bottom the list opens above the line.
+            if (p.Y + listView.Height > fctb.ClientSize.Height)
+                p.Y -= listView.Height + rtb.Font.Height + 4;
+            listView.Location = p;
+            listView.Visible = true;
+            listView.BringToFront();
             ShowToolTip();
         }
 
         internal void Close()
         {
             toolTip.Hide(fctb);
-            dropDown.Close();
+            listView.Visible = false;
         }
 
         /// <summary>
@@ -195,7 +196,7 @@ namespace FastColoredTextBoxNS
         /// </summary>
         internal bool ProcessKey(Keys keyData)
         {
-            if (!dropDown.Visible)
+            if (!listView.Visible)
                 return false;
 
             switch (keyData)
@@ -269,7 +270,7 @@ namespace FastColoredTextBoxNS
 
         private void listView_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (dropDown.Visible)
+            if (listView.Visible)
                 ShowToolTip();
         }
 
@@ -284,10 +285,20 @@ namespace FastColoredTextBoxNS
             Close();
         }
 
+        private void TextBox_LostFocus(object sender, EventArgs e)
+        {
+            // Another control took the focus (e.g. another sheet was chosen), so the list and its
+            // tooltip close; a click into the list keeps them. Checked once the focus has moved.
+            fctb.BeginInvoke(new MethodInvoker(delegate
+            {
+                if (!listView.Focused && !fctb.TextBox.Focused)
+                    Close();
+            }));
+        }
+
         public void Dispose()
         {
             toolTip.Dispose();
-            dropDown.Dispose();
         }
     }
 }

@@ -70,6 +70,7 @@ namespace FastColoredTextBoxNS
             rtb.KeyDown += new KeyEventHandler(rtb_KeyDown);
             rtb.MouseMove += new MouseEventHandler(rtb_MouseMove);
             rtb.HelpRequested += new HelpEventHandler(rtb_HelpRequested);
+            rtb.VisibleChanged += new EventHandler(rtb_VisibleChanged);
             Controls.Add(rtb);
 
             ToolTipDelay = 500;
@@ -247,6 +248,8 @@ namespace FastColoredTextBoxNS
                 }
             }
             rtb.Select(selStart, selLength);
+            // Under Mono a line with tabs is otherwise repainted only in part.
+            rtb.Invalidate();
             coloring = false;
         }
 
@@ -270,6 +273,14 @@ namespace FastColoredTextBoxNS
 
             if (typed && autocompleteMenu != null)
                 autocompleteMenu.TextTyped();
+        }
+
+        private void rtb_VisibleChanged(object sender, EventArgs e)
+        {
+            // Mono's RichTextBox drops the colours when it is first shown (e.g. a sheet loaded
+            // before its page was visible), so they are painted again.
+            if (rtb.Visible)
+                Recolor();
         }
 
         private void rtb_KeyDown(object sender, KeyEventArgs e)

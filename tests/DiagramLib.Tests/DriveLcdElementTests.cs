@@ -17,6 +17,7 @@ namespace DiagramLib.Tests
     /// dialogs hand them over on OK, saved and loaded as the host does and compiled. The designer
     /// knows two boards: the host and a second one on bus address 2.
     /// </summary>
+    [Collection("UndoRedoManager")]
     public class DriveLcdElementTests
     {
         private static readonly SmartStepDeviceInfo host = new SmartStepDeviceInfo { Name = "SmartStep", Address = 1 };

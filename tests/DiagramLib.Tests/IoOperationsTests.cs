@@ -5,8 +5,10 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using System.Xml;
 using DiagramLib;
+using DiagramLib.Dialoge;
 using Xunit;
 
 namespace DiagramLib.Tests
@@ -167,6 +169,42 @@ namespace DiagramLib.Tests
             using (Bitmap bmp = new Bitmap(400, 300))
             {
                 panel.DrawToBitmap(bmp, new Rectangle(0, 0, 400, 300));
+            }
+        }
+
+        /// <summary>
+        /// The output's number field changes a constant in place; Cancel must leave the block's
+        /// own constant as it was.
+        /// </summary>
+        [Fact]
+        public void CancelledDialog_LeavesTheOutputValueAsItWas()
+        {
+            using (DropTestHost host = new DropTestHost())
+            {
+                GraphDesignerTabPage page = (GraphDesignerTabPage)host.Panel.Parent;
+                SmartStepDeviceInfo board = new SmartStepDeviceInfo();
+                board.Name = "Host";
+                page.TheDesigner.GetDevices = () => new List<SmartStepDeviceInfo> { board };
+                DiagramPath main = host.Panel.DiagramPaths[0];
+                host.Drop(typeof(DeIoOperations), main.Items[1], true);
+                DeIoOperations io = Assert.IsType<DeIoOperations>(main.Items[1]);
+                io.Function = enOperationFunction.ofSetDigOutput;
+                io.SourceObject = new ConstantOperand { Value = 0 };
+
+                EventHandler edit = null;
+                edit = (s, e) =>
+                {
+                    DialogIoOperations dialog = Application.OpenForms.OfType<DialogIoOperations>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    Application.Idle -= edit;
+                    ((ConstantOperand)dialog.SourceObject).Value = 1;
+                    dialog.DialogResult = DialogResult.Cancel;
+                };
+                Application.Idle += edit;
+
+                Assert.Equal(DialogResult.Cancel, io.ShowDialog(page));
+                Assert.Equal(0u, ((ConstantOperand)io.SourceObject).Value);
             }
         }
     }

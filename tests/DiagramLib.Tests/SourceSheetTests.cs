@@ -102,5 +102,31 @@ namespace DiagramLib.Tests
             Assert.Equal(SheetLines.Where(l => !l.Contains("DBGREG")), output.Skip(label + 1).Take(SheetLines.Length - 1));
             Assert.DoesNotContain(output, l => l.Contains("DBGREG"));
         }
+
+        [Fact]
+        public void SourceSheet_Loaded_ShowsItsCommandsColouredOnScreen()
+        {
+            GraphicDesigner gd = Load(ProjectNode());
+            using (System.Windows.Forms.Form form = new System.Windows.Forms.Form())
+            {
+                form.Controls.Add(gd);
+                form.Show();
+
+                System.Windows.Forms.RichTextBox text = Controls(gd).OfType<System.Windows.Forms.RichTextBox>().Single();
+                text.Select(text.Text.IndexOf("ADDI.L"), 1);
+                // Blue: the command style of syntax.xml.
+                Assert.Equal(System.Drawing.Color.Blue.ToArgb(), text.SelectionColor.ToArgb());
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control parent)
+        {
+            foreach (System.Windows.Forms.Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (System.Windows.Forms.Control d in Controls(c))
+                    yield return d;
+            }
+        }
     }
 }

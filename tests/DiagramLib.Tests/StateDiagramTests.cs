@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using DejaVu;
 using DiagramLib;
 using DiagramLib.StateDiagram;
+using DiagramLib.StateDiagram.Dialoge;
 using DiagramLib.StateDiagram.Elements;
 using Xunit;
 
@@ -13,6 +14,7 @@ namespace DiagramLib.Tests
 {
     using enAlign = DiagramLib.StateDiagram.enAlign;
 
+    [Collection("UndoRedoManager")]
     public class StateDiagramTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "sdtests_" + Guid.NewGuid().ToString("N"));
@@ -171,6 +173,73 @@ namespace DiagramLib.Tests
                 "MOVI.L R0, 1",
                 "ST.L Neues_ZustandsdiagrammState, R0",
                 "RETURN");
+        }
+
+        /// <summary>
+        /// Sends a left mouse event (panel coordinates, zoom 1) to the panel as the user's mouse would.
+        /// </summary>
+        private static void Mouse(StateDiagramPanel panel, string what, int x, int y)
+        {
+            typeof(StateDiagramPanel).GetMethod("OnMouse" + what, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(panel, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, x, y, 0) });
+        }
+
+        [Fact]
+        public void TransitionDrawnFromOutputToInput_ALaterClickOnTheOutputAddsNoSecond()
+        {
+            GraphicDesigner gd = new GraphicDesigner();
+            gd.CreateNewProject();
+            gd.NewStateDiagramTabPage();
+            StateDiagramPanel panel = StateSheet(gd).GetDiagramPanel();
+            StateElement start = (StateElement)panel.DiagramElements[0];
+            StateElement run;
+            using (UndoRedoManager.Start("test"))
+            {
+                run = new StateElement(panel) { Location = new System.Drawing.Point(200, 200) };
+                panel.DiagramElements.Add(run);
+                UndoRedoManager.Commit();
+            }
+
+            // From the start state's output handle (below its text) to the centre of the new state.
+            System.Drawing.Point output = new System.Drawing.Point(start.Location.X + 40, start.Location.Y + 64);
+            Mouse(panel, "Down", output.X, output.Y);
+            Mouse(panel, "Move", 240, 150);
+            Mouse(panel, "Move", 240, 240);
+            Mouse(panel, "Up", 240, 240);
+            Connection con = Assert.Single(start.OutputConnectionPoints[0].ConnectionList);
+            Assert.Same(con, Assert.Single(run.InputConnectionPoints[0].ConnectionList));
+
+            Mouse(panel, "Down", output.X, output.Y);
+            Mouse(panel, "Up", output.X, output.Y);
+            Assert.Single(start.OutputConnectionPoints[0].ConnectionList);
+            Assert.Single(run.InputConnectionPoints[0].ConnectionList);
+        }
+
+        [Fact]
+        public void TransitionDialog_EditsACopy_SoCancelLeavesTheCondition()
+        {
+            GraphicDesigner gd = MakeProject(true);
+            StateDiagramPanel panel = StateSheet(gd).GetDiagramPanel();
+            Connection con = panel.DiagramElements[0].OutputConnectionPoints[0].ConnectionList.Single();
+
+            DialogConnection dlg = new DialogConnection(StateSheet(gd));
+            dlg.Expression = con.Expression;
+            // The user turns the constant up to 9 in the dialog.
+            System.Windows.Forms.NumericUpDown nud = AllControls(dlg).OfType<System.Windows.Forms.NumericUpDown>().Single();
+            nud.Value = 9;
+
+            Assert.Equal(9u, ((ConstantOperand)dlg.Expression.Operand2).Value);
+            Assert.Equal(5u, ((ConstantOperand)con.Expression.Operand2).Value);
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> AllControls(System.Windows.Forms.Control parent)
+        {
+            foreach (System.Windows.Forms.Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (System.Windows.Forms.Control d in AllControls(c))
+                    yield return d;
+            }
         }
     }
 }

@@ -1,4 +1,8 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
 using DejaVu;
+using DiagramLib.Dialoge;
 using Xunit;
 
 namespace DiagramLib.Tests
@@ -28,6 +32,72 @@ namespace DiagramLib.Tests
                 Assert.Same(decision.DecisionEnd, main.Items[2]);
                 Assert.Equal(2, host.Panel.DiagramPaths.Count);
                 Assert.Same(decision.DestinationPath, host.Panel.DiagramPaths[1]);
+            }
+        }
+
+        [Fact]
+        public void LcdElementSettings_AreUndoneAndRedoneAsOneStep()
+        {
+            using (DropTestHost host = new DropTestHost())
+            {
+                DiagramPath main = host.Panel.DiagramPaths[0];
+                host.Drop(typeof(DeLcdOut), main.Items[1], true);
+                DeLcdOut lcd = Assert.IsType<DeLcdOut>(main.Items[1]);
+
+                // As DeLcdOut.ShowDialog takes the dialog's values on OK.
+                using (UndoRedoManager.Start("SetParameter DeLcdOut"))
+                {
+                    lcd.Description = "Wert";
+                    lcd.FieldWidth = 5;
+                    lcd.Base = enBase.BaseHex;
+                    lcd.PositionX = 3;
+                    lcd.EnablePosition = true;
+                    UndoRedoManager.Commit();
+                }
+
+                UndoRedoManager.Undo();
+                Assert.Same(lcd, main.Items[1]);
+                Assert.Equal("", lcd.Description);
+                Assert.Equal(0, lcd.FieldWidth);
+                Assert.Equal(enBase.BaseDecimal, lcd.Base);
+                Assert.Equal(0, lcd.PositionX);
+                Assert.False(lcd.EnablePosition);
+
+                UndoRedoManager.Redo();
+                Assert.Equal("Wert", lcd.Description);
+                Assert.Equal(5, lcd.FieldWidth);
+                Assert.Equal(enBase.BaseHex, lcd.Base);
+                Assert.Equal(3, lcd.PositionX);
+                Assert.True(lcd.EnablePosition);
+            }
+        }
+
+        [Fact]
+        public void CancelledLoopDialog_LeavesTheConditionAsItWas()
+        {
+            using (DropTestHost host = new DropTestHost())
+            {
+                DiagramPath main = host.Panel.DiagramPaths[0];
+                host.Drop(typeof(DeLoopStart), main.Items[1], true);
+                DeLoopStart loop = Assert.IsType<DeLoopStart>(main.Items[1]);
+                loop.Expression.Operand2 = new ConstantOperand { Value = 5 };
+
+                // While the dialog is open: the operand is edited as the decision control does
+                // when a number is typed, then the dialog is cancelled.
+                EventHandler edit = null;
+                edit = (s, e) =>
+                {
+                    DialogLoopProperties dialog = Application.OpenForms.OfType<DialogLoopProperties>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    Application.Idle -= edit;
+                    ((ConstantOperand)dialog.Expression.Operand2).Value = 77;
+                    dialog.DialogResult = DialogResult.Cancel;
+                };
+                Application.Idle += edit;
+
+                Assert.Equal(DialogResult.Cancel, loop.ShowDialog((GraphDesignerTabPage)host.Panel.Parent));
+                Assert.Equal(5u, ((ConstantOperand)loop.Expression.Operand2).Value);
             }
         }
 

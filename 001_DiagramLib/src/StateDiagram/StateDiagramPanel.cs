@@ -1261,6 +1261,9 @@ namespace DiagramLib.StateDiagram {
             }
             //reset selected connectionpoint
             pressedConnectionPoint = null;
+            // The matched input is used once; a later click on an output must not connect to it again.
+            if (lastMatchingConnectionPoint != null) lastMatchingConnectionPoint.State = enConnectionPointState.Normal;
+            lastMatchingConnectionPoint = null;
             tempWireDestPoint = Point.Empty;
             tempSelectionRectangle = Rectangle.Empty;
             Invalidate();

@@ -29,8 +29,12 @@ namespace DiagramLib.StateDiagram.Dialoge
             get { return _expression; }
             set
             {
-                _expression = value;
-                decisionControl1.DecExpression = value;
+                // The dialog edits a copy, so Abbrechen leaves the transition's condition as it was.
+                _expression = new DecisionExpression();
+                _expression.Source = value.Source != null ? (DecisionOperandBase)value.Source.Clone() : null;
+                _expression.Operator = value.Operator;
+                _expression.Operand2 = value.Operand2 != null ? (DecisionOperandBase)value.Operand2.Clone() : null;
+                decisionControl1.DecExpression = _expression;
             }
         }
 
@@ -53,7 +57,7 @@ namespace DiagramLib.StateDiagram.Dialoge
 
         private void decisionControl1_OnExpressionChanged(DecisionExpression obj)
         {
-            Expression = obj;
+            _expression = obj;
         }
 
         #endregion

@@ -119,8 +119,8 @@ namespace DiagramLib.Dialoge
 
         private Label label3;
         private TextBox tbComment;
-        private GroupBox groupBox1;
-        private DecisionControl decisionControl1;
+        protected GroupBox groupBox1;
+        protected DecisionControl decisionControl1;
         private Button button1;
         private Button button2;
     }

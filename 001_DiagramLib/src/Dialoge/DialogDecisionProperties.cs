@@ -43,7 +43,7 @@ namespace DiagramLib.Dialoge
         /// <summary>
         /// The operand picker may change it; the caller reads it back on OK.
         /// </summary>
-        public SmartStepDeviceInfo SelectedDevice
+        public virtual SmartStepDeviceInfo SelectedDevice
         {
             get { return decisionControl1.SelectedDevice; }
             set { decisionControl1.SelectedDevice = value; }

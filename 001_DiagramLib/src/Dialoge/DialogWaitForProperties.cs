@@ -1,43 +1,17 @@
-using System.Collections.Generic;
-
 namespace DiagramLib.Dialoge
 {
     /// <summary>
-    /// Warten auf: Bedingung, Steuergerät und Kommentar
+    /// Warten auf: Bedingung, Steuergerät und Kommentar, wie bei der Verzweigung
     /// </summary>
-    public partial class DialogWaitForProperties : DialogElementPropertiesBase
+    public class DialogWaitForProperties : DialogDecisionProperties
     {
         public DialogWaitForProperties(GraphDesignerTabPage page)
+            : base(page)
         {
-            InitializeComponent();
             decisionControl1.labelHeadline.Text = "Warten, bis";
-            // Wie bei der Verzweigung: nur der linke Operand darf ein Timer sein, nur der rechte
-            // eine Konstante.
-            decisionControl1.AllowedOperand1Types = enDialogChooseEditVarViews.VARS | enDialogChooseEditVarViews.INPUTS | enDialogChooseEditVarViews.TIMERS | enDialogChooseEditVarViews.STATES;
-            decisionControl1.AllowedOperand2Types = enDialogChooseEditVarViews.VARS | enDialogChooseEditVarViews.INPUTS | enDialogChooseEditVarViews.CONSTANTS | enDialogChooseEditVarViews.STATES;
-            decisionControl1.GraphicPage = page;
-        }
-
-        /// <summary>
-        /// The decision control edits its expression in place, so it gets a copy: the element's
-        /// own expression stays untouched until the caller takes the result on OK.
-        /// </summary>
-        public DecisionExpression Expression
-        {
-            get { return decisionControl1.DecExpression; }
-            set { decisionControl1.DecExpression = value != null ? (DecisionExpression)value.Clone() : null; }
-        }
-
-        public string Comment
-        {
-            get { return tbComment.Text; }
-            set { tbComment.Text = value; }
-        }
-
-        public List<SmartStepDeviceInfo> Devices
-        {
-            get { return decisionControl1.Devices; }
-            set { decisionControl1.Devices = value; }
+            groupBox1.Text = "Ereignis";
+            Name = "DialogWaitForProperties";
+            Text = "Warten auf - Parameter";
         }
 
         /// <summary>
@@ -45,15 +19,15 @@ namespace DiagramLib.Dialoge
         /// name of the device it is given, so while the list has devices the first one stands in
         /// for none, as in DeWaitFor.ProjektLoadComplete.
         /// </summary>
-        public SmartStepDeviceInfo SelectedDevice
+        public override SmartStepDeviceInfo SelectedDevice
         {
             get
             {
-                if (decisionControl1.SelectedDevice == null && Devices != null && Devices.Count > 0)
+                if (base.SelectedDevice == null && Devices != null && Devices.Count > 0)
                     return Devices[0];
-                return decisionControl1.SelectedDevice;
+                return base.SelectedDevice;
             }
-            set { decisionControl1.SelectedDevice = value; }
+            set { base.SelectedDevice = value; }
         }
     }
 }

@@ -150,11 +150,9 @@ namespace DiagramLib
             }
             else
             {
-                // In this branch SourceObject is treated as a VariableOperand.
-                String reg = (SourceObject as VariableOperand).SymbolName;
                 // The operand writes its own load sequence with R0 as the target, because
                 // _utils_delay takes the delay time in R0.
-                SourceObject.AddCodeLines(AssemblerLines, "R0", "Delay", Panel, null, null);
+                SourceObject.AddCodeLines(AssemblerLines, "R0", "Delay", Panel, (Panel.Parent as GraphDesignerTabPage).TheDesigner.HostDevice, cg);
                 // Call the utility delay function
                 AssemblerLines.Add(String.Format("{0,-8}{1,-8}{2}", "", "CALL", "_utils_delay"));      // R0 contains delay time
 

@@ -101,8 +101,8 @@ namespace DiagramLib
                         // LoopTestPosition == TAIL
 
                         // get Source and Operand Code
-                        LoopStart.Expression.Source.AddCodeLines(list, "R0", "LoopEnd", LoopStart.Panel, null, cg);
-                        LoopStart.Expression.Operand2.AddCodeLines(list, "R1", "LoopEnd", LoopStart.Panel, null, cg);
+                        LoopStart.Expression.Source.AddCodeLines(list, "R0", "LoopEnd", LoopStart.Panel, LoopStart.SelectedDevice, cg);
+                        LoopStart.Expression.Operand2.AddCodeLines(list, "R1", "LoopEnd", LoopStart.Panel, LoopStart.SelectedDevice, cg);
 
                         // CMP
                         list.Add(String.Format("{0,-8}{1,-8}{2,-34}", "", "CMP", "R0, R1"));

@@ -172,7 +172,7 @@ namespace DiagramLib
                 {
                     // Other operands load their value into R0 first, then OUT writes R0 to the
                     // output.
-                    SourceObject.AddCodeLines(lines, "R0", "SetOutput", Panel, null, null);
+                    SourceObject.AddCodeLines(lines, "R0", "SetOutput", Panel, (Panel.Parent as GraphDesignerTabPage).TheDesigner.HostDevice, cg);
 
                     lines.Add(string.Format("{0,-8}{1,-8}{2,-34}", "", "OUT", (Output + 1).ToString() + ", R0"));
                 }

@@ -178,7 +178,7 @@ namespace DiagramLib
             {
                 // The source value is always loaded into R0, which the store below writes into the
                 // target.
-                SourceObject.AddCodeLines(list, "R0", "Setvar", Panel, null, null);
+                SourceObject.AddCodeLines(list, "R0", "Setvar", Panel, (Panel.Parent as GraphDesignerTabPage).TheDesigner.HostDevice, cg);
             }
             else
             {

@@ -397,8 +397,7 @@ namespace DiagramLib
 
                 // The index advances only past elements that are not deleted. After a removal the
                 // same index is checked again, because the next item has shifted into it. Selected
-                // start and end blocks are skipped without advancing, so the loop relies on those
-                // blocks never being selected.
+                // start and end blocks are kept and skipped.
                 while (i < path.Items.Count)
                 {
                     DiagramElement el = path.Items[i];
@@ -468,6 +467,7 @@ namespace DiagramLib
                             // follows the shrinking diagram.
                             setSize();
                         }
+                        else i++;
                     }
                     else i++;
                 }
@@ -546,7 +546,8 @@ namespace DiagramLib
                 List<DiagramElement> copyPasteList = new List<DiagramElement>();
                 foreach (DiagramElement el in path.Items)
                 {
-                    if (el.State == ElementState.SELECTED)
+                    // Start and end blocks stay out, as the delete keeps them.
+                    if (el.State == ElementState.SELECTED && !(el is DeStart || el is DeEnd))
                     {
                         copyPasteList.Add(el);
                     }
@@ -1285,6 +1286,8 @@ namespace DiagramLib
                     {
                         if (el.State == ElementState.SELECTED) list.Add(el);
                     }
+                    // Mouse moves reaching this handler during the drag must not start a second one.
+                    dragBoxFromMouseDown = Rectangle.Empty;
                     DoDragDrop(list, DragDropEffects.Move);
                 }
             }
@@ -1521,7 +1524,6 @@ namespace DiagramLib
             DiagramPath path = FindPathAndIndex(firstElement, out index);
             if (path != null)
             {
-                dragList.Clear();
                 if (lastElement != null)
                 {
                     do
@@ -1529,6 +1531,8 @@ namespace DiagramLib
                         // Unlike cutElements, this only reads, so the index has to advance.
                         DiagramElement el = path.Items[index++];
                         dragList.Add(el);
+                        // A decision's branch path is taken whole (the decision is not in it).
+                        if (el is DeDecisionS) copyElementsToDragList((el as DeDecisionS).DestinationPath.Items[0], el);
                         if (el.Equals(lastElement))
                         {
                             break;
@@ -1670,6 +1674,8 @@ namespace DiagramLib
 
                             foreach (DiagramElement el in li)
                             {
+                                // An end block has been moved with its start; start and end blocks stay.
+                                if (el is DeDecisionEnd || el is DeLoopEnd || el is DeStart || el is DeEnd) continue;
                                 int rmIndex;
                                 DiagramPath rmPath = FindPathAndIndex(el, out rmIndex);
                                 if (rmPath != null)
@@ -1709,7 +1715,8 @@ namespace DiagramLib
                                         markerPosition = Point.Empty;
                                     }
                                 }
-                                // NEXT Element
+                                // NEXT Element: after this one, or after the end of its decision or loop
+                                FindPathAndIndex(el is DeDecisionS ? (el as DeDecisionS).DecisionEnd : el is DeLoopStart ? (el as DeLoopStart).LoopEnd : el, out index);
                                 index++;
                             }
                         }
@@ -1795,19 +1802,13 @@ namespace DiagramLib
                 // decision end is refused.
                 if (e.AllowedEffect == DragDropEffects.Move)
                 {
-                    if (e.Data.GetDataPresent(typeof(DeDecisionS)))
+                    if (e.Data.GetDataPresent(typeof(List<DiagramElement>)))
                     {
-                        DeDecisionS def = (DeDecisionS)e.Data.GetData(typeof(DeDecisionS));
-                        DeDecisionEnd del = def.DecisionEnd;
-                        if (dragList.Contains(el))
-                            e.Effect = DragDropEffects.None;
-                        else
-                            e.Effect = DragDropEffects.Move;
-                    }
-                    else if (e.Data.GetDataPresent(typeof(DeLoopStart)))
-                    {
-                        DeLoopStart dlf = (DeLoopStart)e.Data.GetData(typeof(DeLoopStart));
-                        DeLoopEnd dle = dlf.LoopEnd;
+                        // Refused over the dragged elements and the contents of dragged decisions
+                        // and loops.
+                        dragList.Clear();
+                        foreach (DiagramElement d in (List<DiagramElement>)e.Data.GetData(typeof(List<DiagramElement>)))
+                            copyElementsToDragList(d, d is DeDecisionS ? (DiagramElement)(d as DeDecisionS).DecisionEnd : d is DeLoopStart ? (d as DeLoopStart).LoopEnd : null);
                         if (dragList.Contains(el))
                             e.Effect = DragDropEffects.None;
                         else

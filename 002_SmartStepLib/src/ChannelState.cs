@@ -6,9 +6,10 @@ namespace SmartStepLib
     public class ChannelState
     {
         /// <summary>
-        /// true if the driver is ready for executing motion commands
+        /// true if the driver is ready for executing motion commands; a channel that has had no
+        /// motion command yet is not moving, so it starts ready
         /// </summary>
-        private bool _ready;
+        private bool _ready = true;
         /// <summary>
         /// true if last reference procedure was unsuccessfull
         /// </summary>
@@ -29,8 +30,8 @@ namespace SmartStepLib
              set { _ready = value; }
          }
          /// <summary>
-         /// Holds the outcome of the last reference procedure only; it is not cleared here when a
-         /// later one succeeds.
+         /// Holds the outcome of the last reference procedure only; the ready message of a later
+         /// run clears it.
          /// </summary>
          public bool ReferenceFailed
          {

@@ -226,6 +226,7 @@ namespace SmartStepLib
             {
                 case 0x80:
                     this.ChannelState[boardAddress, channel].Ready = true;
+                    this.ChannelState[boardAddress, channel].ReferenceFailed = false;
                     if (OnChannelReady != null)
                         OnChannelReady(channel + 1);
                     break;
@@ -2090,8 +2091,7 @@ namespace SmartStepLib
             ms_telegram.WriteByte((byte)5);
             ms_telegram.WriteByte((byte)253);
             ms_telegram.WriteByte(board);
-            // version is a byte, so version >> 8 is always 0.
-            ms_telegram.WriteByte((byte)(version >> 8));
+            ms_telegram.WriteByte(version);
 
             return WriteAndWaitForErrorcode(address, ms_telegram);
         }

@@ -70,16 +70,18 @@ namespace SmartStepLib.Tests
         public void Motion_DrivesMoveThePositionAndReportTheirChannelReady()
         {
             uint position;
-            Assert.Equal(enErrorCode.EC_OK, smartStep.DriveRelative(ADDR, 3, SmartStep.enDirection.RIGHT, 1000));
+            // a fresh channel is not moving, so its first drive goes out with its direction
+            Assert.Equal(enErrorCode.EC_OK, smartStep.SetPosition(ADDR, 3, 1000));
+            Assert.Equal(enErrorCode.EC_OK, smartStep.DriveRelative(ADDR, 3, SmartStep.enDirection.LEFT, 300));
             Assert.Equal(3, Next(ready));
             Assert.True(smartStep.IsReady(ADDR, 3));
             Assert.Equal(enErrorCode.EC_OK, smartStep.GetPosition(ADDR, 3, out position));
-            Assert.Equal(1000u, position);
-            // ready now, so the new direction goes out first
-            Assert.Equal(enErrorCode.EC_OK, smartStep.DriveRelative(ADDR, 3, SmartStep.enDirection.LEFT, 300));
+            Assert.Equal(700u, position);
+            // ready again, so the new direction goes out first
+            Assert.Equal(enErrorCode.EC_OK, smartStep.DriveRelative(ADDR, 3, SmartStep.enDirection.RIGHT, 1000));
             Assert.Equal(3, Next(ready));
             smartStep.GetPosition(ADDR, 3, out position);
-            Assert.Equal(700u, position);
+            Assert.Equal(1700u, position);
 
             Assert.Equal(enErrorCode.EC_OK, smartStep.DriveAbsolute(ADDR, 2, 5000));
             Assert.Equal(2, Next(ready));
@@ -121,6 +123,7 @@ namespace SmartStepLib.Tests
             smartStep.SetReferenceDrive(ADDR, 4, SmartStep.enReferenceDriveMode.REF_ENDSWITCH);
             smartStep.DriveAbsolute(ADDR, 4, 500);
             Assert.Equal(4, Next(ready));
+            Assert.False(smartStep.ReferenceDriveFailed(ADDR, 4));
             smartStep.ReadDriveStatus(ADDR, 4, out status);
             Assert.True(status.is_referenced);
 
@@ -142,9 +145,10 @@ namespace SmartStepLib.Tests
             uint serial;
             float temperature;
             MonitoringData monitoring;
-            Assert.Equal(enErrorCode.EC_OK, smartStep.WriteBoardRevision(ADDR, 3, 0));
+            Assert.Equal(enErrorCode.EC_OK, smartStep.WriteBoardRevision(ADDR, 3, 7));
             Assert.Equal(enErrorCode.EC_OK, smartStep.ReadBoardVersion(ADDR, out id));
             Assert.Equal(enBoardIdent.BACKPACKFLEXIO, id.BoardIdent);
+            Assert.Equal(7, id.SubVersion);
             Assert.Equal(enErrorCode.EC_OK, smartStep.WriteSN(ADDR, 4711, 0x87654321));
             Assert.Equal(enErrorCode.EC_INVALID_PARAMETER, smartStep.WriteSN(ADDR, 1, 0));
             Assert.Equal(enErrorCode.EC_OK, smartStep.ReadSerialNumber(ADDR, out serial));

@@ -212,6 +212,14 @@ namespace DiagramLib
             return clone;
         }
 
+        /// <summary>
+        /// A drive needs its device; one that was dropped and never set up has none.
+        /// </summary>
+        public override bool IsDefinitionOk()
+        {
+            return SelectedDevice != null;
+        }
+
         private void getDeviceInfoList()
         {
             GraphDesignerTabPage page = (GraphDesignerTabPage)Panel.Parent;

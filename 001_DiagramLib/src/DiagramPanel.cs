@@ -685,7 +685,7 @@ namespace DiagramLib
 
                     UndoRedoManager.Commit();
                 }
-                Invalidate();
+                setSize();
             }
         }
         /// <summary>

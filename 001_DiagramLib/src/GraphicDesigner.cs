@@ -37,8 +37,7 @@ namespace DiagramLib
         public GraphicDesigner()
         {
             InitializeComponent();
-            // Starts with no sheets; the global variable list is seeded with _comm_error if it is
-            // empty.
+            // Starts with no sheets; the global variable list is seeded with _comm_error.
             ClearProject();
         }
 
@@ -238,21 +237,19 @@ namespace DiagramLib
         }
 
         /// <summary>
-        /// Only the sheets are removed. Global variables survive, and _comm_error is added once,
-        /// when the list is empty.
+        /// The sheets and the global variables are removed; the list starts again with
+        /// _comm_error only.
         /// </summary>
         public void ClearProject()
         {
             // No selected sheet while the sheets are removed: Mono's tab control would look one up.
             tabControl1.SelectedIndex = -1;
             tabControl1.TabPages.Clear();
-            if (GlobalVariableList.Count == 0)
-            {
-                VariableOperand commError = new VariableOperand();
-                commError.SymbolName = "_comm_error";
-                commError.VarType = enVariableType.UNSIGNED_32;
-                GlobalVariableList.Add(commError);
-            }
+            GlobalVariableList.Clear();
+            VariableOperand commError = new VariableOperand();
+            commError.SymbolName = "_comm_error";
+            commError.VarType = enVariableType.UNSIGNED_32;
+            GlobalVariableList.Add(commError);
         }
 
         public void CreateNewProject()
@@ -261,19 +258,10 @@ namespace DiagramLib
             // back into the old one.
             using (DejaVu.UndoRedoManager.StartInvisible("Neues Diagramm"))
             {
-                tabControl1.SelectedIndex = -1;
-                tabControl1.TabPages.Clear();
+                ClearProject();
                 // The first page is created with false, unlike sheets added from the menu, which
                 // pass true.
                 tabControl1.TabPages.Add(new DiagramTabPage(false, this));
-
-                if (GlobalVariableList.Count == 0)
-                {
-                    VariableOperand commError = new VariableOperand();
-                    commError.SymbolName = "_comm_error";
-                    commError.VarType = enVariableType.UNSIGNED_32;
-                    GlobalVariableList.Add(commError);
-                }
                 DejaVu.UndoRedoManager.Commit();
             }
             DejaVu.UndoRedoManager.ClearHistory();
@@ -334,6 +322,7 @@ namespace DiagramLib
                 // Loading is committed and then the history is cleared, so the load itself cannot
                 // be undone.
                 DejaVu.UndoRedoManager.ClearHistory();
+                loadGlobalVariables(project);
             }
             catch (Exception ex)
             {
@@ -342,8 +331,8 @@ namespace DiagramLib
         }
 
         /// <summary>
-        /// Embedded format: sheets sit under "sheets" and globals under "globalvars". This overload
-        /// also understands state diagrams.
+        /// Embedded format: sheets sit under "sheets" and globals under "globalvars". The file
+        /// format keeps both directly under its "project" root.
         /// </summary>
         public void LoadProject(XmlNode graphDesignerNode)
         {
@@ -388,24 +377,29 @@ namespace DiagramLib
                     }
                 }
                 DejaVu.UndoRedoManager.ClearHistory();
-
-                // Globals are appended to the list that is already there, which still holds
-                // _comm_error from ClearProject, so loading twice adds every variable again.
-                XmlNode vars = graphDesignerNode["globalvars"];
-                if (vars != null)
-                {
-                    VariableOperand varOp;
-                    foreach (XmlNode var in vars)
-                    {
-                        varOp = new VariableOperand();
-                        varOp.ReadFromXmlNode(var);
-                        GlobalVariableList.Add(varOp);
-                    }
-                }
+                loadGlobalVariables(graphDesignerNode);
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Globals are appended to the list that ClearProject left with _comm_error only.
+        /// </summary>
+        private void loadGlobalVariables(XmlNode projectNode)
+        {
+            XmlNode vars = projectNode["globalvars"];
+            if (vars != null)
+            {
+                VariableOperand varOp;
+                foreach (XmlNode var in vars)
+                {
+                    varOp = new VariableOperand();
+                    varOp.ReadFromXmlNode(var);
+                    GlobalVariableList.Add(varOp);
+                }
             }
         }
 
@@ -425,6 +419,7 @@ namespace DiagramLib
                 {
                     tp.SaveToXml(writer);
                 }
+                saveGlobalVariables(writer);
 
                 writer.WriteEndElement();
 
@@ -451,18 +446,7 @@ namespace DiagramLib
                 }
                 writer.WriteEndElement();
 
-                writer.WriteStartElement("globalvars");
-                foreach (VariableOperand varOp in GlobalVariableList)
-                {
-                    // _comm_error is left out because ClearProject recreates it on every load.
-                    if (varOp.SymbolName != "_comm_error")
-                    {
-                        writer.WriteStartElement("var");
-                        varOp.WriteToXml(writer);
-                        writer.WriteEndElement();
-                    }
-                }
-                writer.WriteEndElement();
+                saveGlobalVariables(writer);
 
                 writer.WriteEndElement();
 
@@ -471,6 +455,22 @@ namespace DiagramLib
             {
                 MessageBox.Show(ex.Message);
             }
+        }
+
+        private void saveGlobalVariables(XmlWriter writer)
+        {
+            writer.WriteStartElement("globalvars");
+            foreach (VariableOperand varOp in GlobalVariableList)
+            {
+                // _comm_error is left out because ClearProject recreates it on every load.
+                if (varOp.SymbolName != "_comm_error")
+                {
+                    writer.WriteStartElement("var");
+                    varOp.WriteToXml(writer);
+                    writer.WriteEndElement();
+                }
+            }
+            writer.WriteEndElement();
         }
 
         private void umbenennenToolStripMenuItem_Click(object sender, EventArgs e)

@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text;
-using System.Text.RegularExpressions;
-using System.Xml;
 using DejaVu;
 using DiagramLib;
 using Xunit;
+using static DiagramLib.Tests.DesignerHelpers;
 
 namespace DiagramLib.Tests
 {
@@ -23,26 +19,13 @@ namespace DiagramLib.Tests
         private static readonly SmartStepDeviceInfo host = new SmartStepDeviceInfo { Name = "SmartStep", Address = 1 };
         private static readonly SmartStepDeviceInfo remote = new SmartStepDeviceInfo { Name = "Achse2", Address = 2 };
 
-        private static GraphicDesigner NewDesigner()
-        {
-            GraphicDesigner designer = new GraphicDesigner();
-            designer.HostDevice = host;
-            designer.GetDevices = () => new List<SmartStepDeviceInfo> { host, remote };
-            return designer;
-        }
-
-        private static DiagramPanel MainPanel(GraphicDesigner designer)
-        {
-            return ((DiagramTabPage)designer.GetTabPages()[0]).GetDiagramPanel();
-        }
-
         /// <summary>
         /// New project, element inserted after Start and set up, each in one undo command as the
         /// toolbox drop and the element's ShowDialog do.
         /// </summary>
         private static GraphicDesigner DesignerWith<T>(Func<DiagramPanel, T> create, Action<T> setUp) where T : DiagramElement
         {
-            GraphicDesigner designer = NewDesigner();
+            GraphicDesigner designer = NewDesigner(host, remote);
             designer.CreateNewProject();
             DiagramPanel panel = MainPanel(designer);
             T element = create(panel);
@@ -59,46 +42,9 @@ namespace DiagramLib.Tests
             return designer;
         }
 
-        private static GraphicDesigner SaveAndLoad(GraphicDesigner designer)
-        {
-            StringBuilder sb = new StringBuilder();
-            using (XmlWriter writer = XmlWriter.Create(sb))
-            {
-                designer.SaveProject(writer);
-            }
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(sb.ToString());
-
-            GraphicDesigner loaded = NewDesigner();
-            loaded.LoadProject(doc.DocumentElement);
-            loaded.ProjectLoadComplete();
-            return loaded;
-        }
-
         private static DiagramElement Loaded(GraphicDesigner designer, Type type)
         {
             return MainPanel(designer).DiagramPaths[0].Items.Single(e => e.GetType() == type);
-        }
-
-        /// <summary>
-        /// Compiles as the host does; blanks are folded to one and cut at line ends.
-        /// </summary>
-        private static string Compile(GraphicDesigner designer)
-        {
-            List<string> messages = new List<string>();
-            designer.OnMessageOut += (m, c, i) => messages.Add(m);
-            string file = Path.GetTempFileName();
-            try
-            {
-                CodeGenerator.enCGErrorCodes err = designer.Compile(file, enCompileMode.Debug);
-                Assert.True(err == CodeGenerator.enCGErrorCodes.CG_NO_ERROR, err + ": " + string.Join("; ", messages));
-                string text = Regex.Replace(File.ReadAllText(file).Replace("\r\n", "\n"), "[ \t]+", " ");
-                return text.Replace(" \n", "\n");
-            }
-            finally
-            {
-                File.Delete(file);
-            }
         }
 
         [Fact]
@@ -147,6 +93,24 @@ namespace DiagramLib.Tests
                 + @" MOVI.L R0, 0\n JUMP (lbl_\d+)\n\1 MOVI.L R0, 1\n\3 ST.L _comm_error, R0\n", code);
             Assert.Contains("\n_utils_delay\n", code);
             Assert.DoesNotContain("DRVTOA", code);
+        }
+
+        [Fact]
+        public void Drive_WithNoDeviceChosen_IsReportedIncomplete()
+        {
+            GraphicDesigner designer = DesignerWith(p => new DeDrive(p), d => { });
+            List<string> messages = new List<string>();
+            designer.OnMessageOut += (m, c, i) => messages.Add(m);
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                Assert.Equal(CodeGenerator.enCGErrorCodes.CG_PARAMETERINCOMPLETE, designer.Compile(file, enCompileMode.Debug));
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
+            Assert.Contains(messages, m => m.StartsWith("Parameter unvollständig (Objekt:DiagramLib.DeDrive"));
         }
 
         [Fact]

@@ -1,15 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Text.RegularExpressions;
-using System.Xml;
 using DejaVu;
 using DiagramLib;
 using DiagramLib.AdditionalControls;
 using Xunit;
+using static DiagramLib.Tests.DesignerHelpers;
 
 namespace DiagramLib.Tests
 {
@@ -18,22 +16,10 @@ namespace DiagramLib.Tests
     /// settings the way its dialog hands them over on OK, saved and loaded as the host does
     /// (GraphicDesigner.SaveProject / LoadProject / ProjectLoadComplete) and compiled.
     /// </summary>
+    [Collection("UndoRedoManager")]
     public class FlowchartElementTests
     {
         private static readonly SmartStepDeviceInfo host = new SmartStepDeviceInfo { Name = "SmartStep", Address = 1 };
-
-        private static GraphicDesigner NewDesigner()
-        {
-            GraphicDesigner designer = new GraphicDesigner();
-            designer.HostDevice = host;
-            designer.GetDevices = () => new List<SmartStepDeviceInfo> { host };
-            return designer;
-        }
-
-        private static DiagramPanel MainPanel(GraphicDesigner designer)
-        {
-            return ((DiagramTabPage)designer.GetTabPages()[0]).GetDiagramPanel();
-        }
 
         /// <summary>
         /// A new project with the element built by create inserted after Start, in one undo
@@ -41,7 +27,7 @@ namespace DiagramLib.Tests
         /// </summary>
         private static GraphicDesigner DesignerWith(Func<DiagramPanel, DiagramElement> create, out DiagramElement element)
         {
-            GraphicDesigner designer = NewDesigner();
+            GraphicDesigner designer = NewDesigner(host);
             designer.CreateNewProject();
             DiagramPanel panel = MainPanel(designer);
             element = create(panel);
@@ -69,47 +55,9 @@ namespace DiagramLib.Tests
             }
         }
 
-        private static GraphicDesigner SaveAndLoad(GraphicDesigner designer)
-        {
-            StringBuilder sb = new StringBuilder();
-            using (XmlWriter writer = XmlWriter.Create(sb))
-            {
-                designer.SaveProject(writer);
-            }
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(sb.ToString());
-
-            GraphicDesigner loaded = NewDesigner();
-            loaded.LoadProject(doc.DocumentElement);
-            loaded.ProjectLoadComplete();
-            return loaded;
-        }
-
         private static T Loaded<T>(GraphicDesigner designer)
         {
             return MainPanel(designer).DiagramPaths[0].Items.OfType<T>().Single();
-        }
-
-        /// <summary>
-        /// Compiles as the host does and returns the assembler text with "\n" line ends, runs of
-        /// blanks folded to one and no blank at a line's end, so columns do not matter.
-        /// </summary>
-        private static string Compile(GraphicDesigner designer)
-        {
-            List<string> messages = new List<string>();
-            designer.OnMessageOut += (m, c, i) => messages.Add(m);
-            string file = Path.GetTempFileName();
-            try
-            {
-                CodeGenerator.enCGErrorCodes err = designer.Compile(file, enCompileMode.Debug);
-                Assert.True(err == CodeGenerator.enCGErrorCodes.CG_NO_ERROR, err + ": " + string.Join("; ", messages));
-                string text = Regex.Replace(File.ReadAllText(file).Replace("\r\n", "\n"), "[ \t]+", " ");
-                return text.Replace(" \n", "\n");
-            }
-            finally
-            {
-                File.Delete(file);
-            }
         }
 
         private static VariableOperand Var(string name)
@@ -208,6 +156,25 @@ namespace DiagramLib.Tests
         }
 
         [Fact]
+        public void Decision_LoadedUnset_OpensItsDialogAndTakesTheChosenCondition()
+        {
+            DiagramElement el;
+            GraphicDesigner loaded = SaveAndLoad(DesignerWith(p => new DeDecisionS(p), out el));
+            DeDecisionS d = Loaded<DeDecisionS>(loaded);
+            Assert.Null(d.Expression.Source);
+
+            DigitalInputOperand in2 = new DigitalInputOperand { Input = enDigitalInput.INPUT_2, SymbolName = "In2" };
+            AnswerDialog<Dialoge.DialogDecisionProperties>(dialog =>
+            {
+                dialog.Expression.Source = in2;
+                dialog.Expression.Operand2 = Const(1);
+            }, System.Windows.Forms.DialogResult.OK);
+            Assert.Equal(System.Windows.Forms.DialogResult.OK, d.ShowDialog((GraphDesignerTabPage)MainPanel(loaded).Parent));
+            Assert.Same(in2, d.Expression.Source);
+            Assert.Contains(" IN R0, 2 // DecisionS\n MOVI.L R1, 1\n", Compile(loaded));
+        }
+
+        [Fact]
         public void WaitFor_LoopsUntilTheOperandsAreEqual()
         {
             DiagramElement el;
@@ -270,7 +237,7 @@ namespace DiagramLib.Tests
         [Fact]
         public void TextField_KeepsTextAndPlaceAndAddsNoCode()
         {
-            GraphicDesigner designer = NewDesigner();
+            GraphicDesigner designer = NewDesigner(host);
             designer.CreateNewProject();
             MainPanel(designer).MiscElementsList.Add(new PanelTextBox { Text = "Hinweis: Achse 1", Location = new System.Drawing.Point(40, 300) });
 

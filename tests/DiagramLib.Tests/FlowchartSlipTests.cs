@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using DejaVu;
 using Xunit;
+using static DiagramLib.Tests.DesignerHelpers;
 
 namespace DiagramLib.Tests
 {
@@ -47,6 +48,14 @@ namespace DiagramLib.Tests
         {
             MouseEventArgs e = new MouseEventArgs(button, 1, el.Location.X + el.Size.Width / 2, el.Location.Y + el.Size.Height / 2, 0);
             typeof(DiagramPanel).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { e });
+        }
+
+        /// <summary>
+        /// Clicks an entry of the element menu that the last right click opened.
+        /// </summary>
+        private static void Click(DiagramPanel panel, string entry)
+        {
+            panel.ContextMenu.MenuItems.Cast<MenuItem>().Single(m => m.Text == entry).PerformClick();
         }
 
         /// <summary>
@@ -101,23 +110,11 @@ namespace DiagramLib.Tests
                 });
                 designer.GlobalVariableList.Add(new VariableOperand { SymbolName = "ready", VarType = enVariableType.UNSIGNED_32 });
 
-                List<string> messages = new List<string>();
-                designer.OnMessageOut += (m, c, i) => messages.Add(m);
-                string file = Path.GetTempFileName();
-                try
-                {
-                    CodeGenerator.enCGErrorCodes err = designer.Compile(file, enCompileMode.Debug);
-                    Assert.True(err == CodeGenerator.enCGErrorCodes.CG_NO_ERROR, err + ": " + string.Join("; ", messages));
-                    string code = Regex.Replace(File.ReadAllText(file).Replace("\r\n", "\n"), "[ \t]+", " ").Replace(" \n", "\n");
-                    Assert.Contains(" LDSTAT 1, R0, 1 // Setvar\n ST.L ready, R0\n", code);
-                    Assert.Contains(" LDSTAT 1, R0, 1 // SetOutput\n OUT 1, R0\n", code);
-                    Assert.Contains(" LDSTAT 1, R0, 1 // Delay\n CALL _utils_delay\n", code);
-                    Assert.Contains(" LDSTAT 1, R0, 1 // LoopEnd\n", code);
-                }
-                finally
-                {
-                    File.Delete(file);
-                }
+                string code = Compile(designer);
+                Assert.Contains(" LDSTAT 1, R0, 1 // Setvar\n ST.L ready, R0\n", code);
+                Assert.Contains(" LDSTAT 1, R0, 1 // SetOutput\n OUT 1, R0\n", code);
+                Assert.Contains(" LDSTAT 1, R0, 1 // Delay\n CALL _utils_delay\n", code);
+                Assert.Contains(" LDSTAT 1, R0, 1 // LoopEnd\n", code);
             }
         }
 
@@ -158,15 +155,42 @@ namespace DiagramLib.Tests
 
                 Press(panel, setVar, MouseButtons.Right);
                 start.State = ElementState.SELECTED;
-                panel.ContextMenu.MenuItems.Cast<MenuItem>().Single(m => m.Text == "ausschneiden").PerformClick();
+                Click(panel, "ausschneiden");
                 // Right click on Start offers only "einfügen", which pastes behind it.
                 Press(panel, start, MouseButtons.Right);
-                panel.ContextMenu.MenuItems.Cast<MenuItem>().Single(m => m.Text == "einfügen").PerformClick();
+                Click(panel, "einfügen");
 
                 Assert.Equal(3, main.Count);
                 Assert.Same(start, main[0]);
                 Assert.IsType<DeSetVar>(main[1]);
                 Assert.Same(end, main[2]);
+            }
+        }
+
+        [Fact]
+        public void PastedElements_CanBeScrolledTo()
+        {
+            using (DropTestHost host = new DropTestHost())
+            {
+                DiagramPanel panel = host.Panel;
+                IList<DiagramElement> main = panel.DiagramPaths[0].Items;
+                DropBefore(host, typeof(DeSetVar), main[1]);
+                Press(panel, main[1], MouseButtons.Right);
+                Click(panel, "kopieren");
+                VScrollBar bar = panel.Controls.OfType<VScrollBar>().Single();
+                Assert.False(bar.Visible);
+
+                // "einfügen" after the last element before End, until the sheet is taller than the window.
+                while (main.Count < 14)
+                {
+                    panel.Refresh();
+                    Press(panel, main[main.Count - 2], MouseButtons.Right);
+                    Click(panel, "einfügen");
+                }
+                panel.Refresh();
+                DiagramElement end = main[main.Count - 1];
+                Assert.True(bar.Visible);
+                Assert.True(end.Location.Y + end.Size.Height <= panel.Height + bar.Maximum, "End lies below the scroll range");
             }
         }
 

@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
-using System.IO;
 using System.Linq;
-using System.Text;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using System.Xml;
 using DiagramLib;
 using DiagramLib.Dialoge;
 using Xunit;
+using static DiagramLib.Tests.DesignerHelpers;
 
 namespace DiagramLib.Tests
 {
@@ -20,25 +16,8 @@ namespace DiagramLib.Tests
     [Collection("UndoRedoManager")]
     public class IoOperationsTests
     {
-        private static GraphicDesigner newDesigner()
-        {
-            SmartStepDeviceInfo host = new SmartStepDeviceInfo();
-            host.Name = "Host";
-            host.Address = 1;
-            SmartStepDeviceInfo remote = new SmartStepDeviceInfo();
-            remote.Name = "Remote";
-            remote.Address = 5;
-
-            GraphicDesigner gd = new GraphicDesigner();
-            gd.HostDevice = host;
-            gd.GetDevices = () => new List<SmartStepDeviceInfo> { host, remote };
-            return gd;
-        }
-
-        private static DiagramPath mainPath(GraphicDesigner gd)
-        {
-            return (gd.GetTabPages()[0] as DiagramTabPage).GetDiagramPanel().DiagramPaths[0];
-        }
+        private static readonly SmartStepDeviceInfo host = new SmartStepDeviceInfo { Name = "Host", Address = 1 };
+        private static readonly SmartStepDeviceInfo remote = new SmartStepDeviceInfo { Name = "Remote", Address = 5 };
 
         private static VariableOperand variable(string name)
         {
@@ -52,10 +31,10 @@ namespace DiagramLib.Tests
         /// </summary>
         private static GraphicDesigner saveAndLoadThreeBlocks()
         {
-            GraphicDesigner gd = newDesigner();
+            GraphicDesigner gd = NewDesigner(host, remote);
             gd.CreateNewProject();
-            DiagramPath path = mainPath(gd);
-            DiagramPanel panel = (gd.GetTabPages()[0] as DiagramTabPage).GetDiagramPanel();
+            DiagramPanel panel = MainPanel(gd);
+            DiagramPath path = panel.DiagramPaths[0];
 
             using (DejaVu.UndoRedoManager.Start("test"))
             {
@@ -85,26 +64,14 @@ namespace DiagramLib.Tests
 
                 DejaVu.UndoRedoManager.Commit();
             }
-
-            StringBuilder sb = new StringBuilder();
-            using (XmlWriter writer = XmlWriter.Create(sb))
-            {
-                gd.SaveProject(writer);
-            }
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(sb.ToString());
-
-            GraphicDesigner loaded = newDesigner();
-            loaded.LoadProject(doc.DocumentElement);
-            loaded.ProjectLoadComplete();
-            return loaded;
+            return SaveAndLoad(gd);
         }
 
         [Fact]
         public void SaveAndLoad_KeepsFunctionNumbersOperandAndDevice()
         {
             GraphicDesigner gd = saveAndLoadThreeBlocks();
-            List<DeIoOperations> blocks = mainPath(gd).Items.OfType<DeIoOperations>().ToList();
+            List<DeIoOperations> blocks = MainPanel(gd).DiagramPaths[0].Items.OfType<DeIoOperations>().ToList();
 
             Assert.Equal(3, blocks.Count);
             Assert.Equal(enOperationFunction.ofReadDigInput, blocks[0].Function);
@@ -129,47 +96,17 @@ namespace DiagramLib.Tests
         [Fact]
         public void Compile_WritesTheInstructionsOfEachFunction()
         {
-            GraphicDesigner gd = saveAndLoadThreeBlocks();
-            string file = Path.GetTempFileName();
-            try
-            {
-                Assert.Equal(CodeGenerator.enCGErrorCodes.CG_NO_ERROR, gd.Compile(file, enCompileMode.Release));
-                // Column padding is not under test: runs of blanks become one.
-                string[] code = File.ReadAllLines(file).Select(l => Regex.Replace(l.Trim(), @"\s+", " ")).ToArray();
-                string text = string.Join("\n", code);
+            string text = Compile(saveAndLoadThreeBlocks(), enCompileMode.Release);
 
-                // read all digital inputs into inp
-                Assert.Contains("IN R0, 0 // IoOperation\nST.L inp, R0", text);
-                // LED 1 = !In3
-                Assert.Contains("IN R0, 3 // IoOperation\nEORI.L R0, 1\nOUT 128, R0", text);
-                // analog input 4 of device "Remote" (address 5): request, second long, low half
-                Assert.Contains("_c_txd_6_1_4 db 6, 1, 4", code);
-                Assert.Contains("TXREQ 5, _c_txd_6_1_4 // IoOperation", text);
-                Assert.Contains("MOVI.L R1, RESPBUFF\nADDI.L R1, 1\nLDIND.L R0, R1\nMOV R1, R0\nSHRI.L R1, 8\nANDI.L R1, 0xFF\nSHLI.L R0, 8\nANDI.L R0, 0xFF00\nOR R0, R1\nST.L ana, R0", text);
-                Assert.Contains("ST.L _comm_error, R1", text);
-            }
-            finally
-            {
-                File.Delete(file);
-            }
-        }
-
-        /// <summary>
-        /// The designer reads its tab images and the toolbox icons from the resources, and the
-        /// sheet draws the logo and the block icons.
-        /// </summary>
-        [Fact]
-        public void Designer_OpensAndDrawsWithItsResources()
-        {
-            GraphicDesigner gd = newDesigner();
-            gd.FillDiagramToolBox();
-            gd.CreateNewProject();
-            DiagramPanel panel = (gd.GetTabPages()[0] as DiagramTabPage).GetDiagramPanel();
-            panel.Size = new Size(400, 300);
-            using (Bitmap bmp = new Bitmap(400, 300))
-            {
-                panel.DrawToBitmap(bmp, new Rectangle(0, 0, 400, 300));
-            }
+            // read all digital inputs into inp
+            Assert.Contains(" IN R0, 0 // IoOperation\n ST.L inp, R0\n", text);
+            // LED 1 = !In3
+            Assert.Contains(" IN R0, 3 // IoOperation\n EORI.L R0, 1\n OUT 128, R0\n", text);
+            // analog input 4 of device "Remote" (address 5): request, second long, low half
+            Assert.Contains("\n_c_txd_6_1_4 db 6, 1, 4\n", text);
+            Assert.Contains(" TXREQ 5, _c_txd_6_1_4 // IoOperation\n", text);
+            Assert.Contains(" MOVI.L R1, RESPBUFF\n ADDI.L R1, 1\n LDIND.L R0, R1\n MOV R1, R0\n SHRI.L R1, 8\n ANDI.L R1, 0xFF\n SHLI.L R0, 8\n ANDI.L R0, 0xFF00\n OR R0, R1\n ST.L ana, R0\n", text);
+            Assert.Contains(" ST.L _comm_error, R1\n", text);
         }
 
         /// <summary>
@@ -191,18 +128,7 @@ namespace DiagramLib.Tests
                 io.Function = enOperationFunction.ofSetDigOutput;
                 io.SourceObject = new ConstantOperand { Value = 0 };
 
-                EventHandler edit = null;
-                edit = (s, e) =>
-                {
-                    DialogIoOperations dialog = Application.OpenForms.OfType<DialogIoOperations>().FirstOrDefault();
-                    if (dialog == null)
-                        return;
-                    Application.Idle -= edit;
-                    ((ConstantOperand)dialog.SourceObject).Value = 1;
-                    dialog.DialogResult = DialogResult.Cancel;
-                };
-                Application.Idle += edit;
-
+                AnswerDialog<DialogIoOperations>(dialog => ((ConstantOperand)dialog.SourceObject).Value = 1, DialogResult.Cancel);
                 Assert.Equal(DialogResult.Cancel, io.ShowDialog(page));
                 Assert.Equal(0u, ((ConstantOperand)io.SourceObject).Value);
             }

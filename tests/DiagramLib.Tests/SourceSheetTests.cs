@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using Xunit;
+using static DiagramLib.Tests.DesignerHelpers;
 
 namespace DiagramLib.Tests
 {
@@ -37,18 +38,6 @@ namespace DiagramLib.Tests
                 sb.Append("<line>").Append(System.Security.SecurityElement.Escape(line)).Append("</line>");
             sb.Append("</lines></sheet></sheets><globalvars /></graphicdesigner>");
 
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(sb.ToString());
-            return doc.DocumentElement;
-        }
-
-        private static XmlElement Save(GraphicDesigner gd)
-        {
-            StringBuilder sb = new StringBuilder();
-            using (XmlWriter writer = XmlWriter.Create(sb))
-            {
-                gd.SaveProject(writer);
-            }
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(sb.ToString());
             return doc.DocumentElement;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
@@ -48,7 +50,10 @@ namespace DiagramLib.Tests
             CallProtected("OnDragDrop", new DragEventArgs(data, 0, screen.X, screen.Y, effects, effects));
         }
 
-        private HostToolbox.HostItem FindToolboxItem(Type elementType)
+        /// <summary>
+        /// The items of every category of the designer's toolbox.
+        /// </summary>
+        public IEnumerable<HostToolbox.HostItem> ToolboxItems()
         {
             HostToolbox toolbox = (HostToolbox)typeof(GraphicDesigner)
                 .GetField("demoToolbox2", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_designer);
@@ -56,10 +61,18 @@ namespace DiagramLib.Tests
             {
                 foreach (Toolbox.Item item in tab.Items)
                 {
-                    HostToolbox.HostItem hostItem = item as HostToolbox.HostItem;
-                    if (hostItem != null && hostItem.ToolboxItem.TypeName == elementType.FullName)
-                        return hostItem;
+                    if (item is HostToolbox.HostItem)
+                        yield return (HostToolbox.HostItem)item;
                 }
+            }
+        }
+
+        private HostToolbox.HostItem FindToolboxItem(Type elementType)
+        {
+            foreach (HostToolbox.HostItem hostItem in ToolboxItems())
+            {
+                if (hostItem.ToolboxItem.TypeName == elementType.FullName)
+                    return hostItem;
             }
             throw new InvalidOperationException(elementType.FullName + " is not in the toolbox");
         }
@@ -93,6 +106,24 @@ namespace DiagramLib.Tests
                 Assert.IsType<DeStart>(main.Items[0]);
                 Assert.IsType<DeSetVar>(main.Items[1]);
                 Assert.Same(end, main.Items[2]);
+            }
+        }
+
+        /// <summary>
+        /// The toolbox icons and the sheet's logo come from the designer's resources; drawing a
+        /// missing image throws.
+        /// </summary>
+        [Fact]
+        public void Designer_ShowsItsToolboxIconsAndDrawsTheSheetFromItsResources()
+        {
+            using (DropTestHost host = new DropTestHost())
+            {
+                Assert.Equal(17, host.ToolboxItems().Count());
+                Assert.All(host.ToolboxItems(), item => Assert.NotNull(item.ToolboxItem.Bitmap));
+                using (Bitmap bmp = new Bitmap(host.Panel.Width, host.Panel.Height))
+                {
+                    host.Panel.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+                }
             }
         }
     }

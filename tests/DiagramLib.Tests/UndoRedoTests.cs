@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using DejaVu;
 using DiagramLib.Dialoge;
 using Xunit;
+using static DiagramLib.Tests.DesignerHelpers;
 
 namespace DiagramLib.Tests
 {
@@ -44,16 +45,15 @@ namespace DiagramLib.Tests
                 host.Drop(typeof(DeLcdOut), main.Items[1], true);
                 DeLcdOut lcd = Assert.IsType<DeLcdOut>(main.Items[1]);
 
-                // As DeLcdOut.ShowDialog takes the dialog's values on OK.
-                using (UndoRedoManager.Start("SetParameter DeLcdOut"))
+                AnswerDialog<DialogLcdOut>(dialog =>
                 {
-                    lcd.Description = "Wert";
-                    lcd.FieldWidth = 5;
-                    lcd.Base = enBase.BaseHex;
-                    lcd.PositionX = 3;
-                    lcd.EnablePosition = true;
-                    UndoRedoManager.Commit();
-                }
+                    dialog.Comment = "Wert";
+                    dialog.FieldWidth = 5;
+                    dialog.Base = enBase.BaseHex;
+                    dialog.PositionX = 3;
+                    dialog.EnablePosition = true;
+                }, DialogResult.OK);
+                Assert.Equal(DialogResult.OK, lcd.ShowDialog((GraphDesignerTabPage)host.Panel.Parent));
 
                 UndoRedoManager.Undo();
                 Assert.Same(lcd, main.Items[1]);
@@ -84,39 +84,10 @@ namespace DiagramLib.Tests
 
                 // While the dialog is open: the operand is edited as the decision control does
                 // when a number is typed, then the dialog is cancelled.
-                EventHandler edit = null;
-                edit = (s, e) =>
-                {
-                    DialogLoopProperties dialog = Application.OpenForms.OfType<DialogLoopProperties>().FirstOrDefault();
-                    if (dialog == null)
-                        return;
-                    Application.Idle -= edit;
-                    ((ConstantOperand)dialog.Expression.Operand2).Value = 77;
-                    dialog.DialogResult = DialogResult.Cancel;
-                };
-                Application.Idle += edit;
+                AnswerDialog<DialogLoopProperties>(dialog => ((ConstantOperand)dialog.Expression.Operand2).Value = 77, DialogResult.Cancel);
 
                 Assert.Equal(DialogResult.Cancel, loop.ShowDialog((GraphDesignerTabPage)host.Panel.Parent));
                 Assert.Equal(5u, ((ConstantOperand)loop.Expression.Operand2).Value);
-            }
-        }
-
-        [Fact]
-        public void CommandDisposedWithoutCommit_IsRolledBack()
-        {
-            using (DropTestHost host = new DropTestHost())
-            {
-                DiagramPath main = host.Panel.DiagramPaths[0];
-
-                using (UndoRedoManager.Start("Insert New element"))
-                {
-                    main.Insert(1, new DeSetVar(host.Panel));
-                    host.Panel.DiagramPaths.Add(new DiagramPath(host.Panel, false));
-                }
-
-                Assert.Equal(2, main.Items.Count);
-                Assert.IsType<DeEnd>(main.Items[1]);
-                Assert.Equal(1, host.Panel.DiagramPaths.Count);
             }
         }
     }

@@ -212,13 +212,7 @@ namespace DiagramLib
             newDialog.NumberOfLoops = NumberOfLoops;
             // The dialog edits the expression it is given in place, so it gets a copy: Cancel then
             // leaves the element as it was, and OK hands a new expression to the undo command.
-            DecisionExpression expression = new DecisionExpression();
-            expression.Operator = Expression.Operator;
-            if (Expression.Source != null)
-                expression.Source = (DecisionOperandBase)Expression.Source.Clone();
-            if (Expression.Operand2 != null)
-                expression.Operand2 = (DecisionOperandBase)Expression.Operand2.Clone();
-            newDialog.Expression = expression;
+            newDialog.Expression = Expression.CopyForDialog();
             newDialog.CommentStart = DescriptionStart;
             newDialog.CommentEnd = DescriptionEnd;
             getDeviceInfoList();

@@ -188,6 +188,19 @@ namespace DiagramLib
             return p;
         }
 
+        /// <summary>
+        /// A copy for a dialog to edit, so Cancel leaves this expression as it was. Unlike Clone,
+        /// an operand that is missing, as in a loaded expression that was never set, stays missing.
+        /// </summary>
+        public DecisionExpression CopyForDialog()
+        {
+            DecisionExpression p = new DecisionExpression();
+            p.Source = this.Source != null ? (DecisionOperandBase)this.Source.Clone() : null;
+            p.Operator = this.Operator;
+            p.Operand2 = this.Operand2 != null ? (DecisionOperandBase)this.Operand2.Clone() : null;
+            return p;
+        }
+
         #endregion Public Methods and Operators
     }
 }

@@ -20,24 +20,12 @@ namespace DiagramLib.Dialoge
 
         /// <summary>
         /// The decision control edits its expression in place, so it gets a copy: the element's
-        /// own expression stays untouched until the caller takes the result on OK. A loaded
-        /// expression that was never set has no operands, so they are copied where present.
+        /// own expression stays untouched until the caller takes the result on OK.
         /// </summary>
         public DecisionExpression Expression
         {
             get { return decisionControl1.DecExpression; }
-            set
-            {
-                DecisionExpression copy = null;
-                if (value != null)
-                {
-                    copy = new DecisionExpression();
-                    copy.Source = value.Source != null ? (DecisionOperandBase)value.Source.Clone() : null;
-                    copy.Operator = value.Operator;
-                    copy.Operand2 = value.Operand2 != null ? (DecisionOperandBase)value.Operand2.Clone() : null;
-                }
-                decisionControl1.DecExpression = copy;
-            }
+            set { decisionControl1.DecExpression = value != null ? value.CopyForDialog() : null; }
         }
 
         public string Comment

@@ -30,10 +30,7 @@ namespace DiagramLib.StateDiagram.Dialoge
             set
             {
                 // The dialog edits a copy, so Abbrechen leaves the transition's condition as it was.
-                _expression = new DecisionExpression();
-                _expression.Source = value.Source != null ? (DecisionOperandBase)value.Source.Clone() : null;
-                _expression.Operator = value.Operator;
-                _expression.Operand2 = value.Operand2 != null ? (DecisionOperandBase)value.Operand2.Clone() : null;
+                _expression = value.CopyForDialog();
                 decisionControl1.DecExpression = _expression;
             }
         }

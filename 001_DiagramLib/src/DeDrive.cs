@@ -204,9 +204,10 @@ namespace DiagramLib
             clone.WaitUntilDriveReady = this.WaitUntilDriveReady;
             clone.ModeRefDrive = this.ModeRefDrive;
             clone.SetDriveCurrentEnable = this.SetDriveCurrentEnable;
-            // This assignment triggers setExternIoFlag, so the source element must already have a
-            // device.
-            clone.SelectedDevice = this.SelectedDevice;
+            // This assignment triggers setExternIoFlag, which needs a device, so a drive whose
+            // device was never chosen gives a copy without one.
+            if (this.SelectedDevice != null)
+                clone.SelectedDevice = this.SelectedDevice;
             clone.SelectedChannel = this.SelectedChannel;
 
             return clone;

@@ -212,7 +212,7 @@ namespace DiagramLib
             newDialog.NumberOfLoops = NumberOfLoops;
             // The dialog edits the expression it is given in place, so it gets a copy: Cancel then
             // leaves the element as it was, and OK hands a new expression to the undo command.
-            newDialog.Expression = Expression.CopyForDialog();
+            newDialog.Expression = (DecisionExpression)Expression.Clone();
             newDialog.CommentStart = DescriptionStart;
             newDialog.CommentEnd = DescriptionEnd;
             getDeviceInfoList();

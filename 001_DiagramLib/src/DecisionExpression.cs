@@ -180,21 +180,8 @@ namespace DiagramLib
         public virtual object Clone()
         {
             DecisionExpression p = new DecisionExpression();
-            // Both operands must be set, since a null Source or Operand2 makes the Clone call
-            // throw.
-            p.Source = (DecisionOperandBase)this.Source.Clone();
-            p.Operator = this.Operator;
-            p.Operand2 = (DecisionOperandBase)this.Operand2.Clone();
-            return p;
-        }
-
-        /// <summary>
-        /// A copy for a dialog to edit, so Cancel leaves this expression as it was. Unlike Clone,
-        /// an operand that is missing, as in a loaded expression that was never set, stays missing.
-        /// </summary>
-        public DecisionExpression CopyForDialog()
-        {
-            DecisionExpression p = new DecisionExpression();
+            // An operand that is missing, as in a loaded expression that was never set, stays
+            // missing in the copy.
             p.Source = this.Source != null ? (DecisionOperandBase)this.Source.Clone() : null;
             p.Operator = this.Operator;
             p.Operand2 = this.Operand2 != null ? (DecisionOperandBase)this.Operand2.Clone() : null;

@@ -195,6 +195,36 @@ namespace DiagramLib.Tests
         }
 
         [Fact]
+        public void LoadedUnsetDecisionAndUnsetDrive_PasteAsUnsetCopies()
+        {
+            using (DropTestHost host = new DropTestHost())
+            {
+                GraphicDesigner designer = ((GraphDesignerTabPage)host.Panel.Parent).TheDesigner;
+                designer.HostDevice = board;
+                designer.GetDevices = () => new List<SmartStepDeviceInfo> { board };
+                IList<DiagramElement> main = host.Panel.DiagramPaths[0].Items;
+                DropBefore(host, typeof(DeDecisionS), main[1]);
+                // Speichern and Öffnen, as the program does it, then a new Antrieb on End.
+                designer.LoadProject(Save(designer));
+                designer.ProjectLoadComplete();
+                DiagramPanel panel = host.Panel;
+                main = panel.DiagramPaths[0].Items;
+                DropBefore(host, typeof(DeDrive), main[main.Count - 1]);
+
+                foreach (Type type in new[] { typeof(DeDecisionS), typeof(DeDrive) })
+                {
+                    Press(panel, main.First(el => el.GetType() == type), MouseButtons.Right);
+                    Click(panel, "kopieren");
+                    Press(panel, main[0], MouseButtons.Right);
+                    Click(panel, "einfügen");
+                    panel.Refresh();
+                    Assert.IsType(type, main[1]);
+                    Assert.False(main[1].IsDefinitionOk());
+                }
+            }
+        }
+
+        [Fact]
         public void DraggingALoopWithContent_MovesItWholeAndNotIntoItself()
         {
             using (DropTestHost host = new DropTestHost())

@@ -26,13 +26,18 @@ namespace DiagramLib.Tests
             _form.Controls.Add(_designer);
             _designer.FillDiagramToolBox();
             _designer.CreateNewProject();
-            Panel = ((DiagramTabPage)_designer.GetSelectedTabPage()).GetDiagramPanel();
             _form.Show();
             Panel.Refresh();
             Application.DoEvents();
         }
 
-        public DiagramPanel Panel { get; private set; }
+        /// <summary>
+        /// The selected sheet's panel; a loaded project brings new panels.
+        /// </summary>
+        public DiagramPanel Panel
+        {
+            get { return ((DiagramTabPage)_designer.GetSelectedTabPage()).GetDiagramPanel(); }
+        }
 
         /// <summary>
         /// Takes the toolbox item for the element type from the designer's toolbox, drags it over

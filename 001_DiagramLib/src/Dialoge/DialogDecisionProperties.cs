@@ -25,7 +25,7 @@ namespace DiagramLib.Dialoge
         public DecisionExpression Expression
         {
             get { return decisionControl1.DecExpression; }
-            set { decisionControl1.DecExpression = value != null ? value.CopyForDialog() : null; }
+            set { decisionControl1.DecExpression = value != null ? (DecisionExpression)value.Clone() : null; }
         }
 
         public string Comment

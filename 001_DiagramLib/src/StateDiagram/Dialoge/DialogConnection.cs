@@ -30,7 +30,7 @@ namespace DiagramLib.StateDiagram.Dialoge
             set
             {
                 // The dialog edits a copy, so Abbrechen leaves the transition's condition as it was.
-                _expression = value.CopyForDialog();
+                _expression = (DecisionExpression)value.Clone();
                 decisionControl1.DecExpression = _expression;
             }
         }

@@ -191,13 +191,12 @@ namespace SmartStepLib
         #region "communication"
 
         /// <summary>
-        /// Builds 0x07, command byte, payload, then wraps it in the bus frame. Payloads over 506
-        /// bytes are refused so the length byte, ms.Length + 4, stays within 255: 506 + 2 + 4 = 512
-        /// would not fit, but the check keeps the original limit as the rule.
+        /// Builds 0x07, command byte, payload, then wraps it in the bus frame. Payloads over 249
+        /// bytes are refused so the length byte, ms.Length + 4, stays within 255: 249 + 2 + 4 = 255.
         /// </summary>
         public bool SendFrame(int address, enCommands cmd, MemoryStream payload)
         {                       
-            if (payload.Length > 506)
+            if (payload.Length > 249)
                 return false;
 
             MemoryStream memAppl = new MemoryStream();
@@ -374,10 +373,10 @@ namespace SmartStepLib
                 case enParameterType.DPT_U16:
                 case enParameterType.DPT_S16:
                     {
-                        // Unboxing to ushort throws if the boxed value is a short, so DPT_S16
-                        // values must be boxed as ushort.
-                        stream.WriteByte((byte)(((ushort)pinfo.value) >> 8));
-                        stream.WriteByte((byte)(((ushort)pinfo.value)));
+                        // Converted, not unboxed: DecodeParameterResponse boxes DPT_S16 values as
+                        // short and DPT_U16 values as ushort.
+                        stream.WriteByte((byte)(((ushort)Convert.ToInt32(pinfo.value)) >> 8));
+                        stream.WriteByte((byte)(((ushort)Convert.ToInt32(pinfo.value))));
                     }
                     break;
 

@@ -20,8 +20,6 @@ namespace SmartStepLib
 
         public Rs485Communication()
         {
-            // BaudRate and ComPortName are kept only in fields and never applied to the port, so
-            // it opens with SerialPort defaults.
             serialPort = new SerialPort();
             serialPort.Parity = Parity.None;
             serialPort.Handshake = Handshake.None;            
@@ -41,7 +39,8 @@ namespace SmartStepLib
         }
 
         /// <summary>
-        /// Closes and reopens an already open port; failures are reported through OnError.
+        /// Closes and reopens an already open port with ComPortName and BaudRate; failures are
+        /// reported through OnError.
         /// </summary>
         public void Open()
         {
@@ -52,6 +51,8 @@ namespace SmartStepLib
                     serialPort.Close();
                 }
 
+                serialPort.PortName = _comportName;
+                serialPort.BaudRate = _baudRate;
                 serialPort.Open();
             }
             catch (Exception e)

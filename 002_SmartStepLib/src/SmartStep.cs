@@ -78,6 +78,7 @@ namespace SmartStepLib
 
         private ChannelState[,] ChannelState = new ChannelState[MAX_BOARD_ADDRESS, MAX_BOARD_STEP_CHANNELS];
         MasterResponse masterResponse = new MasterResponse();
+        byte sentCommand = 0;   // command byte of the last frame sent; answers echo it
         Protocol_2 protocol_2 = null;
         BoardIdentification _bordId = null;
 
@@ -259,9 +260,12 @@ namespace SmartStepLib
                 {
                     case enTelegramType.TT_RESPONSE:
                     case enTelegramType.TT_ERROR_CODE:
-                        // Answers to commands are kept in the single shared masterResponse. A
-                        // second answer that arrives before the waiting caller reads it overwrites
-                        // the first.
+                        // Answers to commands are kept in the single shared masterResponse. An
+                        // answer to another command than the one sent last, e.g. one that comes
+                        // late after a timeout, is not taken; a second answer to the same command
+                        // that arrives before the waiting caller reads it overwrites the first.
+                        if (telegram[7] != sentCommand)
+                            break;
                         masterResponse.telegramType = (enTelegramType)telegram[6];
                         masterResponse.len = telegram[5];
                         masterResponse.request_command = telegram[7];
@@ -372,6 +376,8 @@ namespace SmartStepLib
                 // join it with the next one.
                 if(rxBytes.Length < telegramLen + 2) //..either packet is longer than 1 telegram or we got fragmented packet 
                     return;
+                // Bytes behind the first frame are cut off, so CRC and decoders see one frame.
+                Array.Resize(ref rxBytes, telegramLen + 2);
 
                 // The CRC runs over the whole frame, including the two CRC bytes written high byte
                 // first. A frame that is intact therefore gives 0, which is the only value tested.
@@ -504,6 +510,7 @@ namespace SmartStepLib
             ms_total.WriteByte((byte)address);					// Empfaenger
             ms_total.WriteByte((byte)USB_SELF_ADDRESS);	// Sender = Master
             ms.WriteTo(ms_total);									// Datenteil
+            sentCommand = ms_total.GetBuffer()[6];              // Commandchar
 
             // The CRC covers every byte written so far, including the start byte and the
             // addresses.
@@ -2088,7 +2095,7 @@ namespace SmartStepLib
 
             MemoryStream ms_telegram = new MemoryStream();
             ms_telegram.WriteByte((byte)6);
-            ms_telegram.WriteByte((byte)5);
+            ms_telegram.WriteByte((byte)3);
             ms_telegram.WriteByte((byte)253);
             ms_telegram.WriteByte(board);
             ms_telegram.WriteByte(version);
@@ -2482,7 +2489,8 @@ namespace SmartStepLib
                     else
                         blockLen = programLen > 12 ? (byte)12 : (byte)programLen;
 
-                    if (ReadVmMem(address, vmOffset, blockLen, out hexBuf) == enErrorCode.EC_OK)
+                    enErrorCode result = ReadVmMem(address, vmOffset, blockLen, out hexBuf);
+                    if (result == enErrorCode.EC_OK)
                     {
                         int hexLen;
                         if (!isFirst)
@@ -2540,6 +2548,11 @@ namespace SmartStepLib
 
 
 
+                    }
+                    else
+                    {
+                        sr.Close();
+                        return result;
                     }
                     // The hex address moves on by the bytes written, which is 4 more for the first
                     // block, while the VM offset moves on only by program bytes.
@@ -2604,9 +2617,14 @@ namespace SmartStepLib
                         while ((line = sr.ReadLine()) != null)
                         {
                             readLen += line.Length;
-                            // The result of each line is not checked, so the upload goes on even
-                            // after errors. maxaddr keeps the largest address reached.
-                            sendHexLine(address, line, out tmpaddr);
+                            // The upload stops at the first line that fails. maxaddr keeps the
+                            // largest address reached.
+                            enErrorCode result = sendHexLine(address, line, out tmpaddr);
+                            if (result != enErrorCode.EC_OK)
+                            {
+                                sr.Close();
+                                return result;
+                            }
                             _mAddr = tmpaddr > _mAddr ? tmpaddr : _mAddr; //erst am Ende vom EEPROM wird das Flash beschrieben
                         }
 

@@ -132,27 +132,29 @@ namespace SmartStepLib
         }
 
         /// <summary>
-        /// Opens the first device matching MyUsbFinder; if none is found it tears down the old
-        /// reader and writer instead.
+        /// Tears down the old reader, writer and device, then opens the first device matching
+        /// MyUsbFinder.
         /// </summary>
         public void SetDevice()
         {
             try
             {
+                if (reader != null)
+                {
+                    // Turn off the event thread before unhooking and disposing, so no callback
+                    // runs on a disposed reader.
+                    reader.DataReceivedEnabled = false;
+                    reader.DataReceived -= reader_DataReceived;
+                    reader.Dispose();
+                }
+                if (writer != null)
+                    writer.Dispose();
+                if (MyUsbDevice != null)
+                    MyUsbDevice.Close();
+
                 MyUsbDevice = UsbDevice.OpenUsbDevice(MyUsbFinder);
                 if (MyUsbDevice == null)
                 {
-                    if (reader != null)
-                    {
-                        // Turn off the event thread before unhooking and disposing, so no callback
-                        // runs on a disposed reader.
-                        reader.DataReceivedEnabled = false;
-                        reader.DataReceived -= reader_DataReceived;
-                        reader.Dispose();
-                    }
-                    if (writer != null)
-                        writer.Dispose();
-
                     if (OnConnectionChanged != null)
                         OnConnectionChanged(false);
                 }
@@ -186,9 +188,14 @@ namespace SmartStepLib
             //not necessary, since no communication occurs, just connection changed
             catch (Exception exception)
             {
-                // Open errors are swallowed, so a failed open leaves no event and MyUsbDevice may
-                // hold a half-set-up device.
+                // A failed open leaves no half-set-up device behind and is reported as no
+                // connection.
                 string InfoString = exception.Message;
+                if (MyUsbDevice != null)
+                    MyUsbDevice.Close();
+                MyUsbDevice = null;
+                if (OnConnectionChanged != null)
+                    OnConnectionChanged(false);
             }
         }
 
@@ -239,10 +246,9 @@ namespace SmartStepLib
             if (e.EventType == EventType.DeviceRemoveComplete)
             {
                 // After removal the finder normally matches nothing, so SetDevice releases the
-                // endpoints and reports false.
+                // endpoints and the device and reports false; if the board is still there, it
+                // keeps the handle it opened anew.
                 SetDevice();
-                // Cleared afterwards so Stop does not try to close the removed device.
-                MyUsbDevice = null;
                 return;
             }
             if (e.EventType == EventType.DeviceArrival)

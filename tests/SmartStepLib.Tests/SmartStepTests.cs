@@ -55,9 +55,11 @@ namespace SmartStepLib.Tests
             Assert.Equal(enBoardIdent.BACKPACK_1K, smartStep.BoardID.BoardIdent);
             Assert.Equal(info.DeviceName, smartStep.GetDeviceInfo().DeviceName);
 
+            UsbDevice device = smartStep.GetUsbCommObject().MyUsbDevice;
             SimulatedBoard.Unplug();
             Assert.Null(connections[1]);
             Assert.False(smartStep.IsConnected);
+            Assert.False(device.IsOpen);
             SimulatedBoard.Plug(board);
             Assert.Equal(info.DeviceName, connections[2].DeviceName);
 
@@ -238,6 +240,11 @@ namespace SmartStepLib.Tests
                 Assert.Equal(new byte[] { 1, 2, 3, 4 }, memory);
                 Assert.Equal(enErrorCode.EC_OK, smartStep.ReadVmProgramAndStoreAsHexFile(ADDR, Path.Combine(dir, "out.hex")));
                 Assert.Equal(hex, File.ReadAllLines(Path.Combine(dir, "out.hex")));
+
+                // program length 0x2000, more than the memory holds, then a record with a wrong checksum
+                File.WriteAllLines(Path.Combine(dir, "bad.hex"), new[] { ":0400000020000000DC", ":0100040001FF" });
+                Assert.Equal(enErrorCode.EC_CHECKSUM_ERROR, smartStep.SendHexFile(ADDR, Path.Combine(dir, "bad.hex"), out maxaddr));
+                Assert.Equal(enErrorCode.EC_INVALID_PARAMETER, smartStep.ReadVmProgramAndStoreAsHexFile(ADDR, Path.Combine(dir, "out.hex")));
             }
             finally
             {
@@ -261,6 +268,7 @@ namespace SmartStepLib.Tests
             Assert.Equal(enP2ErrorCodes.P2_EC_PARAMETER_INDEX_OUT_OF_RANGE, smartStep.RequestParameter(ADDR, "refoffset", 5, out parameter));
             Assert.Equal(enP2ErrorCodes.P2_EC_PARMETER_NOT_FOUND, smartStep.RequestParameter(ADDR, "nosuch", 0, out parameter));
             Assert.Equal(enP2ErrorCodes.P2_EC_PARAMETER_TYPE_MISMATCH, smartStep.SendParameter(ADDR, new ParameterInfo("boardaddr", enParameterType.DPT_U16, 0, (ushort)2)));
+            Assert.Equal(enP2ErrorCodes.P2_EC_PARAMETER_TYPE_MISMATCH, smartStep.SendParameter(ADDR, new ParameterInfo("boardaddr", enParameterType.DPT_S16, 0, (short)-2)));
 
             // a new bus address: the board answers there from now on
             Assert.Equal(enP2ErrorCodes.P2_EC_NO_ERROR, smartStep.SendParameter(ADDR, new ParameterInfo("boardaddr", enParameterType.DPT_U8, 0, (byte)2)));

@@ -95,6 +95,8 @@ namespace DiagramLib
 
             g.FillRectangle(brush, rect);
             g.DrawRectangle(pen, rect);
+            pen.Dispose();
+            brush.Dispose();
         }
 
     }

@@ -224,6 +224,7 @@ namespace DiagramLib
 
                 System.Drawing.SolidBrush borderBrushPath = new System.Drawing.SolidBrush(Color.FromArgb(80, Color.Gray));
                 path_pen = new Pen(borderBrushPath, 2.0F);
+                borderBrushPath.Dispose();
 
                 textBrush = new System.Drawing.SolidBrush(Color.FromArgb(80, Color.Black));
 
@@ -251,6 +252,11 @@ namespace DiagramLib
             {
                 GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size, commentColor, commentBorderColor);
             }
+            font.Dispose();
+            textBrush.Dispose();
+            path_pen.Dispose();
+            brushPath.Dispose();
+            path.Dispose();
 
             base.Render(g, pos);
         }

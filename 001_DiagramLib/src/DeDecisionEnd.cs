@@ -93,6 +93,9 @@ namespace DiagramLib
             // up to the right edge at 80.
             int midLevel = Location.X + Size.Width / 2 + Size.Height / 2;
             g.DrawLine(Pens.Black, midLevel, yPos, Location.X + Size.Width, yPos);
+            pen.Dispose();
+            brush.Dispose();
+            p.Dispose();
 
             base.Render(g, pos);
         }

@@ -318,6 +318,10 @@ namespace DiagramLib
                 Point loc = new Point(Location.X, Location.Y + Size.Height / 2);
                 GraphRenderer.DrawCommentLabel(g, Description, font, loc, labelArea);
             }
+            font.Dispose();
+            pen.Dispose();
+            brush.Dispose();
+            p.Dispose();
             base.Render(g, pos);
         }
 

@@ -115,6 +115,7 @@ namespace DiagramLib
                     SourceObject = ds.SourceObject;
                     UndoRedoManager.Commit();
                 }
+                ds.Dispose();
 
                 // Panel may be null; the repaint is needed so the new time or symbol appears at
                 // once.
@@ -123,6 +124,7 @@ namespace DiagramLib
 
                 return System.Windows.Forms.DialogResult.OK;
             }
+            ds.Dispose();
             // Any result other than OK is reported as Cancel and leaves the element unchanged.
             return System.Windows.Forms.DialogResult.Cancel;
         }
@@ -221,6 +223,10 @@ namespace DiagramLib
             {
                 GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size);
             }
+            font.Dispose();
+            mypen.Dispose();
+            mybrush.Dispose();
+            path.Dispose();
             // The base class draws whatever it adds on top, using the adjusted top-left pos.
             base.Render(g, pos);
         }

@@ -667,6 +667,7 @@ namespace DiagramLib
                 g.DrawString(strPos, f, Brushes.Black, textpos);
 
             }
+            f.Dispose();
             f = new Font("Verdana", 7);
             string name = "";
             if (SelectedDevice != null && SelectedDevice.Name != null)
@@ -682,6 +683,10 @@ namespace DiagramLib
                 GraphRenderer.DrawCommentLabel(g, Description, f, Location, Size);
 
             }
+            f.Dispose();
+            pen.Dispose();
+            back.Dispose();
+            path.Dispose();
             base.Render(g, pos);
         }
 

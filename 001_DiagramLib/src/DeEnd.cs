@@ -65,6 +65,10 @@ namespace DiagramLib
             textPos.X = centerX - (int)strSize.Width/2;
             textPos.Y = centerY - (int)strSize.Height/2;
             g.DrawString("End", font, Brushes.Black,textPos);
+            font.Dispose();
+            pen.Dispose();
+            brush.Dispose();
+            path.Dispose();
 
             base.Render(g, pos);
         }

@@ -192,6 +192,11 @@ namespace DiagramLib
             {
                 GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size, labelColor, labelBorder);
             }
+            font.Dispose();
+            stringBrush.Dispose();
+            mypen.Dispose();
+            mybrush.Dispose();
+            path.Dispose();
             base.Render(g, pos);
         }
 

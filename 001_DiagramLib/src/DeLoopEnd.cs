@@ -225,6 +225,10 @@ namespace DiagramLib
             {
                 GraphRenderer.DrawCommentLabel(g, LoopStart.DescriptionEnd, font, Location, Size);
             }
+            font.Dispose();
+            pen.Dispose();
+            brush.Dispose();
+            path.Dispose();
 
             base.Render(g, pos);
         }
@@ -243,7 +247,8 @@ namespace DiagramLib
             {
                 bool test;
                 string str = "Exit: " + GraphRenderer.createStringFromExpression(LoopStart.Expression, out test);
-                measuredNumberWidth = (int)g.MeasureString(str, new Font("Verdana", 8)).Width;
+                using (Font font = new Font("Verdana", 8))
+                    measuredNumberWidth = (int)g.MeasureString(str, font).Width;
 
                 // runden
                 measuredNumberWidth /= 10;

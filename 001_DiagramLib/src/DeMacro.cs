@@ -140,6 +140,7 @@ namespace DiagramLib
             g.DrawPath(pen, gp);
 
             // Zwei Hilfslinien im Rechteck zeichnen
+            pen.Dispose();
             pen = new Pen(Color.Gray);
             // Abstand der Hilfslinien
             int line_offset = Size.Width / 10;
@@ -163,6 +164,10 @@ namespace DiagramLib
                 GraphRenderer.DrawCommentLabel(g, Description, f, Location, Size);
 
             }
+            f.Dispose();
+            pen.Dispose();
+            brush.Dispose();
+            gp.Dispose();
 
             base.Render(g, pos);
         }

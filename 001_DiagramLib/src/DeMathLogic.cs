@@ -37,9 +37,10 @@ namespace DiagramLib
             // The height leaves room for four text lines at the panel's font metrics plus 4 px.
             // For example, a 13.x px line height truncated to 13 gives 13*4+4 = 56.
             Font font = new Font("Verdana", 8);
-            // The Graphics object and Font are never disposed.
             Graphics g = dpanel.CreateGraphics();
             SizeF defaultFontSize = g.MeasureString("Dummy", font);
+            g.Dispose();
+            font.Dispose();
 
             int iheight = (int)defaultFontSize.Height * 4 + 4;
             Size = new Size(140, iheight);
@@ -344,6 +345,10 @@ namespace DiagramLib
             {
                 GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size);
             }
+            font.Dispose();
+            path_pen.Dispose();
+            brushPath.Dispose();
+            path.Dispose();
 
             base.Render(g, pos);
         }

@@ -216,6 +216,10 @@ namespace DiagramLib
             {
                 GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size);
             }
+            font.Dispose();
+            pen.Dispose();
+            brush.Dispose();
+            path.Dispose();
             base.Render(g, pos);
         }
 

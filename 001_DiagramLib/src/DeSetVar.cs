@@ -150,12 +150,14 @@ namespace DiagramLib
                     Description = dlg.Comment;
                     UndoRedoManager.Commit();
                 }
+                dlg.Dispose();
 
                 // Panel may be null; redrawing is then skipped.
                 if (Panel != null) Panel.Invalidate();
 
                 return DialogResult.OK;
             }
+            dlg.Dispose();
 
             return DialogResult.Cancel;
         }
@@ -265,6 +267,10 @@ namespace DiagramLib
             {
                 GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size);
             }
+            font.Dispose();
+            pen.Dispose();
+            brush.Dispose();
+            path.Dispose();
             
             base.Render(g, pos);
         }

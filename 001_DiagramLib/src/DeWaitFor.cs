@@ -194,11 +194,15 @@ namespace DiagramLib
                     Description = dialog.Comment;
                     UndoRedoManager.Commit();
                 }
+                dialog.Dispose();
                 if (Panel != null) Panel.Invalidate();
                 return System.Windows.Forms.DialogResult.OK;
             }
             else
+            {
+                dialog.Dispose();
                 return System.Windows.Forms.DialogResult.Cancel;
+            }
         }
         /// <summary>
         /// schreibt den AC26 Code für das Element (overried pure virtual method)
@@ -291,6 +295,7 @@ namespace DiagramLib
 
             if (isExternIo)
             {
+                font.Dispose();
                 font = new Font("Verdana", 7);
                 string devName = SelectedDevice.Name;
                 textSize = g.MeasureString(devName, font);
@@ -304,6 +309,10 @@ namespace DiagramLib
                 GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size);
 
             }
+            font.Dispose();
+            penColor.Dispose();
+            fillColor.Dispose();
+            gp.Dispose();
 
             base.Render(g, pos);
         }

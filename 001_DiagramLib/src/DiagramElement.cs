@@ -76,6 +76,7 @@ namespace DiagramLib
         {
             Pen pen = new Pen(Brushes.Red);
             pen.DashStyle = DashStyle.Solid;
+            pen.Dispose();
         }
         public virtual object GetElement(Point position)
         {

@@ -477,6 +477,7 @@ namespace DiagramLib
             // The background is backColor at alpha 180 and exactly the size of the measured text.
             // The text is always white, whatever the background.
             g.FillRectangle(backBrush, location.X, location.Y, size.Width+0, size.Height+0);
+            backBrush.Dispose();
 
             //Text ausgabe
             Point p = new Point(location.X, location.Y);
@@ -554,6 +555,9 @@ namespace DiagramLib
             sf.LineAlignment = StringAlignment.Center;
 
             g.DrawString(comment, f, textBrush, r, sf);
+            sf.Dispose();
+            textBrush.Dispose();
+            backBrush.Dispose();
 
             
         }

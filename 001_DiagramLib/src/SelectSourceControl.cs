@@ -118,6 +118,7 @@ namespace DiagramLib
                     MessageBox.Show("Der Operand ist ungültig");
                 }
             }
+            d.Dispose();
         }
 
         /// <summary>

@@ -56,6 +56,9 @@ namespace DiagramLib.AdditionalControls
             format.LineAlignment = StringAlignment.Center;
 
             graphics.DrawString(Text, font, Brushes.Black, rect, format);
+            format.Dispose();
+            brush.Dispose();
+            font.Dispose();
          }
 
         internal void WriteToXml(XmlWriter writer)
@@ -150,6 +153,7 @@ namespace DiagramLib.AdditionalControls
                 Text = dlg.GetText();
                 (sender as DiagramPanel).Invalidate();
             }
+            dlg.Dispose();
         }
 
         public override void OnDoubleClick(object sender, EventArgs e)

@@ -397,8 +397,9 @@ namespace DiagramLib
 
                 // The index advances only past elements that are not deleted. After a removal the
                 // same index is checked again, because the next item has shifted into it. Selected
-                // start and end blocks are kept and skipped.
-                while (i < path.Items.Count)
+                // start and end blocks are kept and skipped. Without a selection (the last one
+                // taken away by Ctrl+click) nothing is deleted.
+                while (path != null && i < path.Items.Count)
                 {
                     DiagramElement el = path.Items[i];
                     if (el.State == ElementState.SELECTED)
@@ -1282,6 +1283,8 @@ namespace DiagramLib
                 {
                     List<DiagramElement> list = new List<DiagramElement>();
                     DiagramPath p = getHighesPriorityPathWithSelectedElement(DiagramPaths[0]);
+                    // A Ctrl+click that took away the last selection leaves nothing to drag.
+                    if (p == null) return;
                     foreach (DiagramElement el in p.Items)
                     {
                         if (el.State == ElementState.SELECTED) list.Add(el);
@@ -1707,7 +1710,9 @@ namespace DiagramLib
                                             {
                                                 this.cutElements(el, null);
                                             }
+                                            // Without such an element the target is the path's end.
                                             if (beforeStart != null) this.FindPathAndIndex(beforeStart, out index);
+                                            else index = path.Items.Count;
                                             this.pasteElements(path, index);
                                             UndoRedoManager.Commit();
                                         }

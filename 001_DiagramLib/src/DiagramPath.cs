@@ -286,9 +286,10 @@ namespace DiagramLib
                     {
                         DiagramElement de = CreateObjectFromName(v.InnerText);
 
-                        // An element whose type name is not handled above makes de null here.
-                        // Loading goes through AddItem, so a saved leading "empty" element is
-                        // dropped as soon as a second element follows it.
+                        // An element whose type name is not handled above is skipped, as are
+                        // unknown sheets. Loading goes through AddItem, so a saved leading "empty"
+                        // element is dropped as soon as a second element follows it.
+                        if (de == null) continue;
                         de.LoadFromXml(n);
 
                         AddItem(de);

@@ -60,7 +60,7 @@ namespace DiagramLib
         /// </summary>
         public override void Activated()
         {
-            // Only the vertical position is restored from the last Scroll event, and the
+            // Only the vertical position is restored from the last vertical Scroll event, and the
             // horizontal scroll is always reset to 0.
             AutoScrollPosition = new Point(0, lastScrollPosition);
         }
@@ -69,7 +69,8 @@ namespace DiagramLib
 
         private void DiagramTabPage_Scroll(object sender, ScrollEventArgs e)
         {
-            lastScrollPosition = e.NewValue;
+            if (e.ScrollOrientation == ScrollOrientation.VerticalScroll)
+                lastScrollPosition = e.NewValue;
         }
 
         private void DiagramTabPage_ClientSizeChanged(object sender, EventArgs e)

@@ -622,8 +622,8 @@ namespace DiagramLib
             System.IO.StreamWriter sw = null;
             try
             {
-                // An I/O failure is swallowed and the last errorCode is returned, which can still
-                // be CG_NO_ERROR if the writer failed to open.
+                // A failure, e.g. a file that cannot be created, is reported like a compile error
+                // and returned as CG_ERROR.
                 sw = new System.IO.StreamWriter(fileName);
                 errorCode = cg.CompileDesign(pages, sw, compMode);
 
@@ -633,6 +633,8 @@ namespace DiagramLib
             catch (Exception ex)
             {
                 string msg = ex.Message;
+                cg_OnMessageOut("Fehler: " + msg, Color.Red, enMessageIcon.Error);
+                errorCode = CodeGenerator.enCGErrorCodes.CG_ERROR;
             }
             finally
             {

@@ -128,6 +128,13 @@ namespace DiagramLib.Tests
                 host.Drop(typeof(DeSetVar), main[1], true);
                 DiagramElement start = main[0], setVar = main[1], end = main[2];
 
+                // Ctrl+click takes the only selection away again; the menu then deletes nothing.
+                Press(panel, setVar, MouseButtons.Right);
+                setVar.State = ElementState.NONE;
+                Click(panel, "löschen");
+                Click(panel, "ausschneiden");
+                Assert.Equal(new[] { start, setVar, end }, main.ToArray());
+
                 // Right click selects the element and opens the element menu; Ctrl+click adds
                 // Start to the selection.
                 Press(panel, setVar, MouseButtons.Right);
@@ -260,6 +267,23 @@ namespace DiagramLib.Tests
                 Press(panel, start, MouseButtons.Left);
                 DragBelow(panel, main.Where(el => el.State == ElementState.SELECTED).ToList(), y);
                 Assert.Same(start, main[0]);
+
+                // A Ctrl+click that takes the only selection away, then a mouse move: no drag.
+                Press(panel, x, MouseButtons.Left);
+                x.State = ElementState.NONE;
+                MouseEventArgs move = new MouseEventArgs(MouseButtons.Left, 0, x.Location.X, x.Location.Y + x.Size.Height + 20, 0);
+                typeof(DiagramPanel).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { move });
+
+                // In a decision's branch, which ends without an End block, the first element
+                // dragged below the last.
+                DropBefore(host, typeof(DeDecisionS), end);
+                DiagramPath branch = ((DeDecisionS)main[main.Count - 3]).DestinationPath;
+                DropBefore(host, typeof(DeSetVar), branch.Items[0]);
+                DropBefore(host, typeof(DeDebugOut), branch.Items[0]);
+                DiagramElement first = branch.Items[0], last = branch.Items[1];
+                Press(panel, first, MouseButtons.Left);
+                DragBelow(panel, new List<DiagramElement> { first }, last);
+                Assert.Equal(new[] { last, first }, branch.Items.ToArray());
             }
         }
     }

@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using DejaVu;
@@ -11,8 +14,8 @@ using static DiagramLib.Tests.DesignerHelpers;
 namespace DiagramLib.Tests
 {
     /// <summary>
-    /// Project jobs of the designer: new, open and save with the global variables, and the sheet
-    /// menu's rename.
+    /// Project jobs of the designer: new, open and save with the global variables, compile to a
+    /// file, and the sheet menu's rename.
     /// </summary>
     [Collection("UndoRedoManager")]
     public class ProjectTests
@@ -49,14 +52,25 @@ namespace DiagramLib.Tests
             designer.CreateNewProject();
             Assert.Equal(new[] { "_comm_error" }, designer.GlobalVariableList.Select(v => v.SymbolName));
 
-            for (int i = 0; i < 2; i++)
+            // An element of a type this program does not know, before the one that sets speed.
+            XmlElement unknown = saved.OwnerDocument.CreateElement("element");
+            unknown.AppendChild(saved.OwnerDocument.CreateElement("type")).InnerText = "stepcounter";
+            XmlNode mainPath = saved.SelectSingleNode("//path[@name='MainPath']");
+            mainPath.InsertAfter(unknown, mainPath.FirstChild);
+
+            // A load that fails shows its error in a message box, which nobody closes here.
+            using (new System.Threading.Timer(_ => { Console.Error.WriteLine("LoadProject shows an error"); Environment.Exit(1); }, null, 10000, Timeout.Infinite))
             {
-                designer.LoadProject(saved);
-                designer.ProjectLoadComplete();
+                for (int i = 0; i < 2; i++)
+                {
+                    designer.LoadProject(saved);
+                    designer.ProjectLoadComplete();
+                }
             }
             string code = Compile(designer);
             Assert.Single(Regex.Matches(code, "#define speed ").Cast<Match>());
             Assert.Contains("#define speed 1\n", code);
+            Assert.Contains(" ST.L speed, R0\n", code);
         }
 
         [Fact]
@@ -65,10 +79,13 @@ namespace DiagramLib.Tests
             string file = Path.GetTempFileName();
             try
             {
-                ProjectWithSpeed().SaveProject(file);
+                GraphicDesigner designer = ProjectWithSpeed();
+                designer.NewStateDiagramTabPage();
+                designer.SaveProject(file);
                 GraphicDesigner loaded = NewDesigner(host);
                 loaded.LoadProject(file);
                 loaded.ProjectLoadComplete();
+                Assert.Equal(designer.GetTabPageNames(), loaded.GetTabPageNames());
                 string code = Compile(loaded);
                 Assert.Contains("#define speed 1\n", code);
                 Assert.Contains(" ST.L speed, R0\n", code);
@@ -77,6 +94,18 @@ namespace DiagramLib.Tests
             {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void Compile_ToAFileThatCannotBeCreated_IsReportedAsAnError()
+        {
+            GraphicDesigner designer = ProjectWithSpeed();
+            List<string> messages = new List<string>();
+            designer.OnMessageOut += (m, c, i) => messages.Add(m);
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "out.asm");
+
+            Assert.Equal(CodeGenerator.enCGErrorCodes.CG_ERROR, designer.Compile(file, enCompileMode.Debug));
+            Assert.Contains(messages, m => m.StartsWith("Fehler: "));
         }
 
         [Fact]

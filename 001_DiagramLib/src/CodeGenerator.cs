@@ -414,9 +414,10 @@ namespace DiagramLib
             }
             catch (Exception ex)
             {
-                // The exception text is discarded; the caller sees only CG_ERROR, with no message
-                // sent.
+                // The exception text is sent as an error message, and the caller sees CG_ERROR.
                 string str = ex.Message;
+                if (OnMessageOut != null)
+                    OnMessageOut.Invoke("Fehler: " + str, Color.Red, DiagramLib.enMessageIcon.Error);
                 return enCGErrorCodes.CG_ERROR;
             }
 
@@ -479,6 +480,8 @@ namespace DiagramLib
             catch (Exception ex)
             {
                 string str = ex.Message;
+                if (OnMessageOut != null)
+                    OnMessageOut.Invoke("Fehler: " + str, Color.Red, DiagramLib.enMessageIcon.Error);
                 return enCGErrorCodes.CG_ERROR;
             }
             return enCGErrorCodes.CG_NO_ERROR;

@@ -172,9 +172,9 @@ namespace DiagramLib
             }
 
             // Hack um die Zeichen besser verarbeiten zu koennen, muessen die durch eine dreckige
-            // Methode durch die Textbox gejagt werden.
-            System.Windows.Forms.Clipboard.SetText("\r");
-            Paste();
+            // Methode durch die Textbox gejagt werden (wie eingefuegt, aber ohne die Zwischenablage
+            // des Benutzers zu ueberschreiben).
+            SelectedText = "\r";
 
         }
 

@@ -175,7 +175,7 @@ namespace DiagramLib
             autocompleteItems.Add(item);
             item = new AutocompleteItem("DEC", 0, "DEC", "Inhalt eines Registers um 1 herunterzählen", "Syntax.: DEC Register#\r\nBsp.: DEC R0");
             autocompleteItems.Add(item);
-            item = new AutocompleteItem("DIVL", 0, "DIV", "Register durch Register teilen", "Syntax.: DIV Zielregister#, Operandregister#\r\nBsp.: DIV R0, R1");
+            item = new AutocompleteItem("DIV", 0, "DIV", "Register durch Register teilen", "Syntax.: DIV Zielregister#, Operandregister#\r\nBsp.: DIV R0, R1");
             autocompleteItems.Add(item);
             item = new AutocompleteItem("DIVI.L", 0, "DIVI.L", "Register durch Konstante 32Bit teilen", "Syntax.: DIVI.L Register#, Wert32\r\nBsp.: DIVI.L R0, 0x12345678");
             autocompleteItems.Add(item);
@@ -229,7 +229,7 @@ namespace DiagramLib
             autocompleteItems.Add(item);
             item = new AutocompleteItem("JMPNEQ", 0, "JMPNEQ", "Springen, wenn Zero Flag gelöscht (Ungleichheit bei CMP)", "Syntax.: JMNPEQ Adresse16\r\nBsp.: JMPNEQ label1");
             autocompleteItems.Add(item);
-            item = new AutocompleteItem("JMPNM", 0, "JMPNEQ", "Springen, wenn Minus Flag gelöscht (Bei CMP ist erster Operand größer oder gleich)", "Syntax.: JMNM Adresse16\r\nBsp.: JMPNM label1");
+            item = new AutocompleteItem("JMPNM", 0, "JMPNM", "Springen, wenn Minus Flag gelöscht (Bei CMP ist erster Operand größer oder gleich)", "Syntax.: JMNM Adresse16\r\nBsp.: JMPNM label1");
             autocompleteItems.Add(item);
             item = new AutocompleteItem("JMPNRDY", 0, "JMPNRDY", "Springen, wenn Antrieb nicht in Ruhe ist", "Syntax.: JMPNRDY channel#, Adresse16\r\nBsp.: JMPNRDY 1, label1");
             autocompleteItems.Add(item);

@@ -68,7 +68,7 @@ namespace DiagramLib
 
 
             new clMacroItem("ANDI.L", 6, 16,2,1,4,0),
-            new clMacroItem("ORI.L", 4, 17,2,1,4,0),
+            new clMacroItem("ORI.L", 6, 17,2,1,4,0),
             new clMacroItem("EORI.L", 6, 18,2,1,4,0),
 
             new clMacroItem("ST.L", 4, 19,2,2,1,0),         

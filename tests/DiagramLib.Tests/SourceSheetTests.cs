@@ -17,6 +17,7 @@ namespace DiagramLib.Tests
             "        ADDI.L  R0, 0x10    // Zähler",
             "",
             "\t\tDBGREG  txt, R0",
+            "        DIV     R0, R1",
             "        JUMP    start",
         };
 
@@ -102,10 +103,47 @@ namespace DiagramLib.Tests
                 form.Show();
 
                 System.Windows.Forms.RichTextBox text = Controls(gd).OfType<System.Windows.Forms.RichTextBox>().Single();
-                text.Select(text.Text.IndexOf("ADDI.L"), 1);
                 // Blue: the command style of syntax.xml.
-                Assert.Equal(System.Drawing.Color.Blue.ToArgb(), text.SelectionColor.ToArgb());
+                foreach (string command in new[] { "ADDI.L", "DIV" })
+                {
+                    text.Select(text.Text.IndexOf(command), 1);
+                    Assert.Equal(System.Drawing.Color.Blue.ToArgb(), text.SelectionColor.ToArgb());
+                }
             }
+        }
+
+        [Fact]
+        public void SourceSheet_AutocompleteMenu_ListsTheCommandsAndInsertsTheChosenOne()
+        {
+            GraphicDesigner gd = Load(ProjectNode());
+            using (System.Windows.Forms.Form form = new System.Windows.Forms.Form())
+            {
+                form.Controls.Add(gd);
+                form.Show();
+
+                System.Windows.Forms.RichTextBox text = Controls(gd).OfType<System.Windows.Forms.RichTextBox>().Single();
+                System.Windows.Forms.ListView menu = Controls(gd).OfType<System.Windows.Forms.ListView>().Single();
+                text.Select(text.TextLength, 0);
+                text.SelectedText = "\nJMPN";
+                Assert.Equal(new[] { "JMPNC", "JMPNEQ", "JMPNM", "JMPNRDY", "JMPNREF" }, menu.Items.Cast<System.Windows.Forms.ListViewItem>().Select(i => i.Text));
+                Key(text, System.Windows.Forms.Keys.Down);
+                Key(text, System.Windows.Forms.Keys.Down);
+                Key(text, System.Windows.Forms.Keys.Enter);
+
+                text.SelectedText = "\nDIV";
+                Assert.Equal(new[] { "DIV", "DIVI.L" }, menu.Items.Cast<System.Windows.Forms.ListViewItem>().Select(i => i.Text));
+                Key(text, System.Windows.Forms.Keys.Enter);
+                Assert.EndsWith("\nJMPNM\nDIV", text.Text);
+            }
+        }
+
+        /// <summary>
+        /// A key pressed in the text box, as the keyboard sends it.
+        /// </summary>
+        private static void Key(System.Windows.Forms.Control control, System.Windows.Forms.Keys key)
+        {
+            typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(control, new object[] { new System.Windows.Forms.KeyEventArgs(key) });
         }
 
         private static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control parent)

@@ -132,9 +132,7 @@ namespace DiagramLib.StateDiagram {
         /// if true all connection points will be shown
         /// </summary>
         public bool ShowDetails {
-            // The getter assigns false to _showDetails before returning, so it always returns
-            // false and clears any value set; OnPaint reads the field directly.
-            get { return this._showDetails = false; }
+            get { return this._showDetails; }
             set { this._showDetails = value; }
         }
 

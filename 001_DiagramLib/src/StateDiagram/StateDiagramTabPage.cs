@@ -71,7 +71,8 @@ namespace DiagramLib.StateDiagram
 
         private void DiagramTabPage_Scroll( object sender, ScrollEventArgs e )
         {
-            this.lastScrollPosition = e.NewValue;
+            if (e.ScrollOrientation == ScrollOrientation.VerticalScroll)
+                this.lastScrollPosition = e.NewValue;
         }
 
         public void SetScale( float scale )

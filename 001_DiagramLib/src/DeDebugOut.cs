@@ -13,8 +13,8 @@ namespace DiagramLib
 {
     /// <summary>
     /// Flowchart element that loads one operand into R13 and emits a DBGREG line for it, labelled
-    /// with the description text when one is set. Description and source operand are
-    /// undo/redo-tracked; the selected device and device list are not.
+    /// with the description text. Description, source operand and selected device are
+    /// undo/redo-tracked; the device list is not.
     /// </summary>
     public class DeDebugOut : DiagramElement
     {
@@ -23,7 +23,7 @@ namespace DiagramLib
 
         private DiagramPanel _panel;
 
-        private SmartStepDeviceInfo _selectedDevice;
+        private DejaVu.UndoRedo<SmartStepDeviceInfo> _selectedDevice = new DejaVu.UndoRedo<SmartStepDeviceInfo>();
 
         private List<SmartStepDeviceInfo> _devices;
 
@@ -69,8 +69,8 @@ namespace DiagramLib
 
         public SmartStepDeviceInfo SelectedDevice
         {
-            get { return _selectedDevice; }
-            set { _selectedDevice = value; }  
+            get { return _selectedDevice.Value; }
+            set { _selectedDevice.Value = value; }  
         }
 
         public List<SmartStepDeviceInfo> Devices
@@ -94,8 +94,7 @@ namespace DiagramLib
         }
 
         /// <summary>
-        /// The operand is cloned so copies don't share one object, but SelectedDevice is not copied
-        /// and stays unset until the copy is edited or a project load completes.
+        /// The operand is cloned so copies don't share one object; the device is shared.
         /// </summary>
         public override object Clone()
         {
@@ -104,6 +103,7 @@ namespace DiagramLib
             deout.Description = this.Description;
             // Throws if SourceObject is null.
             deout.SourceObject = (DecisionOperandBase)this.SourceObject.Clone();
+            deout.SelectedDevice = this.SelectedDevice;
 
             return deout;
         }
@@ -121,8 +121,7 @@ namespace DiagramLib
 
             if (dlg.ShowDialog() == DialogResult.OK)
             {
-                // All three assignments form one undo step; only the first two are undoable,
-                // because SelectedDevice is a plain field.
+                // All three assignments form one undo step.
                 using (UndoRedoManager.Start("SetParameter DeDebugOut"))
                 {
                     this.SourceObject = dlg.SourceObject;
@@ -146,16 +145,13 @@ namespace DiagramLib
         {
             List<KeyValuePair<string, string>> labels = new List<KeyValuePair<string, string>>();
 
-            if (!string.IsNullOrEmpty(Description))
-            {
-                // A new label is allocated on every call, so tempLabel always matches the last
-                // constant list produced.
-                tempLabel = CodeGenerator.GetNextFreeLabel();
-                // Emitted as a quoted string with a trailing 0 terminator; a quote inside
-                // Description ends up unescaped in the output.
-                string label = @"'" + Description + @"',0";
-                labels.Add(new KeyValuePair<string, string>(tempLabel, label));
-            }
+            // A new label is allocated on every call, an empty description included, so tempLabel
+            // always matches the last constant list produced.
+            tempLabel = CodeGenerator.GetNextFreeLabel();
+            // Emitted as a quoted string with a trailing 0 terminator. As in DeLcdStrOut a quote
+            // goes out as its byte 39 and empty quoted parts are dropped, so no text gives 0.
+            string label = (@"'" + Description.Replace("'", "',39,'") + @"',0").Replace("'',", "");
+            labels.Add(new KeyValuePair<string, string>(tempLabel, label));
 
             return labels;
         }
@@ -168,8 +164,6 @@ namespace DiagramLib
             {
                 // Die Quelle der Variable in Register R13 laden
                 SourceObject.AddCodeLines(code, "R13", "DebugOut", Panel, SelectedDevice, cg);
-                // With an empty description tempLabel keeps its previous value, which is empty on
-                // a fresh element, so the operand reads ", R13".
                 code.Add(String.Format("{0,-12} {1,-8} {2}", "", "DBGREG", tempLabel + ", R13"));
             }
             else
@@ -373,9 +367,9 @@ namespace DiagramLib
                         SelectedDevice = di;
                 }
             }
-            else
+            else if (Devices != null && Devices.Count > 0)
             {
-                // Throws if Devices is null or empty.
+                // With no board listed the element stays without a device.
                 SelectedDevice = Devices[0];
             }
         }

@@ -36,7 +36,7 @@ namespace DiagramLib
         private DeDecisionEnd _decisionEnd; // das Element welches die Verschachtelung der Abfrage beendet
         private bool _isNested; // diese Abfrage ist nich die erste Abfrage
         private DiagramPanel _panel; // das Panel auf dem die Abfrage dargestellt wird. (Bei Verschachtelung in einigen Gebieten in verschiedenen Panels)
-        private SmartStepDeviceInfo _selectedDevice;
+        private DejaVu.UndoRedo<SmartStepDeviceInfo> _selectedDevice = new DejaVu.UndoRedo<SmartStepDeviceInfo>();
         private List<SmartStepDeviceInfo> _devices;
    
         /// <summary>
@@ -126,8 +126,8 @@ namespace DiagramLib
         /// </summary>
         public SmartStepDeviceInfo SelectedDevice
         {
-            get { return _selectedDevice; }
-            set { _selectedDevice = value; }
+            get { return _selectedDevice.Value; }
+            set { _selectedDevice.Value = value; }
         }
 
         /// <summary>
@@ -436,10 +436,10 @@ namespace DiagramLib
                         SelectedDevice = sd;
                 }
             }
-            else
+            else if (Devices != null && Devices.Count > 0)
             {
-                // Without a stored device the first listed one is taken; an empty or missing list
-                // throws here.
+                // Without a stored device the first listed one is taken; with no board listed
+                // the decision stays without one.
                 SelectedDevice = Devices[0];
             }
         }

@@ -16,8 +16,8 @@ namespace DiagramLib
     {
         /// <summary>
         /// These settings are wrapped in UndoRedo so that edits are recorded by the DejaVu undo
-        /// manager. Panel, device, channel and isExternIo are plain fields and are not part of
-        /// undo.
+        /// manager, and so are device, channel and isExternIo. Panel is a plain field and not part
+        /// of undo.
         /// </summary>
         UndoRedo<string> _description = new UndoRedo<string>("");
         UndoRedo<DecisionOperandBase> _numberOfSteps = new UndoRedo<DecisionOperandBase>(new ConstantOperand());
@@ -29,7 +29,12 @@ namespace DiagramLib
         UndoRedo<enReferenceMode> _modeRefDrive = new UndoRedo<enReferenceMode>();
         UndoRedo<int> _driveCurrentPercent = new UndoRedo<int>();
         UndoRedo<bool> _setDriveCurrentEnable = new UndoRedo<bool>();
-        bool isExternIo;
+        UndoRedo<bool> _isExternIo = new UndoRedo<bool>();
+        bool isExternIo
+        {
+            get { return _isExternIo.Value; }
+            set { _isExternIo.Value = value; }
+        }
 
         DiagramPanel _panel;
         /// <summary>
@@ -140,25 +145,25 @@ namespace DiagramLib
             get { return _devices; }
             set { _devices = value; }
         }
-        SmartStepDeviceInfo _selectedDevice;
+        UndoRedo<SmartStepDeviceInfo> _selectedDevice = new UndoRedo<SmartStepDeviceInfo>();
         /// <summary>
         /// The device wich belongs to this element
         /// </summary>
         public SmartStepDeviceInfo SelectedDevice
         {
-            get { return _selectedDevice; }
+            get { return _selectedDevice.Value; }
             // Assigning SelectedDevice is the only thing that updates isExternIo. WriteCode relies
             // on that flag, so set the device through this property and never through the field.
-            set { _selectedDevice = value; setExternIoFlag(); }
+            set { _selectedDevice.Value = value; setExternIoFlag(); }
         }
-        int _selectedChannel;
+        UndoRedo<int> _selectedChannel = new UndoRedo<int>();
         /// <summary>
         /// The selected drive channel (drive 1 or drive 2)
         /// </summary>
         public int SelectedChannel
         {
-            get { return _selectedChannel; }
-            set { _selectedChannel = value; }
+            get { return _selectedChannel.Value; }
+            set { _selectedChannel.Value = value; }
         }
         /// <summary>
         /// Creates a new drive element
@@ -866,7 +871,7 @@ namespace DiagramLib
                 {
                     // Int32.Parse throws on a non-numeric channel. The field is set directly,
                     // bypassing the property.
-                    _selectedChannel = Int32.Parse(element.InnerText);
+                    _selectedChannel.Value = Int32.Parse(element.InnerText);
                 }
 
 
@@ -905,8 +910,8 @@ namespace DiagramLib
 
         /// <summary>
         /// Once the whole project is loaded, replaces the device with the list entry of the same
-        /// name. Without a selected device it takes the first entry, so Devices must be non-null
-        /// and non-empty.
+        /// name. Without a selected device it takes the first entry; with no board listed it stays
+        /// without one.
         /// </summary>
         public override void ProjektLoadComplete()
         {
@@ -921,7 +926,7 @@ namespace DiagramLib
                         SelectedDevice = info;
                 }
             }
-            else
+            else if (Devices != null && Devices.Count > 0)
             {
                 SelectedDevice = Devices[0];
             }

@@ -13,12 +13,14 @@ namespace DiagramLib
 
     internal class DeDrivePara : DiagramElement
     {
-        private bool isExternIo;
+        // Device, channel and extern flag are UndoRedo values like the settings below, so one
+        // undo of the dialog restores them too.
+        private UndoRedo<bool> _isExternIo = new UndoRedo<bool>();
         private DiagramPanel _panel;
 
         private List<SmartStepDeviceInfo> _devices = null;
-        private SmartStepDeviceInfo _selectedDevice = null;
-        private int _selectedChannel = 0;
+        private UndoRedo<SmartStepDeviceInfo> _selectedDevice = new UndoRedo<SmartStepDeviceInfo>();
+        private UndoRedo<int> _selectedChannel = new UndoRedo<int>();
 
         private UndoRedo<string> _description = new UndoRedo<string>("");
         private UndoRedo<DecisionOperandBase> _driveFrequency = new UndoRedo<DecisionOperandBase>(new ConstantOperand());
@@ -137,10 +139,10 @@ namespace DiagramLib
         /// </summary>
         public SmartStepDeviceInfo SelectedDevice
         {
-            get { return _selectedDevice; }
+            get { return _selectedDevice.Value; }
             set 
             { 
-                _selectedDevice = value; 
+                _selectedDevice.Value = value; 
                 // Every device change recomputes isExternIo, which WriteCode and Render depend on.
                 setExternIoFlag(); 
             }
@@ -150,8 +152,14 @@ namespace DiagramLib
         /// </summary>
         public int SelectedChannel
         {
-            get { return _selectedChannel; }
-            set { _selectedChannel = value; }
+            get { return _selectedChannel.Value; }
+            set { _selectedChannel.Value = value; }
+        }
+
+        private bool isExternIo
+        {
+            get { return _isExternIo.Value; }
+            set { _isExternIo.Value = value; }
         }
         /// <summary>
         /// Flag ob genutztes Device extern oder das aktuelle ist
@@ -196,6 +204,11 @@ namespace DiagramLib
             clone.Direction = this.Direction;
             clone.OnOffOutputStageEnable = this.OnOffOutputStageEnable;
             clone.OnOffOutputStage = this.OnOffOutputStage;
+            // As in DeDrive: the device assignment sets the extern flag and needs a device, so a
+            // copy of an element without one stays without.
+            if (this.SelectedDevice != null)
+                clone.SelectedDevice = this.SelectedDevice;
+            clone.SelectedChannel = this.SelectedChannel;
             return clone;
         }
         /// <summary>
@@ -700,14 +713,14 @@ namespace DiagramLib
                 if (elem != null)
                 {
                     // Writes the field directly. int.Parse throws on non-numeric text.
-                    _selectedChannel = int.Parse(elem.InnerText);
+                    _selectedChannel.Value = int.Parse(elem.InnerText);
                 }
             }
         }
         /// <summary>
         /// Runs after the whole project is loaded, when the designer can supply devices. It swaps
         /// the name-only placeholder for the live device object with the same name. With no saved
-        /// device, the first listed device is chosen.
+        /// device, the first listed device is chosen; with no board listed it stays without.
         /// </summary>
         public override void ProjektLoadComplete()
         {
@@ -720,7 +733,7 @@ namespace DiagramLib
                         SelectedDevice = dev;  //RamProperty im selected Device neu angelegen
                 }
             }
-            else
+            else if (Devices != null && Devices.Count > 0)
             {
                 SelectedDevice = Devices[0];
             }

@@ -37,7 +37,7 @@ namespace DiagramLib
         /// Startet mit einer leeren Variablen, passend zur Startfunktion "Digitalen Eingang lesen".
         /// </summary>
         private UndoRedo<DecisionOperandBase> _sourceObject = new UndoRedo<DecisionOperandBase>(new VariableOperand());
-        private SmartStepDeviceInfo _selectedDevice;
+        private UndoRedo<SmartStepDeviceInfo> _selectedDevice = new UndoRedo<SmartStepDeviceInfo>();
         private List<SmartStepDeviceInfo> _devices;
         private const int standardWidth = 140;
         /// <summary>
@@ -108,8 +108,8 @@ namespace DiagramLib
         /// </summary>
         public SmartStepDeviceInfo SelectedDevice
         {
-            get { return _selectedDevice; }
-            set { _selectedDevice = value; }
+            get { return _selectedDevice.Value; }
+            set { _selectedDevice.Value = value; }
         }
 
         /// <summary>
@@ -459,7 +459,7 @@ namespace DiagramLib
                         SelectedDevice = sd;
                 }
             }
-            else
+            else if (Devices != null && Devices.Count > 0)
             {
                 SelectedDevice = Devices[0];
             }

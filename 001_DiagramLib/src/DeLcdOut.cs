@@ -43,7 +43,7 @@ namespace DiagramLib
         /// After LoadFromXml this may be a placeholder holding only a Name; ProjektLoadComplete
         /// replaces it with the matching entry from Devices.
         /// </summary>
-        private SmartStepDeviceInfo _selectedDevice;
+        private UndoRedo<SmartStepDeviceInfo> _selectedDevice = new UndoRedo<SmartStepDeviceInfo>();
         // List of all available Smartstep devices in the project
         private List<SmartStepDeviceInfo> _devices;
         
@@ -162,8 +162,8 @@ namespace DiagramLib
         /// </summary>
         public SmartStepDeviceInfo SelectedDevice
         {
-            get { return _selectedDevice; }
-            set { _selectedDevice = value; }
+            get { return _selectedDevice.Value; }
+            set { _selectedDevice.Value = value; }
         }
 
         /// <summary>
@@ -575,9 +575,10 @@ namespace DiagramLib
                         SelectedDevice = dev;
                 }
             }
-            else
+            else if (Devices != null && Devices.Count > 0)
             {
-                // With no saved device, the first entry of Devices is taken.
+                // With no saved device, the first entry of Devices is taken; with no board listed
+                // the element stays without one.
                 SelectedDevice = Devices[0];
             }
         }

@@ -27,8 +27,7 @@ namespace DiagramLib
         private UndoRedo<bool> _enablePosition = new UndoRedo<bool>();
         /// <summary>
         /// Label picked in GetConstants and reused by WriteCode, so GetConstants must run first for
-        /// the same element; otherwise WriteCode emits an empty label or one left over from an
-        /// earlier run.
+        /// the same element.
         /// </summary>
         private string tempLabel = "";
 
@@ -135,16 +134,13 @@ namespace DiagramLib
         public override List<KeyValuePair<string, string>> GetConstants()
         {
             List<KeyValuePair<string, string>> constants = new List<KeyValuePair<string, string>>();
-            // An empty or null Text yields no constant and leaves tempLabel as it was, yet
-            // WriteCode still emits LCDPUTS with that label.
-            if (!string.IsNullOrEmpty(Text))
-            {
-                tempLabel = CodeGenerator.GetNextFreeLabel();
-                // The text is quoted between single quotes and followed by a 0 byte as terminator;
-                // a Text containing a single quote would break the quoting.
-                string codestring = "'" + Text + "',0";
-                constants.Add(new KeyValuePair<string, string>(tempLabel, codestring));
-            }
+            // Every run makes the constant that WriteCode's LCDPUTS names, an empty Text too.
+            tempLabel = CodeGenerator.GetNextFreeLabel();
+            // The text is quoted between single quotes and followed by a 0 byte as terminator. A
+            // single quote goes out as its byte 39 between quoted parts and empty parts are
+            // dropped: "It's" gives 'It',39,'s',0 and an empty Text gives 0.
+            string codestring = ("'" + Text.Replace("'", "',39,'") + "',0").Replace("'',", "");
+            constants.Add(new KeyValuePair<string, string>(tempLabel, codestring));
             return constants;
         }
 

@@ -35,7 +35,7 @@ namespace DiagramLib
         private DejaVu.UndoRedo<uint> _numberOfLoops = new DejaVu.UndoRedo<uint>(1);
         private DejaVu.UndoRedo<DecisionExpression> _expression = new DejaVu.UndoRedo<DecisionExpression>(new DecisionExpression());
         private DeLoopEnd _loopEnd; //Element das am Ende der Schleife steht
-        private SmartStepDeviceInfo _selectedDevice;
+        private DejaVu.UndoRedo<SmartStepDeviceInfo> _selectedDevice = new DejaVu.UndoRedo<SmartStepDeviceInfo>();
         private List<SmartStepDeviceInfo> _devices;
 
         public DeLoopStart(DiagramPanel dpanel)
@@ -137,8 +137,8 @@ namespace DiagramLib
         /// </summary>
         public SmartStepDeviceInfo SelectedDevice
         {
-            get { return _selectedDevice; }
-            set { _selectedDevice = value; }
+            get { return _selectedDevice.Value; }
+            set { _selectedDevice.Value = value; }
         }
 
         /// <summary>
@@ -187,8 +187,8 @@ namespace DiagramLib
         /// <returns>gibt das neu erstellte Objekt zurück als object</returns>
         public override object Clone()
         {
-            // Clone shares the panel and copies all settings except the device, LoopEnd and label;
-            // Expression must not be null here.
+            // Clone shares the panel and copies all settings except LoopEnd and label; Expression
+            // must not be null here.
             DeLoopStart clone = new DeLoopStart(Panel);
             clone.DescriptionStart = DescriptionStart;
             clone.DescriptionEnd = DescriptionEnd;
@@ -196,6 +196,7 @@ namespace DiagramLib
             clone.LoopTestPosition = LoopTestPosition;
             clone.NumberOfLoops = NumberOfLoops;
             clone.Expression = (DecisionExpression)this.Expression.Clone();
+            clone.SelectedDevice = SelectedDevice;
             return clone;
         }
 
@@ -466,9 +467,9 @@ namespace DiagramLib
                 {
                     switch (child.InnerText)
                     {
-                        // Only the text "INFINIT" is matched; "INFINITE" as written by SaveToXml
-                        // matches no case, and then the mode keeps its current value.
-                        case "INFINIT": LoopMode = enLoopMode.INFINITE; break;
+                        // SaveToXml writes the enum names, "INFINITE" for the endless loop.
+                        case "INFINIT":
+                        case "INFINITE": LoopMode = enLoopMode.INFINITE; break;
                         case "NUMBER_LOOPS": LoopMode = enLoopMode.NUMBER_LOOPS; break;
                         case "CONDITION": LoopMode = enLoopMode.CONDITION; break;
                     }
@@ -512,7 +513,7 @@ namespace DiagramLib
         {
             getDeviceInfoList();
             // The device is never saved for loops, so it stays null after load and this always
-            // picks Devices[0]; an empty list throws.
+            // picks Devices[0]; with no board listed the loop stays without one.
             if (SelectedDevice != null && SelectedDevice.Name != null)
             {
                 foreach (SmartStepDeviceInfo sd in this.Devices)
@@ -521,7 +522,7 @@ namespace DiagramLib
                         SelectedDevice = sd;
                 }
             }
-            else
+            else if (Devices != null && Devices.Count > 0)
             {
                 SelectedDevice = Devices[0];
             }

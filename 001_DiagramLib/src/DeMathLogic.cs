@@ -13,7 +13,7 @@ namespace DiagramLib
 {
     /// <summary>
     /// Flowchart element computing DestVariable = Operand_1 &lt;op&gt; Operand_2 in R1/R2 and
-    /// storing R1 back. Operands and description are undo/redo-tracked; Operator is not.
+    /// storing R1 back. Operands, operator and description are undo/redo-tracked.
     /// </summary>
     public class DeMathLogic : DiagramElement
     {
@@ -30,7 +30,7 @@ namespace DiagramLib
         private DejaVu.UndoRedo<DecisionOperandBase> _operand_1 = new DejaVu.UndoRedo<DecisionOperandBase>(new VariableOperand());
         private DejaVu.UndoRedo<DecisionOperandBase> _operand_2 = new DejaVu.UndoRedo<DecisionOperandBase>(new ConstantOperand());
 
-        private enMathLogicOperators _operator;
+        private DejaVu.UndoRedo<enMathLogicOperators> _operator = new DejaVu.UndoRedo<enMathLogicOperators>();
 
         public DeMathLogic(DiagramPanel dpanel)
         {
@@ -87,8 +87,8 @@ namespace DiagramLib
 
         public enMathLogicOperators Operator 
         {
-            get { return _operator; }
-            set { _operator = value; }
+            get { return _operator.Value; }
+            set { _operator.Value = value; }
         }
 
         public override bool IsDefinitionOk()
@@ -129,8 +129,6 @@ namespace DiagramLib
 
             if (dlg.ShowDialog() == DialogResult.OK)
             {
-                // Operator is a plain field, so undo reverts the operands and description but not
-                // the operator.
                 using (UndoRedoManager.Start("SetParameter DeMathLogic"))
                 {
                     this.DestVariable = dlg.DestVariable;
@@ -151,8 +149,8 @@ namespace DiagramLib
         }
 
         /// <summary>
-        /// The result is always left in R1 and then stored. R2 is loaded only when Operand_2 is a
-        /// variable; a constant goes into the immediate (…I.L) form instead.
+        /// The result is always left in R1 and then stored. Operand_2 is loaded into R2 unless it
+        /// is a constant, which goes into the immediate (…I.L) form instead.
         /// </summary>
         public override string[] WriteCode(CodeGenerator cg)
         {
@@ -175,6 +173,9 @@ namespace DiagramLib
                     code.Add(String.Format("{0,-8}{1,-8}{2,-34}", "", "MOVI.L", "R1, " + 
                                 constant.Value.ToString()));
                 }
+                else
+                    // Eingang, Timer oder Zustand laden sich selbst, wie bei DeSetVar
+                    Operand_1.AddCodeLines(code, "R1", "", Panel, (Panel.Parent as GraphDesignerTabPage).TheDesigner.HostDevice, cg);
 
 
                 if (Operand_2 is VariableOperand)
@@ -188,10 +189,11 @@ namespace DiagramLib
                     
                     ConstantOperand constant = Operand_2 as ConstantOperand;
                     // A non-empty operand_2_string is what selects the immediate instruction form
-                    // below. If Operand_2 is any other type, the string stays empty and the
-                    // register form uses R2 without loading it.
+                    // below; every other operand type is in R2 for the register form.
                     operand_2_string = constant.Value.ToString();
                 }
+                else
+                    Operand_2.AddCodeLines(code, "R2", "", Panel, (Panel.Parent as GraphDesignerTabPage).TheDesigner.HostDevice, cg);
 
                 // Mathlogik Funktionsanweisung erstellen
                 switch(this.Operator)

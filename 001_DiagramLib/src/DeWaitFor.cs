@@ -15,11 +15,15 @@ namespace DiagramLib
     /// </summary>
     public class DeWaitFor : DiagramElement
     {
-        private bool isExternIo;
+        /// <summary>
+        /// Device and extern flag are UndoRedo values like the settings below, so undo of a dialog
+        /// change restores them together with expression and comment.
+        /// </summary>
+        private UndoRedo<bool> _isExternIo = new UndoRedo<bool>();
         private DiagramPanel _panel;
 
         private List<SmartStepDeviceInfo> _devices = null;
-        private SmartStepDeviceInfo _selectedDevice = null;
+        private UndoRedo<SmartStepDeviceInfo> _selectedDevice = new UndoRedo<SmartStepDeviceInfo>();
 
         private UndoRedo<string> _description = new UndoRedo<string>("");
         private UndoRedo<DecisionExpression> _expression = new UndoRedo<DecisionExpression>(new DecisionExpression());
@@ -81,8 +85,14 @@ namespace DiagramLib
         /// </summary>
         public SmartStepDeviceInfo SelectedDevice
         {
-            get { return _selectedDevice; }
-            set { _selectedDevice = value; setExternIoFlag(); }
+            get { return _selectedDevice.Value; }
+            set { _selectedDevice.Value = value; setExternIoFlag(); }
+        }
+
+        private bool isExternIo
+        {
+            get { return _isExternIo.Value; }
+            set { _isExternIo.Value = value; }
         }
 
         /// <summary>
@@ -127,7 +137,7 @@ namespace DiagramLib
         }
         /// <summary>
         /// Swaps the name-only device read from XML for the live device with that name, or picks
-        /// the first listed device when none was saved.
+        /// the first listed device when none was saved; with no board listed it stays without.
         /// </summary>
         public override void ProjektLoadComplete()
         {
@@ -140,7 +150,7 @@ namespace DiagramLib
                         SelectedDevice = dev;
                 }
             }
-            else
+            else if (Devices != null && Devices.Count > 0)
             {
                 SelectedDevice = Devices[0];
             }
@@ -156,6 +166,9 @@ namespace DiagramLib
             // The expression is cloned so that later edits to the copy leave the original
             // untouched.
             clone.Expression = (DecisionExpression)this.Expression.Clone();
+            // The device assignment also sets the extern flag; without a device the copy has none.
+            if (this.SelectedDevice != null)
+                clone.SelectedDevice = this.SelectedDevice;
             return clone;
         }
         /// <summary>

@@ -250,14 +250,14 @@ namespace DiagramLib
             {
                 DecisionOperandBase de = dlg.GetSourceObject();
                 this.picBoxTypeSymbolOp2.Image = de.TypeImage;
-                // The text box is filled even when the numeric editor is the visible one;
-                // visibility is only switched by the DecExpression setter.
                 this.textBoxOperand2.Text = de.SymbolName;
 
                 if (this._expression == null)
                     this._expression = new DecisionExpression();
 
                 this._expression.Operand2 = de;
+                // The setter switches between text box and number box for the new operand.
+                this.DecExpression = this._expression;
 
                 if (this.OnExpressionChanged != null)
                     this.OnExpressionChanged(this._expression);

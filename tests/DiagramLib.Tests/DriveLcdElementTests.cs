@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using DejaVu;
 using DiagramLib;
 using Xunit;
@@ -45,6 +48,16 @@ namespace DiagramLib.Tests
         private static DiagramElement Loaded(GraphicDesigner designer, Type type)
         {
             return MainPanel(designer).DiagramPaths[0].Items.Single(e => e.GetType() == type);
+        }
+
+        /// <summary>
+        /// A right click on the element, then an entry of the element menu it opens.
+        /// </summary>
+        private static void MenuOn(DiagramPanel panel, DiagramElement el, string entry)
+        {
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Right, 1, el.Location.X + el.Size.Width / 2, el.Location.Y + el.Size.Height / 2, 0);
+            typeof(DiagramPanel).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { e });
+            panel.ContextMenu.MenuItems.Cast<MenuItem>().Single(m => m.Text == entry).PerformClick();
         }
 
         [Fact]
@@ -114,6 +127,48 @@ namespace DiagramLib.Tests
         }
 
         [Fact]
+        public void DriveParaAndWaitForOnAnotherBoard_CopiesKeepTheBoard()
+        {
+            using (DropTestHost shown = new DropTestHost())
+            {
+                GraphicDesigner designer = ((GraphDesignerTabPage)shown.Panel.Parent).TheDesigner;
+                designer.HostDevice = host;
+                designer.GetDevices = () => new List<SmartStepDeviceInfo> { host, remote };
+                DiagramPanel panel = shown.Panel;
+                IList<DiagramElement> main = panel.DiagramPaths[0].Items;
+                Type paraType = typeof(DiagramElement).Assembly.GetType("DiagramLib.DeDrivePara");
+                shown.Drop(paraType, main[1], true);
+                panel.Refresh();
+                shown.Drop(typeof(DeWaitFor), main[2], true);
+                DiagramElement para = main[1];
+                DeWaitFor waitFor = (DeWaitFor)main[2];
+                using (UndoRedoManager.Start("SetParameter"))
+                {
+                    paraType.GetProperty("SelectedDevice").SetValue(para, remote);
+                    paraType.GetProperty("DirectionEnable").SetValue(para, true);
+                    waitFor.SelectedDevice = remote;
+                    waitFor.Expression = new DecisionExpression
+                    {
+                        Source = new StateOperand { State = enSystemAndDriveState.DRIVE_READY, SymbolName = "Antrieb bereit" },
+                        Operand2 = new ConstantOperand { Value = 1 }
+                    };
+                    UndoRedoManager.Commit();
+                }
+                // kopieren on each, einfügen on Start.
+                foreach (DiagramElement el in new[] { para, waitFor })
+                {
+                    panel.Refresh();
+                    MenuOn(panel, el, "kopieren");
+                    MenuOn(panel, main[0], "einfügen");
+                }
+
+                string code = Compile(designer);
+                Assert.Equal(2, Regex.Matches(code, "\n TXSBUF 2, 4, 0\n").Count);
+                Assert.Equal(2, Regex.Matches(code, "\n GETBSY R0,2, 1\n").Count);
+            }
+        }
+
+        [Fact]
         public void DrivePara_SetsOnlyTheEnabledParameters()
         {
             // DeDrivePara is internal to DiagramLib; it is built as the toolbox drop does and set
@@ -174,6 +229,13 @@ namespace DiagramLib.Tests
             Assert.Same(host, lcd.SelectedDevice);
             // Format byte: leading zeros 32 | hex 64 | width 5 = 101; right-aligned sets no bit.
             Assert.Contains("\n LD.L R13, temp // LcdOut\n MOVI.B R0, 2\n MOVI.B R1, 1\n LCDXY R0, R1\n MOVI.B R12, 101\n LCDS32 R13, R12\n", Compile(loaded));
+
+            // One never given a board is opened as the program does once its board is unplugged.
+            GraphicDesigner unplugged = NewDesigner(host);
+            unplugged.GetDevices = () => new List<SmartStepDeviceInfo>();
+            unplugged.LoadProject(Save(DesignerWith(p => new DeLcdOut(p), d => { })));
+            unplugged.ProjectLoadComplete();
+            Assert.Null(((DeLcdOut)Loaded(unplugged, typeof(DeLcdOut))).SelectedDevice);
         }
 
         [Fact]
@@ -184,6 +246,10 @@ namespace DiagramLib.Tests
             string code = Compile(SaveAndLoad(designer));
             Assert.Matches(@"\n(lbl_\d+) db 'Hallo Welt',0\n(.*\n)* MOVI.L R0, \1\n LCDPUTS R0\n", code);
             Assert.DoesNotContain("LCDXY", code);
+
+            // No text prints an empty string; a quote goes out as its byte value.
+            Assert.Matches(@"\n(lbl_\d+) db 0\n(.*\n)* MOVI.L R0, \1\n LCDPUTS R0\n", Compile(SaveAndLoad(DesignerWith(p => new DeLcdStrOut(p), d => { d.Text = ""; }))));
+            Assert.Contains(" db 'It',39,'s ',39,'ok',39,0\n", Compile(SaveAndLoad(DesignerWith(p => new DeLcdStrOut(p), d => { d.Text = "It's 'ok'"; }))));
         }
     }
 }

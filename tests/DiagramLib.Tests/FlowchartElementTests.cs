@@ -55,6 +55,19 @@ namespace DiagramLib.Tests
             }
         }
 
+        /// <summary>
+        /// Opens the project as the program does once its board is unplugged: the host stays, the
+        /// list of boards is empty.
+        /// </summary>
+        private static GraphicDesigner LoadUnplugged(GraphicDesigner designer)
+        {
+            GraphicDesigner loaded = NewDesigner(host);
+            loaded.GetDevices = () => new List<SmartStepDeviceInfo>();
+            loaded.LoadProject(Save(designer));
+            loaded.ProjectLoadComplete();
+            return loaded;
+        }
+
         private static T Loaded<T>(GraphicDesigner designer)
         {
             return MainPanel(designer).DiagramPaths[0].Items.OfType<T>().Single();
@@ -153,6 +166,7 @@ namespace DiagramLib.Tests
             // The branch is compiled under the label the jump names, and returns to the decision's end.
             Assert.Contains("\n" + branch + "\n", code);
             Assert.Contains("\nret" + branch + " // DecisionEnd\n", code);
+            Assert.Null(Loaded<DeDecisionS>(LoadUnplugged(designer)).SelectedDevice);
         }
 
         [Fact]
@@ -164,14 +178,22 @@ namespace DiagramLib.Tests
             Assert.Null(d.Expression.Source);
 
             DigitalInputOperand in2 = new DigitalInputOperand { Input = enDigitalInput.INPUT_2, SymbolName = "In2" };
+            bool[] shown = null;
             AnswerDialog<Dialoge.DialogDecisionProperties>(dialog =>
             {
                 dialog.Expression.Source = in2;
                 dialog.Expression.Operand2 = Const(1);
+                // The second operand's "..." button, where the user then picks input 1.
+                System.Windows.Forms.Control control = dialog.Controls.Find("decisionControl1", true)[0];
+                AnswerDialog<Dialoge.DialogChooseAndEditVar>(choose => choose.Source = new DigitalInputOperand(), System.Windows.Forms.DialogResult.OK);
+                ((System.Windows.Forms.Button)control.Controls["button1"]).PerformClick();
+                shown = new[] { control.Controls["textBoxOperand2"].Visible, control.Controls["nudConstant"].Visible };
             }, System.Windows.Forms.DialogResult.OK);
             Assert.Equal(System.Windows.Forms.DialogResult.OK, d.ShowDialog((GraphDesignerTabPage)MainPanel(loaded).Parent));
             Assert.Same(in2, d.Expression.Source);
-            Assert.Contains(" IN R0, 2 // DecisionS\n MOVI.L R1, 1\n", Compile(loaded));
+            // The chosen input shows in the text box, the number box is hidden.
+            Assert.Equal(new[] { true, false }, shown);
+            Assert.Contains(" IN R0, 2 // DecisionS\n IN R1, 1\n", Compile(loaded));
         }
 
         [Fact]
@@ -216,6 +238,15 @@ namespace DiagramLib.Tests
             Assert.Equal(enMathLogicOperators.Shift_Left, ml.Operator);
             string code = Compile(loaded);
             Assert.Contains(" LD.L R1, a\n SHLI.L R1, 3\n ST.L result, R1\n", code);
+
+            // An input and a timer, as a project may hold them, are loaded into R1 and R2.
+            Edit(() =>
+            {
+                ml.Operand_1 = new DigitalInputOperand { Input = enDigitalInput.INPUT_3, SymbolName = "In3" };
+                ml.Operand_2 = new TimerOperand { Timer = enTimers.TIMER_2, SymbolName = "TIMER_2" };
+                ml.Operator = enMathLogicOperators.Addition;
+            });
+            Assert.Contains(" IN R1, 3\n LD.L R2, MSTIMER2\n ADD R1, R2\n ST.L result, R1\n", Compile(SaveAndLoad(loaded)));
         }
 
         [Fact]
@@ -232,6 +263,14 @@ namespace DiagramLib.Tests
             Match m = Regex.Match(code, @"\n(\w+) db 'Zaehler',0");
             Assert.True(m.Success, code);
             Assert.Contains(" LD.L R13, count // DebugOut\n DBGREG " + m.Groups[1].Value + ", R13\n", code);
+
+            // The text cleared and compiled again: DBGREG names an empty text that is there.
+            Edit(() => Loaded<DeDebugOut>(loaded).Description = "");
+            code = Compile(loaded);
+            m = Regex.Match(code, @"\n(\w+) db 0\n");
+            Assert.True(m.Success, code);
+            Assert.Contains(" DBGREG " + m.Groups[1].Value + ", R13\n", code);
+            Assert.Null(Loaded<DeDebugOut>(LoadUnplugged(designer)).SelectedDevice);
         }
 
         [Fact]

@@ -73,6 +73,40 @@ namespace DiagramLib.Tests
         }
 
         [Fact]
+        public void WaitForDeviceChange_IsUndoneAndRedoneWithTheCondition()
+        {
+            using (DropTestHost host = new DropTestHost())
+            {
+                SmartStepDeviceInfo board = new SmartStepDeviceInfo { Name = "SmartStep", Address = 1 };
+                SmartStepDeviceInfo remote = new SmartStepDeviceInfo { Name = "Achse2", Address = 2 };
+                GraphicDesigner designer = ((GraphDesignerTabPage)host.Panel.Parent).TheDesigner;
+                designer.HostDevice = board;
+                designer.GetDevices = () => new System.Collections.Generic.List<SmartStepDeviceInfo> { board, remote };
+                DiagramPath main = host.Panel.DiagramPaths[0];
+                host.Drop(typeof(DeWaitFor), main.Items[1], true);
+                DeWaitFor waitFor = Assert.IsType<DeWaitFor>(main.Items[1]);
+                GraphDesignerTabPage page = (GraphDesignerTabPage)host.Panel.Parent;
+
+                AnswerDialog<DialogWaitForProperties>(dialog =>
+                {
+                    dialog.Expression.Source = new StateOperand { State = enSystemAndDriveState.DRIVE_READY, SymbolName = "Antrieb bereit" };
+                    dialog.SelectedDevice = board;
+                }, DialogResult.OK);
+                Assert.Equal(DialogResult.OK, waitFor.ShowDialog(page));
+                AnswerDialog<DialogWaitForProperties>(dialog => dialog.SelectedDevice = remote, DialogResult.OK);
+                Assert.Equal(DialogResult.OK, waitFor.ShowDialog(page));
+
+                UndoRedoManager.Undo();
+                Assert.Same(board, waitFor.SelectedDevice);
+                Assert.DoesNotContain("GETBSY", Compile(designer));
+
+                UndoRedoManager.Redo();
+                Assert.Same(remote, waitFor.SelectedDevice);
+                Assert.Contains(" GETBSY R0,2, 1\n", Compile(designer));
+            }
+        }
+
+        [Fact]
         public void CancelledLoopDialog_LeavesTheConditionAsItWas()
         {
             using (DropTestHost host = new DropTestHost())

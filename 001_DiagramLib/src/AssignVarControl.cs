@@ -139,6 +139,7 @@ namespace DiagramLib
                         OnVariableChanged(Variable);
                 }
             }
+            dlg.Dispose();
         }
 
         private void button1_Click(object sender, EventArgs e)
@@ -163,6 +164,7 @@ namespace DiagramLib
                         OnSourceObjectChanged(SourceObject);
                 }
             }
+            dlg.Dispose();
         }
 
         protected override void Dispose(bool disposing)

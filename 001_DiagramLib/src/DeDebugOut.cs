@@ -129,13 +129,17 @@ namespace DiagramLib
                     this.SelectedDevice = dlg.SelectedDevice;
                     UndoRedoManager.Commit();
                 }
+                dlg.Dispose();
 
                 if (this.Panel != null)
                     this.Panel.Invalidate();
 
                 return DialogResult.OK;
             } else
+            {
+                dlg.Dispose();
                 return DialogResult.Cancel;
+            }
         }
 
         /// <summary>

@@ -248,12 +248,14 @@ namespace DiagramLib
                     SelectedDevice = newDialog.SelectedDevice;
                     UndoRedoManager.Commit();
                 }
+                newDialog.Dispose();
                 // Invalidate forces a repaint so the new expression label shows.
                 if (Panel != null)
                     this.Panel.Invalidate();
                 return DialogResult.OK;
             }
-            else return DialogResult.Cancel;
+            newDialog.Dispose();
+            return DialogResult.Cancel;
         }
 
         /// <summary>

@@ -302,10 +302,12 @@ namespace DiagramLib
 
                     UndoRedoManager.Commit();
                 }
+                dlg.Dispose();
                 if (Panel != null)
                     Panel.Invalidate();
                 return DialogResult.OK;
             }
+            dlg.Dispose();
             return DialogResult.Cancel;
         }
 

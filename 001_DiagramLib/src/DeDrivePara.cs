@@ -266,12 +266,16 @@ namespace DiagramLib
                     
                     UndoRedoManager.Commit();
                 }
+                dialog.Dispose();
                 
                 if (Panel != null) Panel.Invalidate();
                 return System.Windows.Forms.DialogResult.OK;
             }
             else
+            {
+                dialog.Dispose();
                 return System.Windows.Forms.DialogResult.Cancel;
+            }
         }
 
 
@@ -550,6 +554,7 @@ namespace DiagramLib
 
             if (isExternIo)
             {
+                font.Dispose();
                 font = new Font("Verdana", 7 );
                 string devName = SelectedDevice.Name;
                 textWidth = g.MeasureString(devName, font);
@@ -564,6 +569,10 @@ namespace DiagramLib
             {
                 GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size);
             }
+            font.Dispose();
+            penColor.Dispose();
+            fillColor.Dispose();
+            gp.Dispose();
 
             base.Render(g, pos);
         }

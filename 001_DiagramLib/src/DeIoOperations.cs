@@ -228,12 +228,16 @@ namespace DiagramLib
                     SelectedDevice = dlg.SelectedDevice;
                     UndoRedoManager.Commit();
                 }
+                dlg.Dispose();
                 if (Panel != null)
                     Panel.Invalidate();
                 return DialogResult.OK;
             }
             else
+            {
+                dlg.Dispose();
                 return DialogResult.Cancel;
+            }
         }
 
         /// <summary>
@@ -357,6 +361,10 @@ namespace DiagramLib
             {
                 GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size);
             }
+            font.Dispose();
+            pen.Dispose();
+            brush.Dispose();
+            path.Dispose();
             base.Render(g, pos);
         }
 

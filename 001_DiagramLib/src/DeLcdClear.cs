@@ -128,6 +128,11 @@ namespace DiagramLib
                 {
                     GraphRenderer.DrawCommentLabel(g, this.Description, f1, this.Location, this.Size, cCol, cText);
                 }
+                f1.Dispose();
+                br1.Dispose();
+                p1.Dispose();
+                b1.Dispose();
+                gp1.Dispose();
 
                 base.Render(g, pos);
             }

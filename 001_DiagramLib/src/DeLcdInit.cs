@@ -150,6 +150,11 @@ namespace DiagramLib
                 {
                     GraphRenderer.DrawCommentLabel(g, this.Description, f1, this.Location, this.Size, cCol, cText);
                 }
+                f1.Dispose();
+                br1.Dispose();
+                p1.Dispose();
+                b1.Dispose();
+                gp1.Dispose();
 
                 base.Render(g, pos);
             }
@@ -248,12 +253,16 @@ namespace DiagramLib
                     this.LcdTyp = dlg.LcdTyp;
                     UndoRedoManager.Commit();
                 }
+                dlg.Dispose();
 
                 if (this.Panel != null) this.Panel.Invalidate();
                 return DialogResult.OK;
             }
             else 
+            {
+                dlg.Dispose();
                 return DialogResult.Cancel;
+            }
         }
 
         #endregion Public Methods and Operators

@@ -255,13 +255,17 @@ namespace DiagramLib
                     EnablePosition = ds.EnablePosition;
                     UndoRedoManager.Commit();
                 }
+                ds.Dispose();
                 if (Panel != null)
                     Panel.Invalidate();
 
                 return System.Windows.Forms.DialogResult.OK;
             }
             else
+            {
+                ds.Dispose();
                 return System.Windows.Forms.DialogResult.Cancel;
+            }
         }
 
         /// <summary>

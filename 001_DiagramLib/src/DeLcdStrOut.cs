@@ -122,12 +122,16 @@ namespace DiagramLib
                     EnablePosition = dlg.EnablePosition;
                     UndoRedoManager.Commit();
                 }
+                dlg.Dispose();
                 if (Panel != null)
                     Panel.Invalidate();
                 return DialogResult.OK;
             }
             else
+            {
+                dlg.Dispose();
                 return DialogResult.Cancel;
+            }
 
         }
 
@@ -199,6 +203,11 @@ namespace DiagramLib
             {
                 GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size, c, c1);
             }
+            font.Dispose();
+            b.Dispose();
+            pen.Dispose();
+            brush.Dispose();
+            path.Dispose();
 
             base.Render(g, pos);
         }

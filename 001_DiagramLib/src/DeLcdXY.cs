@@ -121,13 +121,17 @@ namespace DiagramLib
                     PositionY = ds.PositionY;
                     UndoRedoManager.Commit();
                 }
+                ds.Dispose();
                 if (Panel != null)
                     Panel.Invalidate();
 
                 return System.Windows.Forms.DialogResult.OK;
             }
             else
+            {
+                ds.Dispose();
                 return System.Windows.Forms.DialogResult.Cancel;
+            }
         }
 
         /// <summary>

@@ -232,11 +232,13 @@ namespace DiagramLib
                     SelectedDevice = newDialog.SelectedDevice;
                     UndoRedoManager.Commit();
                 }
+                newDialog.Dispose();
                 if (Panel != null)
                     this.Panel.Invalidate();
                 return DialogResult.OK;
             }
-            else return DialogResult.Cancel;
+            newDialog.Dispose();
+            return DialogResult.Cancel;
         }
 
         /// <summary>
@@ -367,6 +369,10 @@ namespace DiagramLib
             {
                 GraphRenderer.DrawCommentLabel(g, DescriptionStart, font, Location, Size);
             }
+            font.Dispose();
+            pen.Dispose();
+            brush.Dispose();
+            p.Dispose();
             base.Render(g, pos);
 
         }
@@ -384,7 +390,8 @@ namespace DiagramLib
             {
                 bool errorFound = false;
                 string exprString = "Exit: " + GraphRenderer.createStringFromExpression(this.Expression, out errorFound);
-                expressionwidth = (int)g.MeasureString(exprString, new Font("Verdana", 8)).Width;
+                using (Font font = new Font("Verdana", 8))
+                    expressionwidth = (int)g.MeasureString(exprString, font).Width;
                 // Dividing and multiplying by 10 rounds the text width down to a multiple of 10,
                 // e.g. 137 becomes 130.
                 expressionwidth = expressionwidth / 10;

@@ -242,13 +242,17 @@ namespace DiagramLib
 
                     UndoRedoManager.Commit();
                 }
+                dlg.Dispose();
 
                 if (Panel != null)
                     Panel.Invalidate();
                 return DialogResult.OK;
             }
             else
+            {
+                dlg.Dispose();
                 return DialogResult.Cancel;
+            }
         }
 
 

@@ -138,6 +138,7 @@ namespace DiagramLib
                     this.Description = dlg.Comment;
                     UndoRedoManager.Commit();
                 }
+                dlg.Dispose();
 
                 if (this.Panel != null)
                     this.Panel.Invalidate();
@@ -145,7 +146,10 @@ namespace DiagramLib
                 return DialogResult.OK;
             }
             else
+            {
+                dlg.Dispose();
                 return DialogResult.Cancel;
+            }
         }
 
         /// <summary>

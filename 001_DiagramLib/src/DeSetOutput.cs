@@ -146,12 +146,16 @@ namespace DiagramLib
                     Description = dlg.Comment;
                     UndoRedoManager.Commit();
                 }
+                dlg.Dispose();
                 if (Panel != null)
                     Panel.Invalidate();
                 return DialogResult.OK;
             }
             else
+            {
+                dlg.Dispose();
                 return DialogResult.Cancel;
+            }
 
         }
 

@@ -61,6 +61,7 @@ namespace DiagramLib
 
             if (g == null)
             {
+                font.Dispose();
                 return;
             }
             GraphicsPath path = GraphRenderer.CreateStartEndShape(Size, Location);
@@ -77,6 +78,10 @@ namespace DiagramLib
             textPos.X = centerX - (int)strSize.Width / 2;
             textPos.Y = centerY - (int)strSize.Height / 2;
             g.DrawString(Text, font, Brushes.Black, textPos);
+            font.Dispose();
+            pen.Dispose();
+            brush.Dispose();
+            path.Dispose();
 
             base.Render(g, pos);
         }

@@ -212,6 +212,7 @@ namespace DiagramLib
                 if (this.OnExpressionChanged != null)
                     this.OnExpressionChanged(this._expression);
             }
+            dlg.Dispose();
         }
 
         /// <summary>
@@ -262,6 +263,7 @@ namespace DiagramLib
                 if (this.OnExpressionChanged != null)
                     this.OnExpressionChanged(this._expression);
             }
+            dlg.Dispose();
         }
 
         private void nudConstant_ValueChanged(object sender, EventArgs e)

@@ -1212,6 +1212,7 @@ namespace DiagramLib
                 Pen p = new Pen(Brushes.Green, 7);
                 p.EndCap = System.Drawing.Drawing2D.LineCap.ArrowAnchor;
                 e.Graphics.DrawLine(p, markerPosition, ep);
+                p.Dispose();
             }
             foreach (object mel in MiscElementsList)
             {

@@ -482,6 +482,7 @@ namespace DiagramLib
             DialogShowHelp hlp = new DialogShowHelp();
             hlp.Items = autocompleteItems;
             hlp.ShowDialog();
+            hlp.Dispose();
 
         }
 

@@ -304,6 +304,10 @@ namespace DiagramLib.StateDiagram
 
                 g.DrawString(Label, f, Brushes.Black, x,y);
             }
+            f.Dispose();
+            b.Dispose();
+            p.Dispose();
+            arrowEndCap.Dispose();
         }
 
         internal void Delete()
@@ -362,6 +366,7 @@ namespace DiagramLib.StateDiagram
                             UndoRedoManager.Commit();
                         }
                     }
+                    dc.Dispose();
                 }
                 else
                     System.Windows.Forms.MessageBox.Show("Der Dialog konnte aufgrund eines internen Fehlers nicht angezeigt werden.");

@@ -151,6 +151,7 @@ namespace DiagramLib.StateDiagram.Elements
                 }
                 ParentPanel.Invalidate();
             }
+            dlg.Dispose();
         }
 
         public override void Render(Graphics g, bool showDetails)
@@ -182,6 +183,7 @@ namespace DiagramLib.StateDiagram.Elements
                 Font font = new Font("Verdana", 8);
                 SizeF s = g.MeasureString(Text, font);
                 g.DrawString(Text, font, Brushes.Black, Location.X + (Size.Width - s.Width) / 2, Location.Y + (Size.Height - s.Height) / 2);
+                font.Dispose();
             }
 
             // The output handle, where new transitions are dragged from.
@@ -190,6 +192,7 @@ namespace DiagramLib.StateDiagram.Elements
 
             if (showDetails)
                 g.DrawRectangle(Pens.Blue, Location.X + input.Location.X, Location.Y + input.Location.Y, input.Size.Width, input.Size.Height);
+            pen.Dispose();
         }
     }
 }

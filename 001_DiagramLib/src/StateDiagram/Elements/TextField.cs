@@ -56,6 +56,7 @@ namespace DiagramLib.StateDiagram.Elements
                 }
                 ParentPanel.Invalidate();
             }
+            dlg.Dispose();
         }
 
         public override void Render(Graphics g, bool showDetails)
@@ -75,6 +76,8 @@ namespace DiagramLib.StateDiagram.Elements
             g.FillRectangle(Brushes.White, Bounds);
             g.DrawRectangle(pen, Bounds);
             g.DrawString(Text, font, Brushes.Black, Location.X + 10, Location.Y + 10);
+            font.Dispose();
+            pen.Dispose();
         }
     }
 }

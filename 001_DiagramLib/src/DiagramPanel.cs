@@ -773,6 +773,7 @@ namespace DiagramLib
             {
                 g.DrawLine(p, xPos, 0, xPos, bounds.Height);
             }
+            p.Dispose();
         }
         /// <summary>
         /// 
@@ -993,6 +994,7 @@ namespace DiagramLib
                 }
                 loc++;
             }
+            p.Dispose();
             maxSize.Width = maxWidthOverall;
             return maxSize;
         }
@@ -1831,6 +1833,7 @@ namespace DiagramLib
                     markerPosition = new Point(el.Location.X + el.Size.Width / 2 - 40, posY);
                 else
                     markerPosition = Point.Empty;
+                g.Dispose();
             }
             else
             {

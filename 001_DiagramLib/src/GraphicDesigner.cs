@@ -486,6 +486,7 @@ namespace DiagramLib
                     if (tp.Text == dlgRename.textBox1.Text)
                     {
                         MessageBox.Show("Name " + dlgRename.textBox1.Text + " schon vorhanden.", "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        dlgRename.Dispose();
                         return;
                     }
                 }
@@ -502,6 +503,7 @@ namespace DiagramLib
                     DejaVu.UndoRedoManager.Commit();
                 }
             }
+            dlgRename.Dispose();
         }
 
         private void renameAllMacros(string newName, string oldName)

@@ -931,6 +931,7 @@ namespace DiagramLib.StateDiagram {
             for (int counter2 = 0; counter2 < bounds.Width; counter2 = counter2 + this.GridSize.Width) {
                 g.DrawLine(pen, counter2, 0, counter2, bounds.Height);
             }
+            pen.Dispose();
         }
         protected override void OnPaint(PaintEventArgs e) {
             if (e.Graphics == null) return;
@@ -968,6 +969,8 @@ namespace DiagramLib.StateDiagram {
             if (tempSelectionRectangle != Rectangle.Empty) {
                 e.Graphics.DrawRectangle(pen, tempSelectionRectangle);
             }
+            pen.Dispose();
+            brush.Dispose();
             //Scaling Info
             e.Graphics.ResetTransform();
             e.Graphics.DrawString(string.Format("Zoom x {0:F2}", this.ScaleFactor), FontZoomInfo, BrushZoomInfo, 10, e.ClipRectangle.Height - 40);

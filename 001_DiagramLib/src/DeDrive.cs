@@ -181,11 +181,12 @@ namespace DiagramLib
         /// Decides whether this drive is local or remote. It compares the selected device's name
         /// with the designer's host device. A match means local controller instructions, and any
         /// other name means remote commands sent over the bus. It requires Panel.Parent to be a
-        /// GraphDesignerTabPage and SelectedDevice to be non-null.
+        /// GraphDesignerTabPage. Without a device, or while no host board is known, it is local.
         /// </summary>
         private void setExternIoFlag()
         {
-            if (((Panel.Parent as GraphDesignerTabPage).TheDesigner.HostDevice.Name == SelectedDevice.Name))
+            SmartStepDeviceInfo host = (Panel.Parent as GraphDesignerTabPage).TheDesigner.HostDevice;
+            if (SelectedDevice == null || host == null || host.Name == SelectedDevice.Name)
                 isExternIo = false;
             else
                 isExternIo = true;
@@ -209,8 +210,8 @@ namespace DiagramLib
             clone.WaitUntilDriveReady = this.WaitUntilDriveReady;
             clone.ModeRefDrive = this.ModeRefDrive;
             clone.SetDriveCurrentEnable = this.SetDriveCurrentEnable;
-            // This assignment triggers setExternIoFlag, which needs a device, so a drive whose
-            // device was never chosen gives a copy without one.
+            // This assignment triggers setExternIoFlag; a drive whose device was never chosen
+            // gives a copy without one.
             if (this.SelectedDevice != null)
                 clone.SelectedDevice = this.SelectedDevice;
             clone.SelectedChannel = this.SelectedChannel;

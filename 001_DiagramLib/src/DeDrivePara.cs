@@ -168,8 +168,10 @@ namespace DiagramLib
         {
             // Local versus remote is decided by comparing device names only. A placeholder device
             // built from XML with just a Name therefore classifies correctly before
-            // ProjektLoadComplete swaps in the real object.
-            if ((Panel.Parent as GraphDesignerTabPage).TheDesigner.HostDevice.Name == SelectedDevice.Name)
+            // ProjektLoadComplete swaps in the real object. Without a device, or while no host
+            // board is known, it is local.
+            SmartStepDeviceInfo host = (Panel.Parent as GraphDesignerTabPage).TheDesigner.HostDevice;
+            if (SelectedDevice == null || host == null || host.Name == SelectedDevice.Name)
                 isExternIo = false;
             else
                 isExternIo = true;
@@ -204,8 +206,8 @@ namespace DiagramLib
             clone.Direction = this.Direction;
             clone.OnOffOutputStageEnable = this.OnOffOutputStageEnable;
             clone.OnOffOutputStage = this.OnOffOutputStage;
-            // As in DeDrive: the device assignment sets the extern flag and needs a device, so a
-            // copy of an element without one stays without.
+            // As in DeDrive: the device assignment sets the extern flag, and a copy of an element
+            // without a device stays without.
             if (this.SelectedDevice != null)
                 clone.SelectedDevice = this.SelectedDevice;
             clone.SelectedChannel = this.SelectedChannel;

@@ -448,6 +448,8 @@ namespace DiagramLib
             writer.WriteElementString("numberlps", NumberOfLoops.ToString());
             if (Expression != null)
                 Expression.WriteToXml(writer);
+            // As in DeWaitFor, devname is omitted when no device is set.
+            if (SelectedDevice != null) writer.WriteElementString("devname", SelectedDevice.Name);
             writer.WriteEndElement();
         }
 
@@ -510,6 +512,13 @@ namespace DiagramLib
                     Expression = new DecisionExpression();
                     Expression.ReadFromXmlNode(expr);
                 }
+                child = node["devname"];
+                if (child != null)
+                {
+                    SmartStepDeviceInfo dev = new SmartStepDeviceInfo();
+                    dev.Name = child.InnerText;
+                    SelectedDevice = dev;
+                }
             }
         }
 
@@ -519,8 +528,8 @@ namespace DiagramLib
         public override void ProjektLoadComplete()
         {
             getDeviceInfoList();
-            // The device is never saved for loops, so it stays null after load and this always
-            // picks Devices[0]; with no board listed the loop stays without one.
+            // A loop saved without a device takes Devices[0]; with no board listed the loop stays
+            // without one.
             if (SelectedDevice != null && SelectedDevice.Name != null)
             {
                 foreach (SmartStepDeviceInfo sd in this.Devices)

@@ -101,7 +101,8 @@ namespace DiagramLib
         private void setExternIoFlag()
         {
             // Same name-based local/remote test as in DeDrivePara.
-            if ((Panel.Parent as GraphDesignerTabPage).TheDesigner.HostDevice.Name == SelectedDevice.Name)
+            SmartStepDeviceInfo host = (Panel.Parent as GraphDesignerTabPage).TheDesigner.HostDevice;
+            if (SelectedDevice == null || host == null || host.Name == SelectedDevice.Name)
                 isExternIo = false;
             else
                 isExternIo = true;

@@ -112,6 +112,10 @@ namespace DiagramLib.Tests
         public void Drive_WithNoDeviceChosen_IsReportedIncomplete()
         {
             GraphicDesigner designer = DesignerWith(p => new DeDrive(p), d => { });
+            // Its dialog closed with OK while no board is listed, as after the board is unplugged.
+            designer.GetDevices = () => new List<SmartStepDeviceInfo>();
+            AnswerDialog<DiagramLib.Dialoge.DialogSetDriveProperties>(dialog => { }, DialogResult.OK);
+            Assert.Equal(DialogResult.OK, Loaded(designer, typeof(DeDrive)).ShowDialog((GraphDesignerTabPage)MainPanel(designer).Parent));
             List<string> messages = new List<string>();
             designer.OnMessageOut += (m, c, i) => messages.Add(m);
             string file = System.IO.Path.GetTempFileName();

@@ -115,6 +115,12 @@ namespace DiagramLib.Tests
                 Assert.Contains(" LDSTAT 1, R0, 1 // SetOutput\n OUT 1, R0\n", code);
                 Assert.Contains(" LDSTAT 1, R0, 1 // Delay\n CALL _utils_delay\n", code);
                 Assert.Contains(" LDSTAT 1, R0, 1 // LoopEnd\n", code);
+
+                // On another board, saved and opened again, the loop still asks that board.
+                SmartStepDeviceInfo remote = new SmartStepDeviceInfo { Name = "Achse2", Address = 2 };
+                designer.GetDevices = () => new List<SmartStepDeviceInfo> { board, remote };
+                Edit(() => loop.SelectedDevice = remote);
+                Assert.Contains(" TXREQ 2, _c_txd_1_1_29\n", Compile(SaveAndLoad(designer)));
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -60,6 +61,19 @@ namespace DiagramLib.Tests
         }
 
         /// <summary>
+        /// Opens the project as the program does once its board is unplugged: the host stays, the
+        /// list of boards is empty.
+        /// </summary>
+        public static GraphicDesigner LoadUnplugged(GraphicDesigner designer)
+        {
+            GraphicDesigner loaded = NewDesigner(designer.HostDevice);
+            loaded.GetDevices = () => new List<SmartStepDeviceInfo>();
+            loaded.LoadProject(Save(designer));
+            loaded.ProjectLoadComplete();
+            return loaded;
+        }
+
+        /// <summary>
         /// Compiles as the host does and returns the assembler text with "\n" line ends, runs of
         /// blanks folded to one and no blank at a line's end, so columns do not matter.
         /// </summary>
@@ -79,6 +93,23 @@ namespace DiagramLib.Tests
             {
                 File.Delete(file);
             }
+        }
+
+        /// <summary>
+        /// A press of the mouse button on the middle of the element.
+        /// </summary>
+        public static void Press(DiagramPanel panel, DiagramElement el, MouseButtons button)
+        {
+            MouseEventArgs e = new MouseEventArgs(button, 1, el.Location.X + el.Size.Width / 2, el.Location.Y + el.Size.Height / 2, 0);
+            typeof(DiagramPanel).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { e });
+        }
+
+        /// <summary>
+        /// Clicks an entry of the element menu that the last right click opened.
+        /// </summary>
+        public static void Click(DiagramPanel panel, string entry)
+        {
+            panel.ContextMenu.MenuItems.Cast<MenuItem>().Single(m => m.Text == entry).PerformClick();
         }
 
         /// <summary>

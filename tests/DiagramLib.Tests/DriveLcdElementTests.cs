@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DejaVu;
@@ -48,16 +47,6 @@ namespace DiagramLib.Tests
         private static DiagramElement Loaded(GraphicDesigner designer, Type type)
         {
             return MainPanel(designer).DiagramPaths[0].Items.Single(e => e.GetType() == type);
-        }
-
-        /// <summary>
-        /// A right click on the element, then an entry of the element menu it opens.
-        /// </summary>
-        private static void MenuOn(DiagramPanel panel, DiagramElement el, string entry)
-        {
-            MouseEventArgs e = new MouseEventArgs(MouseButtons.Right, 1, el.Location.X + el.Size.Width / 2, el.Location.Y + el.Size.Height / 2, 0);
-            typeof(DiagramPanel).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { e });
-            panel.ContextMenu.MenuItems.Cast<MenuItem>().Single(m => m.Text == entry).PerformClick();
         }
 
         [Fact]
@@ -162,8 +151,10 @@ namespace DiagramLib.Tests
                 foreach (DiagramElement el in new[] { para, waitFor })
                 {
                     panel.Refresh();
-                    MenuOn(panel, el, "kopieren");
-                    MenuOn(panel, main[0], "einfügen");
+                    Press(panel, el, MouseButtons.Right);
+                    Click(panel, "kopieren");
+                    Press(panel, main[0], MouseButtons.Right);
+                    Click(panel, "einfügen");
                 }
 
                 string code = Compile(designer);
@@ -235,10 +226,7 @@ namespace DiagramLib.Tests
             Assert.Contains("\n LD.L R13, temp // LcdOut\n MOVI.B R0, 2\n MOVI.B R1, 1\n LCDXY R0, R1\n MOVI.B R12, 101\n LCDS32 R13, R12\n", Compile(loaded));
 
             // One never given a board is opened as the program does once its board is unplugged.
-            GraphicDesigner unplugged = NewDesigner(host);
-            unplugged.GetDevices = () => new List<SmartStepDeviceInfo>();
-            unplugged.LoadProject(Save(DesignerWith(p => new DeLcdOut(p), d => { })));
-            unplugged.ProjectLoadComplete();
+            GraphicDesigner unplugged = LoadUnplugged(DesignerWith(p => new DeLcdOut(p), d => { }));
             Assert.Null(((DeLcdOut)Loaded(unplugged, typeof(DeLcdOut))).SelectedDevice);
         }
 

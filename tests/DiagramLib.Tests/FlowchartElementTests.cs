@@ -55,19 +55,6 @@ namespace DiagramLib.Tests
             }
         }
 
-        /// <summary>
-        /// Opens the project as the program does once its board is unplugged: the host stays, the
-        /// list of boards is empty.
-        /// </summary>
-        private static GraphicDesigner LoadUnplugged(GraphicDesigner designer)
-        {
-            GraphicDesigner loaded = NewDesigner(host);
-            loaded.GetDevices = () => new List<SmartStepDeviceInfo>();
-            loaded.LoadProject(Save(designer));
-            loaded.ProjectLoadComplete();
-            return loaded;
-        }
-
         private static T Loaded<T>(GraphicDesigner designer)
         {
             return MainPanel(designer).DiagramPaths[0].Items.OfType<T>().Single();

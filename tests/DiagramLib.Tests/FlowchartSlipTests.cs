@@ -44,20 +44,6 @@ namespace DiagramLib.Tests
             host.Panel.Refresh();
         }
 
-        private static void Press(DiagramPanel panel, DiagramElement el, MouseButtons button)
-        {
-            MouseEventArgs e = new MouseEventArgs(button, 1, el.Location.X + el.Size.Width / 2, el.Location.Y + el.Size.Height / 2, 0);
-            typeof(DiagramPanel).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { e });
-        }
-
-        /// <summary>
-        /// Clicks an entry of the element menu that the last right click opened.
-        /// </summary>
-        private static void Click(DiagramPanel panel, string entry)
-        {
-            panel.ContextMenu.MenuItems.Cast<MenuItem>().Single(m => m.Text == entry).PerformClick();
-        }
-
         /// <summary>
         /// Drags the list as OnMouseMove's DoDragDrop carries it over the lower half of target,
         /// and drops it there when OnDragOver allows the move. Returns the effect OnDragOver set.

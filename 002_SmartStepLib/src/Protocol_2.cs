@@ -41,12 +41,12 @@ namespace SmartStepLib
         ParameterInfo paraInfo = null;
         public enP2ErrorCodes ErrorCodeResponse = enP2ErrorCodes.P2_EC_NO_ERROR;
 
-        BoardIdentification _bordId;
+        BoardIdentification _boardId;
 
-        public BoardIdentification BordID
+        public BoardIdentification BoardID
         {
-            get { return _bordId; }
-            set { _bordId = value; }
+            get { return _boardId; }
+            set { _boardId = value; }
         }
         
         UsbCommunication usbComm = null;
@@ -425,7 +425,7 @@ namespace SmartStepLib
         /// <summary>
         /// Writes a fixed 4-byte sequence directly, without bus framing or a reply wait.
         /// </summary>
-        public void StartBooloader()
+        public void StartBootloader()
         {
             byte[] buf = { 0x6, 0x2, 0x6, 0x2 };
             usbComm.Write(buf);

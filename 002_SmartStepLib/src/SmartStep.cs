@@ -48,7 +48,7 @@ namespace SmartStepLib
         {
             get
             {
-                return _bordId;
+                return _boardId;
             }
         }
 
@@ -80,7 +80,7 @@ namespace SmartStepLib
         MasterResponse masterResponse = new MasterResponse();
         byte sentCommand = 0;   // command byte of the last frame sent; answers echo it
         Protocol_2 protocol_2 = null;
-        BoardIdentification _bordId = null;
+        BoardIdentification _boardId = null;
 
 
         // Konstruktor
@@ -101,7 +101,7 @@ namespace SmartStepLib
         {
             usbComm = new UsbCommunication();
             usbComm.OnConnectionChanged += 
-                new UsbCommunication.delegateOnConnectionChanged(this.usbComm_OnConnetionStateChanged);
+                new UsbCommunication.delegateOnConnectionChanged(this.usbComm_OnConnectionStateChanged);
             usbComm.OnDataReceived += 
                 new UsbCommunication.delegateOnDataReceived(this.usbComm_OnDataReceived);
 
@@ -121,7 +121,7 @@ namespace SmartStepLib
             return usbComm;    
         }
 
-        private void usbComm_OnConnetionStateChanged(bool state)
+        private void usbComm_OnConnectionStateChanged(bool state)
         {
             USBDeviceInfo usbDeviceInfo = null;
             this.IsConnected = state;
@@ -149,7 +149,7 @@ namespace SmartStepLib
                 BoardIdentification boardInfo;
                 if (ReadBoardVersion(USB_SELF_ADDRESS, out boardInfo) == enErrorCode.EC_OK)
                 {
-                    _bordId = boardInfo;
+                    _boardId = boardInfo;
                 }
                 if (ReadSerialNumber(USB_SELF_ADDRESS, out serialNumber) == enErrorCode.EC_OK)
                     usbDeviceInfo.DeviceName = String.Format("{0} (SN:{1})", (String)parameter.value, serialNumber);
@@ -2303,7 +2303,7 @@ namespace SmartStepLib
 
                     ms_telegram.WriteByte((Byte)(tmpByte));					// 
                     // i stands on the second digit of the pair: 2 = length, 4 and 6 = the
-                    // address, first byte in lo.
+                    // address, first byte in hi.
                     switch (i)
                     {
                         case 2:
@@ -2311,14 +2311,14 @@ namespace SmartStepLib
 
                             break;
                         case 4:
-                            lo = (byte)(tmpByte);
+                            hi = tmpByte;
                             break;
                         case 6:
-                            hi = (byte)(tmpByte);
+                            lo = tmpByte;
                             break;
                     }
                 }
-                maxaddr = (((int)lo) << 8) + (int)hi + (int)len;
+                maxaddr = (hi << 8) + lo + len;
                 return WriteAndWaitForErrorcode(address, ms_telegram);
             }
             else
@@ -2459,7 +2459,7 @@ namespace SmartStepLib
 
             try
             {
-                StreamWriter sr = new StreamWriter(filename);
+                StreamWriter sw = new StreamWriter(filename);
 
 
                 ParameterInfo pinfo;
@@ -2540,7 +2540,7 @@ namespace SmartStepLib
                                 crc -= hexBuf[i + bufOffset];
                             }
                             ss += crc.ToString("X2");
-                            sr.WriteLine(ss);
+                            sw.WriteLine(ss);
                             hexLen -= maxLen;
                             tmpHexAdr += maxLen;
                             bufOffset += maxLen;
@@ -2551,7 +2551,7 @@ namespace SmartStepLib
                     }
                     else
                     {
-                        sr.Close();
+                        sw.Close();
                         return result;
                     }
                     // The hex address moves on by the bytes written, which is 4 more for the first
@@ -2568,9 +2568,9 @@ namespace SmartStepLib
                 }
 
                 // end mark
-                sr.WriteLine(":00000001FF");
-                sr.Flush();
-                sr.Close();
+                sw.WriteLine(":00000001FF");
+                sw.Flush();
+                sw.Close();
 
             }
             catch (Exception e)
@@ -2599,7 +2599,7 @@ namespace SmartStepLib
             int totalLen, readLen, tmpaddr;
             StreamReader sr;
 
-            int _mAddr = 0;
+            int highestAddr = 0;
 
             if (File.Exists(filename))
             {
@@ -2625,7 +2625,7 @@ namespace SmartStepLib
                                 sr.Close();
                                 return result;
                             }
-                            _mAddr = tmpaddr > _mAddr ? tmpaddr : _mAddr; //erst am Ende vom EEPROM wird das Flash beschrieben
+                            highestAddr = tmpaddr > highestAddr ? tmpaddr : highestAddr; //erst am Ende vom EEPROM wird das Flash beschrieben
                         }
 
                         sr.Close();
@@ -2644,7 +2644,7 @@ namespace SmartStepLib
             else
                 return enErrorCode.EC_FILE_NOT_FOUND;
 
-            maxaddr = _mAddr;
+            maxaddr = highestAddr;
             return enErrorCode.EC_OK;
         }
 

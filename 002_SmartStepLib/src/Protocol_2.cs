@@ -200,7 +200,7 @@ namespace SmartStepLib
                 return false;
 
             MemoryStream memAppl = new MemoryStream();
-            memAppl.WriteByte(0x07);
+            memAppl.WriteByte(SmartStep.CHANNEL_PROTOKOLL_2);
             memAppl.WriteByte((byte)cmd);
             payload.WriteTo(memAppl);
             byte[] buf = memAppl.GetBuffer();
@@ -257,7 +257,7 @@ namespace SmartStepLib
             ms2.WriteByte(0x2);
             ms2.WriteByte((byte)(ms.Length + 4));
             ms2.WriteByte((byte)address);
-            ms2.WriteByte(0x3F);
+            ms2.WriteByte(SmartStep.USB_SELF_ADDRESS);
             ms.WriteTo(ms2);
             // The CRC must be taken before the two CRC bytes are appended.
             ushort crc = calcCrc(ms2);

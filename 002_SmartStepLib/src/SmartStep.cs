@@ -249,9 +249,9 @@ namespace SmartStepLib
          */
         private void DecodeTelegram(byte[] telegram)
         {
-            // Byte 4 is compared with MAX_BOARD_ADDRESS (32) as a marker value and not as a board
-            // address. Frames with 0x08 there go to the spontaneous-message decoder.
-            if (telegram[4] == MAX_BOARD_ADDRESS)
+            // Byte 4 is 0x20 in a board's answer. Frames with 0x08 there go to the
+            // spontaneous-message decoder.
+            if (telegram[4] == 0x20)
             {
                 byte len = telegram[5];
 
@@ -533,7 +533,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             //Telegramm bilden
@@ -563,7 +563,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             MemoryStream ms_telegram = new MemoryStream();
@@ -583,7 +583,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             //Telegramm bilden
@@ -605,7 +605,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             //Telegramm bilden
@@ -642,7 +642,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             //Telegramm bilden
@@ -669,7 +669,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             //Telegramm bilden
@@ -695,7 +695,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             // A frequency outside 115 to 65000 Hz is ignored but still reported as EC_OK, so the
@@ -729,7 +729,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             if (address < MIN_BOARD_ADDRESS || address > MAX_BOARD_ADDRESS)
@@ -770,7 +770,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             if (address < MIN_BOARD_ADDRESS || address > MAX_BOARD_ADDRESS)
@@ -802,7 +802,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             if (address < MIN_BOARD_ADDRESS || address > MAX_BOARD_ADDRESS)
@@ -837,7 +837,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             if (address < MIN_BOARD_ADDRESS || address > MAX_BOARD_ADDRESS)
@@ -864,7 +864,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             if (address < MIN_BOARD_ADDRESS || address > MAX_BOARD_ADDRESS)
@@ -893,7 +893,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             MemoryStream ms_telegram = new MemoryStream();
@@ -915,7 +915,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             MemoryStream ms_telegram = new MemoryStream();
@@ -935,7 +935,7 @@ namespace SmartStepLib
         public bool IsReady(int address, int channel)
         {
             // An invalid channel or address counts as ready, so callers never block on them.
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return true;
             if (address < MIN_BOARD_ADDRESS || address > MAX_BOARD_ADDRESS)
                 return true;
@@ -953,7 +953,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             if (address < MIN_BOARD_ADDRESS || address > MAX_BOARD_ADDRESS)
@@ -1017,7 +1017,7 @@ namespace SmartStepLib
          */
         public bool ReferenceDriveFailed(int address, int channel)
         {
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return true;
             if (address < MIN_BOARD_ADDRESS || address > MAX_BOARD_ADDRESS)
                 return true;
@@ -1036,7 +1036,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             if (address < MIN_BOARD_ADDRESS || address > MAX_BOARD_ADDRESS)
@@ -1100,7 +1100,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             if (address < MIN_BOARD_ADDRESS || address > MAX_BOARD_ADDRESS)
@@ -1239,7 +1239,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             if (address < MIN_BOARD_ADDRESS || address > MAX_BOARD_ADDRESS)
@@ -1354,7 +1354,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
             if (address < MIN_BOARD_ADDRESS || address > MAX_BOARD_ADDRESS)
@@ -1452,7 +1452,7 @@ namespace SmartStepLib
             if (IsConnected == false)
                 return enErrorCode.EC_NO_CONNECTION;
 
-            if (channel < 1 || channel > 5)
+            if (channel < 1 || channel > MAX_BOARD_STEP_CHANNELS)
                 return enErrorCode.EC_INVALID_CHANNEL;
 
 
@@ -1489,10 +1489,9 @@ namespace SmartStepLib
                 ms_telegram.WriteByte((byte)channel);   // Channel
 
                 int writeCount = rampValues.Count - offset;   // Anzahl der zu schreibenden Werte bestimmen
-                // MAX_BOARD_ADDRESS (32) is used here as the block size, so at most 32 values go
-                // into each telegram. Length = 32*2 + 4 = 68.
-                if (writeCount > MAX_BOARD_ADDRESS)
-                    writeCount = MAX_BOARD_ADDRESS;
+                // At most 32 values go into each telegram. Length = 32*2 + 4 = 68.
+                if (writeCount > 32)
+                    writeCount = 32;
 
                 byte telegramLen = (byte)(writeCount * 2 + 4);
                 ms_telegram.WriteByte((byte)telegramLen);	// Nutzdatenlänge ohne crc
@@ -2485,7 +2484,7 @@ namespace SmartStepLib
                     // The first block is at most 12 bytes, because 4 header bytes with the program
                     // length are added in front of it. Later blocks take up to 32 bytes.
                     if (!isFirst)
-                        blockLen = (programLen > MAX_BOARD_ADDRESS ? (byte)MAX_BOARD_ADDRESS : (byte)programLen);
+                        blockLen = (programLen > 32 ? (byte)32 : (byte)programLen);
                     else
                         blockLen = programLen > 12 ? (byte)12 : (byte)programLen;
 

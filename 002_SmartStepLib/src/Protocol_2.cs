@@ -138,8 +138,7 @@ namespace SmartStepLib
 
                 case enParameterType.DPT_STRING:
                     {
-                        string s = StringFromCString(data, offSet);
-                        paraInfo.value = s;
+                        paraInfo.value = StringFromCString(data, offSet);
                     }
                     break;
             }

@@ -137,8 +137,7 @@ namespace SmartStepLib
 
         public USBDeviceInfo GetDeviceInfo()
         {
-            USBDeviceInfo usbDeviceInfo = null;
-            usbDeviceInfo = new USBDeviceInfo();
+            USBDeviceInfo usbDeviceInfo = new USBDeviceInfo();
 
             ParameterInfo parameter;
             uint serialNumber;
@@ -165,7 +164,7 @@ namespace SmartStepLib
                 
             }
             else
-                usbDeviceInfo.DeviceName = ("Unbekanntes Gerät");
+                usbDeviceInfo.DeviceName = "Unbekanntes Gerät";
              
             usbDeviceInfo.isHighSpeed = false;
 
@@ -192,7 +191,7 @@ namespace SmartStepLib
             {
                 try
                 {
-                    int len = (int)data[pos + 1];
+                    int len = data[pos + 1];
                     // A telegram cut short by the end of the buffer gives null, and Decode then
                     // drops everything that is left.
                     if (pos + len + 2 <= data.Length)
@@ -204,9 +203,8 @@ namespace SmartStepLib
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    String s = ex.Message;
                 }
             }
 
@@ -279,7 +277,7 @@ namespace SmartStepLib
                         // - 2 data bytes follow from offset 8. For example, len 5 copies
                         // telegram[8..10].
                         for (int idx = 0; idx < masterResponse.len - 2; idx++)
-                            masterResponse.data[idx] = (byte)(telegram[8 + idx]);
+                            masterResponse.data[idx] = telegram[8 + idx];
 
                         // rxFlag is set last, after the copy, so a caller polling for it on
                         // another thread sees data that is already filled in.
@@ -473,7 +471,7 @@ namespace SmartStepLib
             byte[] data = ms.GetBuffer();
             for (int i = 0; i < ms.Length; i++)
             {
-                crc = (ushort)(_Swap(crc) ^ (byte)(data[i]));
+                crc = (ushort)(_Swap(crc) ^ data[i]);
                 crc ^= (ushort)((byte)(crc) >> 4);
                 // The shifts and XORs follow the usual byte-wise CRC-CCITT form, starting from 0.
                 // The sender and the receive check depend on them staying the same.
@@ -492,7 +490,7 @@ namespace SmartStepLib
             UInt16 crc = 0;
             for (int i = 0; i < buffer.Length; i++)
             {
-                crc = (UInt16)(_Swap(crc) ^ (Byte)(buffer[i]));
+                crc = (UInt16)(_Swap(crc) ^ buffer[i]);
                 crc = (UInt16)(crc ^ ((Byte)(crc) >> 4));
                 crc = (UInt16)(crc ^ _Swap((Byte)(crc)) << 4 ^ (Byte)(crc) << 5);
             }
@@ -1333,10 +1331,8 @@ namespace SmartStepLib
 
                 return enErrorCode.EC_WRITE_ERROR;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                String s = e.Message;
-
             }
 
             return enErrorCode.EC_EXCEPTION;
@@ -1414,7 +1410,7 @@ namespace SmartStepLib
                                     // DRIVE_TOKEN and STOP_TOKEN are kept as they are, and all
                                     // other periods are turned into frequencies by 7500000 /
                                     // period. A period of 0 would throw.
-                                    if( (val != (UInt32)DRIVE_TOKEN) && (val != (UInt32)STOP_TOKEN))
+                                    if( (val != DRIVE_TOKEN) && (val != STOP_TOKEN))
                                         val = 7500000 / val;
                                     
                                     rValues.Add(Convert.ToDouble(val));
@@ -1463,7 +1459,7 @@ namespace SmartStepLib
             // Endemarkierung hinzufügen
             UInt16 tmp = Convert.ToUInt16(rampValues[rampValues.Count - 1]);
 
-            if ((tmp != (UInt16)DRIVE_TOKEN) && (tmp != (UInt16)STOP_TOKEN))
+            if ((tmp != DRIVE_TOKEN) && (tmp != STOP_TOKEN))
             {
 
                 // Without a marker the most is 799 values, so that the appended marker stays
@@ -1472,9 +1468,9 @@ namespace SmartStepLib
                     return enErrorCode.EC_INVALID_PARAMETER;
 
                 if (rampSelection == enRampSelection.ACCELERATION_RAMP)
-                    rampValues.Add(Convert.ToDouble((UInt16)DRIVE_TOKEN));
+                    rampValues.Add(Convert.ToDouble(DRIVE_TOKEN));
                 else
-                    rampValues.Add(Convert.ToDouble((UInt16)STOP_TOKEN));
+                    rampValues.Add(Convert.ToDouble(STOP_TOKEN));
 
             }
             else
@@ -1494,7 +1490,7 @@ namespace SmartStepLib
                     writeCount = 32;
 
                 byte telegramLen = (byte)(writeCount * 2 + 4);
-                ms_telegram.WriteByte((byte)telegramLen);	// Nutzdatenlänge ohne crc
+                ms_telegram.WriteByte(telegramLen);	// Nutzdatenlänge ohne crc
 
 
                 if (rampSelection == enRampSelection.ACCELERATION_RAMP)
@@ -1524,7 +1520,7 @@ namespace SmartStepLib
                 // Telegramm rausschicken
                 enErrorCode result = WriteAndWaitForErrorcode(address, ms_telegram);
                 if (result != enErrorCode.EC_OK)
-                    return result; // Timeouut
+                    return result;
 
                 // 10ms short delay
                 Thread.Sleep(10);
@@ -1742,7 +1738,7 @@ namespace SmartStepLib
                     return enErrorCode.EC_TIMEOUT; // Timeout
 
             }
-            return enErrorCode.EC_WRITE_ERROR; // Timeout
+            return enErrorCode.EC_WRITE_ERROR;
         }
 
         /*
@@ -1804,7 +1800,7 @@ namespace SmartStepLib
                     return enErrorCode.EC_TIMEOUT; // Timeout
 
             }
-            return enErrorCode.EC_WRITE_ERROR; // Timeout
+            return enErrorCode.EC_WRITE_ERROR;
         }
 
         /*
@@ -1853,8 +1849,7 @@ namespace SmartStepLib
                         {
                             int a = (masterResponse.data[0] + (masterResponse.data[1] << 8));
                             // The raw temperature is in half degrees. For example, 51 gives 25.5.
-                            float ttmp = (float)a / 2;
-                            board_temperature = ttmp;
+                            board_temperature = (float)a / 2;
                         }
 
                     return enErrorCode.EC_OK;
@@ -1864,7 +1859,7 @@ namespace SmartStepLib
                     return enErrorCode.EC_TIMEOUT; // Timeout
 
             }
-            return enErrorCode.EC_WRITE_ERROR; // Timeout
+            return enErrorCode.EC_WRITE_ERROR;
         }
 
         /*
@@ -1928,7 +1923,7 @@ namespace SmartStepLib
                     return enErrorCode.EC_TIMEOUT; // Timeout
 
             }
-            return enErrorCode.EC_WRITE_ERROR; // Timeout
+            return enErrorCode.EC_WRITE_ERROR;
         }
 
         /*
@@ -1985,7 +1980,7 @@ namespace SmartStepLib
                             // gives 24.3.
                             data.peak_temp = temp / 2;
                             temp = (UInt16)(masterResponse.data[15] + (masterResponse.data[14] << 8));
-                            data.max_voltage = (float)temp / 10; ;
+                            data.max_voltage = (float)temp / 10;
                             temp = (UInt16)(masterResponse.data[17] + (masterResponse.data[16] << 8));
                             data.min_voltage = (float)temp / 10;
                             data.number_of_voltage_errors = (UInt32)masterResponse.data[21] + ((UInt32)masterResponse.data[20] << 8) + ((UInt32)masterResponse.data[19] << 16) + ((UInt32)masterResponse.data[18] << 24) ;
@@ -2002,7 +1997,7 @@ namespace SmartStepLib
                     return enErrorCode.EC_TIMEOUT; // Timeout
 
             }
-            return enErrorCode.EC_WRITE_ERROR; // Timeout
+            return enErrorCode.EC_WRITE_ERROR;
         }
 
         /*
@@ -2153,7 +2148,7 @@ namespace SmartStepLib
                     return enErrorCode.EC_TIMEOUT; // Timeout
 
             }
-            return enErrorCode.EC_WRITE_ERROR; // Timeout
+            return enErrorCode.EC_WRITE_ERROR;
         }
 
         /*
@@ -2237,9 +2232,8 @@ namespace SmartStepLib
 
                 sr.Close();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                String s = e.Message;
                 return -1;
             }
 
@@ -2300,7 +2294,7 @@ namespace SmartStepLib
                     // zweiten Nibbel einstellen
                     tmpByte += tmpChar;
 
-                    ms_telegram.WriteByte((Byte)(tmpByte));					// 
+                    ms_telegram.WriteByte(tmpByte);					// 
                     // i stands on the second digit of the pair: 2 = length, 4 and 6 = the
                     // address, first byte in hi.
                     switch (i)
@@ -2384,7 +2378,7 @@ namespace SmartStepLib
                     return enErrorCode.EC_TIMEOUT; // Timeout
 
             }
-            return enErrorCode.EC_WRITE_ERROR; // Timeout
+            return enErrorCode.EC_WRITE_ERROR;
         }
 
         /*
@@ -2444,7 +2438,7 @@ namespace SmartStepLib
                     return enErrorCode.EC_TIMEOUT; // Timeout
 
             }
-            return enErrorCode.EC_WRITE_ERROR; // Timeout
+            return enErrorCode.EC_WRITE_ERROR;
         }
 
 
@@ -2572,9 +2566,8 @@ namespace SmartStepLib
                 sw.Close();
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                String s = e.Message;
                 return enErrorCode.EC_EXCEPTION;
             }
 
@@ -2629,9 +2622,8 @@ namespace SmartStepLib
 
                         sr.Close();
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
-                        String s = e.Message;
                         maxaddr = 0;
                         return enErrorCode.EC_EXCEPTION;
                     }

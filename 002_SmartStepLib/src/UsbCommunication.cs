@@ -186,11 +186,10 @@ namespace SmartStepLib
                 }
             }
             //not necessary, since no communication occurs, just connection changed
-            catch (Exception exception)
+            catch (Exception)
             {
                 // A failed open leaves no half-set-up device behind and is reported as no
                 // connection.
-                string InfoString = exception.Message;
                 if (MyUsbDevice != null)
                     MyUsbDevice.Close();
                 MyUsbDevice = null;

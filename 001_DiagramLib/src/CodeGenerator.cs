@@ -138,21 +138,18 @@ namespace DiagramLib
             // Design constants go in first and device constants are added only for keys not yet
             // present, so a design constant wins over a device constant of the same name.
             Dictionary<string, string> dict = this.getAllConstants( tabPageList, compMode);
-            // first add the device constants (extra list!) so that we overwrite the device constants with
-            // the design constants of the same name in the dictionary
             foreach (KeyValuePair<string, string> entry in additionalConstantlist)
             {
                 if (!dict.ContainsKey(entry.Key))
                     dict.Add(entry.Key, entry.Value);
             }
 
-            // and now all the design constants
+            // and now all the constants
             foreach (KeyValuePair<String, String> entry in dict)
             {
                 // Keys are stripped to label characters here, so two keys differing only in
                 // dropped characters yield the same label twice.
-                string cons = makeStringConstantLine(entry);
-                sw.WriteLine( cons );
+                sw.WriteLine(makeStringConstantLine(entry));
             }
         }
 
@@ -182,16 +179,12 @@ namespace DiagramLib
         private string makeStringConstantLine(KeyValuePair<String, String> entry)
         {
 
-            string s = "" ;
-
             string label = makeLabelFromString(entry.Key);
             // Label padded to 16 columns, then " db " right-aligned in 8, then the raw value text.
-            s = string.Format("{0,-16}{1,8}{2}",      // left aligned
+            return string.Format("{0,-16}{1,8}{2}",      // left aligned
                 label,
                 " db ",
                 entry.Value );
-
-            return s;
         }
 
         public void AddConstant(KeyValuePair<string, string> constant)
@@ -259,11 +252,11 @@ namespace DiagramLib
                 sw.WriteLine(string.Format("{0,-8}{1}", "", "//------------------------------------------------"));
                 sw.WriteLine();
 
-                foreach (VariableOperand var in GlobalVariableList)
+                foreach (VariableOperand variable in GlobalVariableList)
                 {
                     // Each global gets its position in GlobalVariableList as its number, so
                     // reordering the list renumbers every variable.
-                    sw.WriteLine(string.Format("{0,-8}{1,-24} {2,-18}", "#define", var.SymbolName, count));
+                    sw.WriteLine(string.Format("{0,-8}{1,-24} {2,-18}", "#define", variable.SymbolName, count));
                     count++;
                 }
                 sw.WriteLine();
@@ -415,9 +408,8 @@ namespace DiagramLib
             catch (Exception ex)
             {
                 // The exception text is sent as an error message, and the caller sees CG_ERROR.
-                string str = ex.Message;
                 if (OnMessageOut != null)
-                    OnMessageOut.Invoke("Fehler: " + str, Color.Red, DiagramLib.enMessageIcon.Error);
+                    OnMessageOut.Invoke("Fehler: " + ex.Message, Color.Red, DiagramLib.enMessageIcon.Error);
                 return enCGErrorCodes.CG_ERROR;
             }
 
@@ -479,9 +471,8 @@ namespace DiagramLib
             }
             catch (Exception ex)
             {
-                string str = ex.Message;
                 if (OnMessageOut != null)
-                    OnMessageOut.Invoke("Fehler: " + str, Color.Red, DiagramLib.enMessageIcon.Error);
+                    OnMessageOut.Invoke("Fehler: " + ex.Message, Color.Red, DiagramLib.enMessageIcon.Error);
                 return enCGErrorCodes.CG_ERROR;
             }
             return enCGErrorCodes.CG_NO_ERROR;

@@ -44,8 +44,7 @@ namespace DiagramLib
             {
                 // Location is relative to the parent element; Render shifts it into panel
                 // coordinates.
-                Rectangle rect = new Rectangle(this.Location, this.Size);
-                return rect;
+                return new Rectangle(this.Location, this.Size);
             }
             set
             {

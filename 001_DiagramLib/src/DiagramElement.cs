@@ -46,8 +46,7 @@ namespace DiagramLib
         {
             get
             {
-                Rectangle rec = new Rectangle(Location, Size);
-                return rec;
+                return new Rectangle(Location, Size);
             }
         }
         #endregion

@@ -49,8 +49,7 @@ namespace DiagramLib.AdditionalControls
 
         public Rectangle Bounds {
             get {
-                Rectangle rect = new Rectangle(Location, Size);
-                return rect;
+                return new Rectangle(Location, Size);
             }
         }
 

@@ -128,8 +128,7 @@ namespace DiagramLib.AdditionalControls
 
                 int mvDiffX = e.Location.X - ptStartDrag.X;
                 int mvDiffY = e.Location.Y - ptStartDrag.Y;
-                Point pt = new System.Drawing.Point(Location.X + mvDiffX, Location.Y + mvDiffY);
-                Location = pt;
+                Location = new System.Drawing.Point(Location.X + mvDiffX, Location.Y + mvDiffY);
                 ptStartDrag = e.Location;
             }
         }

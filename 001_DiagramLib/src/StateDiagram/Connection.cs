@@ -117,10 +117,10 @@ namespace DiagramLib.StateDiagram
 
         public void ReadFromXml(XmlNode node)
         {
-            XmlElement signameel = node["signalname"];
-            if (signameel != null)
+            XmlElement element = node["signalname"];
+            if (element != null)
             {
-                this.SignalName = signameel.InnerText;
+                this.SignalName = element.InnerText;
                 // A loaded name of the form "Sig_N" pushes the shared counter past N so new
                 // signals do not reuse it. For example, "Sig_7" makes the next number at least 8.
                 if (SignalName.StartsWith("Sig_"))
@@ -137,30 +137,30 @@ namespace DiagramLib.StateDiagram
             }
 
             // The drag start fields are used here only as temporary storage for the parsed values.
-            signameel = node["dpx"];
-            if (signameel != null)
-                dragStartX = int.Parse(signameel.InnerText);
+            element = node["dpx"];
+            if (element != null)
+                dragStartX = int.Parse(element.InnerText);
 
-            signameel = node["dpy"];
-            if (signameel != null)
-                dragStartY = int.Parse(signameel.InnerText);
+            element = node["dpy"];
+            if (element != null)
+                dragStartY = int.Parse(element.InnerText);
 
             // When both values are 0, DragPoint stays empty, so GenerateWires recomputes the
             // default handle position.
             if( dragStartX != 0 || dragStartY != 0 )
                 this.DragPoint = new Point(dragStartX, dragStartY );
 
-            signameel = node["label"];
-            if (signameel != null)
+            element = node["label"];
+            if (element != null)
             {
-                this.Label = signameel.InnerText;                
+                this.Label = element.InnerText;                
             }
 
-            signameel = node["align"];
-            if (signameel != null)
+            element = node["align"];
+            if (element != null)
             {
                 enAlign al;
-                if (Enum.TryParse<enAlign>(signameel.InnerText, out al))
+                if (Enum.TryParse<enAlign>(element.InnerText, out al))
                     Align = al;
             }
             
@@ -224,8 +224,8 @@ namespace DiagramLib.StateDiagram
                 // The end point is pulled back 40 px from the target along the line from the
                 // handle, so the arrow cap stays clear of the target. For example, handle (0,0)
                 // and target (30,40) give a distance of 50 and an end point of (6,8).
-                double ldiff = (((double)40) / dxy) * dx;
-                double ldiffy = (((double)40) / dxy) * dy;
+                double ldiff = (40 / dxy) * dx;
+                double ldiffy = (40 / dxy) * dy;
 
                 if (cp.X > middlePoint.X)
                 {
@@ -294,11 +294,11 @@ namespace DiagramLib.StateDiagram
                         break;
                     case enAlign.Top:
                         y = y - (int)((s.Height/2) + 10);
-                        x = x - (int)((s.Width /2 ));
+                        x = x - (int)(s.Width / 2);
                         break;
                     case enAlign.Bottom:
                         y = y + (int)((s.Height / 2) + 10);
-                        x = x - (int)((s.Width / 2));
+                        x = x - (int)(s.Width / 2);
                         break;                    
                 }
 
@@ -337,8 +337,7 @@ namespace DiagramLib.StateDiagram
         {            
             // diffx and diffy are totals since StartDrag, not increments, so repeated calls do not
             // accumulate.
-            Point dp = new Point(dragStartX + diffx, dragStartY + diffy);
-            DragPoint = dp;
+            DragPoint = new Point(dragStartX + diffx, dragStartY + diffy);
             this.GenerateWires();
         }
 

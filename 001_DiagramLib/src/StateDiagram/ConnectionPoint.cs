@@ -56,8 +56,7 @@ namespace DiagramLib.StateDiagram
             get 
             {
                 // Bounds uses the parent-relative Location, not panel coordinates.
-                Rectangle res = new Rectangle(Location, Size);
-                return res;
+                return new Rectangle(Location, Size);
             }
 
             set
@@ -117,7 +116,7 @@ namespace DiagramLib.StateDiagram
         #region Functions
 
         /// <summary>
-        /// Centre of the point in the parent's coordinate space. With Location (10,20), parent at
+        /// Centre of the point in panel coordinates. With Location (10,20), parent at
         /// (100,50) and size 6x6, the result is (113,73). Odd sizes round down by integer division.
         /// </summary>
         public Point GetClientPoint()

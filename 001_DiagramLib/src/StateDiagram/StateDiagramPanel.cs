@@ -86,7 +86,7 @@ namespace DiagramLib.StateDiagram {
         private Graphics myGraphics = null;
         private string _diagramName;
         private string _sheetName;
-        private Size _gridSize = new System.Drawing.Size(15, 15);
+        private Size _gridSize = new System.Drawing.Size(GraphConstants.GridSize, GraphConstants.GridSize);
         private Color _gridColor = System.Drawing.Color.LightBlue;
         private bool _showDetails = false;
         private GraphDesignerTabPage _parentTabPage;
@@ -201,8 +201,7 @@ namespace DiagramLib.StateDiagram {
                     }
                 }
             }
-            var retSize = new Size(width + 40, height + 40);
-            return retSize;
+            return new Size(width + 40, height + 40);
         }
 
         /// <summary>
@@ -294,9 +293,7 @@ namespace DiagramLib.StateDiagram {
         public static string GetNextTempLabel() {
             // The counter is static, so labels are unique across all panels until MakeSourceCode
             // resets it.
-            string prefix = "_temp";
-            int num = tempLabelIndex++;
-            return prefix + num.ToString();
+            return "_temp" + tempLabelIndex++;
         }
 
         /// <summary>
@@ -310,8 +307,7 @@ namespace DiagramLib.StateDiagram {
 
             int newWidth = Math.Max(clientSize.Width, b.Right);
             int newHeight = Math.Max(clientSize.Height, b.Bottom);
-            System.Drawing.Size newSize = new System.Drawing.Size(newWidth, newHeight);
-            this.Size = newSize;
+            this.Size = new System.Drawing.Size(newWidth, newHeight);
         }
 
         private void UndoRedoManager_CommandDone(object sender, CommandDoneEventArgs e) {
@@ -495,12 +491,12 @@ namespace DiagramLib.StateDiagram {
                         }
                     }
 
-                    string str = Clipboard.GetText();
+                    string clipboardText = Clipboard.GetText();
                     try {
-                        XmlDocument temp = new XmlDocument();
-                        temp.XmlResolver = null;
-                        temp.LoadXml(str);
-                        XmlNode node = temp.DocumentElement;
+                        XmlDocument document = new XmlDocument();
+                        document.XmlResolver = null;
+                        document.LoadXml(clipboardText);
+                        XmlNode node = document.DocumentElement;
                         // Passing true keeps the existing elements and marks the pasted ones
                         // SELECTED, which the offset loop below relies on to move only them.
                         ReadFromXml(node, true);
@@ -595,8 +591,7 @@ namespace DiagramLib.StateDiagram {
         /// </summary>
         /// <param name="writer"></param>
         public void WriteToXml(XmlWriter writer) {
-            // Connections are written before elements, because ReadFromXml needs the connection
-            // dictionary filled before it links element points by signal name.
+            // Connections are written first, then the elements.
             writer.WriteStartElement("Connections");
             foreach (var diagramElement in DiagramElements) {
                 if (diagramElement is StateElement) {
@@ -724,11 +719,11 @@ namespace DiagramLib.StateDiagram {
         }
 
         /// <summary>
-        /// recreate wires out of an stored point list of a wire
+        /// recomputes the wire curve of every connection from its end points and DragPoint
         /// </summary>
         public void UpdateWires() {
-            foreach (DiagramElement diagram in DiagramElements) {
-                diagram.MakeConnectionWires();
+            foreach (DiagramElement element in DiagramElements) {
+                element.MakeConnectionWires();
             }
         }
 
@@ -747,8 +742,8 @@ namespace DiagramLib.StateDiagram {
         /// <param name="signalName">name of the connection</param>
         /// <returns>returns a connection object, null otherwise</returns>
         public Connection FindConnection(string signalName) {
-            foreach (var diagram in DiagramElements) {
-                var connection = diagram.FindConnection(signalName);
+            foreach (var element in DiagramElements) {
+                var connection = element.FindConnection(signalName);
                 if (connection != null) return connection;
             }
             return null;
@@ -759,8 +754,8 @@ namespace DiagramLib.StateDiagram {
         /// <param name="location">location do use as search base</param>
         /// <returns>returns a connections object, null otherwise</returns>
         public Connection FindConnection(System.Drawing.Point location) {
-            foreach (var diagram in DiagramElements) {
-                var connection = diagram.FindConnection(location);
+            foreach (var element in DiagramElements) {
+                var connection = element.FindConnection(location);
                 if (connection != null) return connection;
             }
             return null;
@@ -775,17 +770,17 @@ namespace DiagramLib.StateDiagram {
         /// <returns></returns>
 
         public List<Connection> GetAllConnections(enSearchConnectionType whichConnectionType, bool deleteDoubleNames) {
-            System.Collections.Hashtable hs = new System.Collections.Hashtable();
+            System.Collections.Hashtable seenNames = new System.Collections.Hashtable();
             List<Connection> cons = new List<Connection>();
-            foreach (var diagram in DiagramElements) {
-                var dia_cons = diagram.GetAllConnections(whichConnectionType);
-                foreach (var con in dia_cons) {
+            foreach (var element in DiagramElements) {
+                var elementConnections = element.GetAllConnections(whichConnectionType);
+                foreach (var con in elementConnections) {
                     // With deleteDoubleNames only the first connection of each name is kept;
                     // without it every connection is returned and the table is still filled.
-                    if (!(hs.ContainsKey(con.SignalName) & deleteDoubleNames)) { //mehrere Verwendungen mit gleichem Namen
+                    if (!(seenNames.ContainsKey(con.SignalName) & deleteDoubleNames)) { //mehrere Verwendungen mit gleichem Namen
                         cons.Add(con);
                     }
-                    if (!hs.ContainsKey(con.SignalName)) hs.Add(con.SignalName, con);
+                    if (!seenNames.ContainsKey(con.SignalName)) seenNames.Add(con.SignalName, con);
                 }
             }
             return cons;
@@ -799,8 +794,8 @@ namespace DiagramLib.StateDiagram {
         /// </summary>
         private void RenameConnections() {
             int counter = 1;
-            foreach (var diagram in DiagramElements) {
-                List<Connection> outputs = diagram.GetAllConnections(enSearchConnectionType.OnlyOutputs);
+            foreach (var element in DiagramElements) {
+                List<Connection> outputs = element.GetAllConnections(enSearchConnectionType.OnlyOutputs);
                 if (outputs.Count > 0) {
                     foreach (var output in outputs) {
                         output.SignalName = "Sig_" + counter.ToString();
@@ -819,11 +814,11 @@ namespace DiagramLib.StateDiagram {
             gridBitmap = new Bitmap(Width, Height);
             Graphics gfx = Graphics.FromImage(gridBitmap);
             Pen pen = new Pen(GridColor);
-            for (int counter1 = 0; counter1 < this.Height; counter1 = counter1 + this.GridSize.Height) {
-                gfx.DrawLine(pen, 0, counter1, this.Width, counter1);
+            for (int y = 0; y < this.Height; y = y + this.GridSize.Height) {
+                gfx.DrawLine(pen, 0, y, this.Width, y);
             }
-            for (int counter2 = 0; counter2 < this.Width; counter2 = counter2 + this.GridSize.Width) {
-                gfx.DrawLine(pen, counter2, 0, counter2, this.Height);
+            for (int x = 0; x < this.Width; x = x + this.GridSize.Width) {
+                gfx.DrawLine(pen, x, 0, x, this.Height);
             }
         }
 
@@ -848,8 +843,8 @@ namespace DiagramLib.StateDiagram {
         }
 
         private ConnectionPoint FindConnectionPoint(Point location, enConnectionPointType type) {
-            foreach (var diag in DiagramElements) {
-                var point = diag.GetConnectionPointFromPoint(location, type);
+            foreach (var element in DiagramElements) {
+                var point = element.GetConnectionPointFromPoint(location, type);
                 if (point != null) return point;
             }
             return null;
@@ -883,16 +878,16 @@ namespace DiagramLib.StateDiagram {
         }
 
         private void ClearAllConnectionPointSelections() {
-            foreach (var diagram in DiagramElements) {
-                diagram.ClearAllConnectionPointSelections();
+            foreach (var element in DiagramElements) {
+                element.ClearAllConnectionPointSelections();
             }
         }
 
         private void ClearAllSelections() {
-            foreach (var diag in DiagramElements) {
-                diag.State = ElementState.NONE;
-                diag.ClearAllConnectionPointSelections();
-                var list = diag.GetAllConnections(enSearchConnectionType.InputsAndOutputs);
+            foreach (var element in DiagramElements) {
+                element.State = ElementState.NONE;
+                element.ClearAllConnectionPointSelections();
+                var list = element.GetAllConnections(enSearchConnectionType.InputsAndOutputs);
                 foreach (var connection in list) {
                     connection.IsSelected = false;
                 }
@@ -925,11 +920,11 @@ namespace DiagramLib.StateDiagram {
             bounds.Width = (int)((bounds.Width + horizontalScrollValue + 40) / ScaleFactor);
             bounds.Height = (int)((bounds.Height + verticalScrollValue + 40) / ScaleFactor);
             Pen pen = new Pen(GridColor);
-            for (int counter1 = 0; counter1 < bounds.Height; counter1 = counter1 + this.GridSize.Height) {
-                g.DrawLine(pen, 0, counter1, bounds.Width, counter1);
+            for (int y = 0; y < bounds.Height; y = y + this.GridSize.Height) {
+                g.DrawLine(pen, 0, y, bounds.Width, y);
             }
-            for (int counter2 = 0; counter2 < bounds.Width; counter2 = counter2 + this.GridSize.Width) {
-                g.DrawLine(pen, counter2, 0, counter2, bounds.Height);
+            for (int x = 0; x < bounds.Width; x = x + this.GridSize.Width) {
+                g.DrawLine(pen, x, 0, x, bounds.Height);
             }
             pen.Dispose();
         }
@@ -984,10 +979,9 @@ namespace DiagramLib.StateDiagram {
         /// divided by the zoom. With scroll 100 and zoom 2, x=50 maps to 75.
         /// </summary>
         private MouseEventArgs GetScaledMouseEventArgs(MouseEventArgs e) {
-            MouseEventArgs retEventArgs = new MouseEventArgs(e.Button, e.Clicks, 
+            return new MouseEventArgs(e.Button, e.Clicks, 
                 (int)((e.X + horizontalScrollValue) / _scaleFactor), (int)((e.Y + verticalScrollValue) / _scaleFactor), 
                 (int)(e.Delta / _scaleFactor));
-            return retEventArgs;
         }
 
         private Point GetScaledPointToClient(Point screenPoint)
@@ -1018,7 +1012,7 @@ namespace DiagramLib.StateDiagram {
                         if (!isDragging) UndoRedoManager.Start("Drag");
                         isDragging = true;
                         // Offsets are taken from the drag box corner, not the original click, so
-                        // elements lag half of SystemInformation.DragSize behind the cursor.
+                        // elements are shifted by half of SystemInformation.DragSize from the cursor.
                         int xDist = scaledMouseEventArgs.Location.X - dragBoxFromMouseDown.X;
                         int yDist = scaledMouseEventArgs.Location.Y - dragBoxFromMouseDown.Y;
                         foreach (DiagramElement element in DiagramElements) {
@@ -1161,8 +1155,8 @@ namespace DiagramLib.StateDiagram {
                 {
                     ClearAllSelections();
                 }
-                var pressedConnection = FindConnectionPoint(scaledMouseEventArgs.Location, enConnectionPointType.CPT_OUTPUT);
-                if (pressedConnection == null) {
+                var pressedOutputPoint = FindConnectionPoint(scaledMouseEventArgs.Location, enConnectionPointType.CPT_OUTPUT);
+                if (pressedOutputPoint == null) {
                     selectedElement = FindElement(scaledMouseEventArgs.Location);
 
 
@@ -1175,8 +1169,7 @@ namespace DiagramLib.StateDiagram {
                         ClearAllConnectionPointSelections();
                         pressedConnectionPoint = null;
 
-                        Point clickPoint = new Point(scaledMouseEventArgs.Location.X - selectedElement.Location.X, scaledMouseEventArgs.Location.Y - selectedElement.Location.Y);
-                        selectedElement.ClickPoint = clickPoint;
+                        selectedElement.ClickPoint = new Point(scaledMouseEventArgs.Location.X - selectedElement.Location.X, scaledMouseEventArgs.Location.Y - selectedElement.Location.Y);
 
                         // Every element records its start position, not just the selected ones,
                         // since Drag offsets are measured from this snapshot.
@@ -1196,8 +1189,8 @@ namespace DiagramLib.StateDiagram {
                 }
                 else {
                     ClearAllConnectionPointSelections();
-                    pressedConnection.State = enConnectionPointState.IsSelected;
-                    pressedConnectionPoint = pressedConnection;
+                    pressedOutputPoint.State = enConnectionPointState.IsSelected;
+                    pressedConnectionPoint = pressedOutputPoint;
                 }
 
                 Size dragSize = SystemInformation.DragSize;
@@ -1211,23 +1204,23 @@ namespace DiagramLib.StateDiagram {
                 if (Control.ModifierKeys != Keys.Control) ClearAllSelections();
                 pressedConnectionPoint = null;
                 pressedElement = null;
-                object o = FindObjectAtPoint(scaledMouseEventArgs.Location);
+                object clickedObject = FindObjectAtPoint(scaledMouseEventArgs.Location);
 
-                if (o == null) {
+                if (clickedObject == null) {
                     BuildContextMenuForNoSelectedElement();
                 }
                 else {
-                    if (o is Connection) {
-                        (o as Connection).IsSelected = true;
+                    if (clickedObject is Connection) {
+                        (clickedObject as Connection).IsSelected = true;
                         BuildContextMenuForSelectedConnection();
                     }
-                    else if (o is DiagramElement) {
+                    else if (clickedObject is DiagramElement) {
                         BuildContextMenuForSelectedElement();
-                        pressedElement = o as DiagramElement;
+                        pressedElement = clickedObject as DiagramElement;
                         pressedElement.State = ElementState.SELECTED;
                     }
-                    else if (o is ConnectionPoint) {
-                        pressedConnectionPoint = o as ConnectionPoint;
+                    else if (clickedObject is ConnectionPoint) {
+                        pressedConnectionPoint = clickedObject as ConnectionPoint;
                         pressedConnectionPoint.State = enConnectionPointState.IsSelected;
                     }
                 }
@@ -1294,7 +1287,7 @@ namespace DiagramLib.StateDiagram {
         #endregion
 
         #region Scrolling
-        private void DiagramPanel_SizeChanged(object sender, EventArgs e) {
+        private void StateDiagramPanel_SizeChanged(object sender, EventArgs e) {
             SetScrollBarValues();
             Invalidate();
         }
@@ -1347,9 +1340,9 @@ namespace DiagramLib.StateDiagram {
             // Indices start at 0 in the order of GetAllConnections, one per distinct output signal
             // name.
             Dictionary<string, int> connectionDictionary = new Dictionary<string, int>();
-            var results2 = this.GetAllConnections(enSearchConnectionType.OnlyOutputs, true);
+            var outputConnections = this.GetAllConnections(enSearchConnectionType.OnlyOutputs, true);
             int counter = 0;
-            foreach (Connection result in results2) {
+            foreach (Connection result in outputConnections) {
                 connectionDictionary.Add(result.SignalName, counter++);
             }
             return connectionDictionary;
@@ -1373,7 +1366,7 @@ namespace DiagramLib.StateDiagram {
 
         private void InitializeComponent() {
             this.SuspendLayout();
-            this.SizeChanged += new System.EventHandler(this.DiagramPanel_SizeChanged);
+            this.SizeChanged += new System.EventHandler(this.StateDiagramPanel_SizeChanged);
             this.ResumeLayout(false);
         }
     }

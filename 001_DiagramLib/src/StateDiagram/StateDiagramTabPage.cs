@@ -69,7 +69,7 @@ namespace DiagramLib.StateDiagram
             this.AutoScrollPosition = new Point(0, lastScrollPosition);
         }
 
-        private void DiagramTabPage_Scroll( object sender, ScrollEventArgs e )
+        private void StateDiagramTabPage_Scroll( object sender, ScrollEventArgs e )
         {
             if (e.ScrollOrientation == ScrollOrientation.VerticalScroll)
                 this.lastScrollPosition = e.NewValue;
@@ -92,7 +92,7 @@ namespace DiagramLib.StateDiagram
                 OnShowProperties(ObjectToShow);
         }
 
-        private void diagramTabPage_SizeChanged(object sender, EventArgs e)
+        private void StateDiagramTabPage_SizeChanged(object sender, EventArgs e)
         {
             this.diagramPanel.SetSize();
         }
@@ -195,10 +195,10 @@ namespace DiagramLib.StateDiagram
         {
             this.SuspendLayout();
             // 
-            // DiagramTabPage
+            // StateDiagramTabPage
             // 
-            this.Scroll += new System.Windows.Forms.ScrollEventHandler(this.DiagramTabPage_Scroll);
-            this.SizeChanged += new System.EventHandler(this.diagramTabPage_SizeChanged);
+            this.Scroll += new System.Windows.Forms.ScrollEventHandler(this.StateDiagramTabPage_Scroll);
+            this.SizeChanged += new System.EventHandler(this.StateDiagramTabPage_SizeChanged);
             this.diagramPanel.OnShowProperties += new StateDiagramPanel.onShowPropertiesDelegate(this.diagramPanel_OnShowProperties);
             this.ResumeLayout(false);
 

@@ -52,9 +52,9 @@ namespace DiagramLib.StateDiagram.Dialoge
 
         #region Event Handler
 
-        private void decisionControl1_OnExpressionChanged(DecisionExpression obj)
+        private void decisionControl1_OnExpressionChanged(DecisionExpression expression)
         {
-            _expression = obj;
+            _expression = expression;
         }
 
         #endregion

@@ -187,8 +187,7 @@ namespace DiagramLib
 
             // Quadratischen Bereich als Symbol erstellen
             pos.X -= Size.Width / 2;
-            // Vertical centre of the box, used to centre the caption.
-            int markY = pos.Y + Size.Height / 2;
+            int centerY = pos.Y + Size.Height / 2;
             Location = pos;
 
             if (g == null)
@@ -199,7 +198,7 @@ namespace DiagramLib
             Brush brushPath;
             Pen path_pen;
             System.Drawing.SolidBrush textBrush;
-            Color commentColor, commentBorderColor;
+            Color commentBackColor, commentTextColor;
 
             if (GraphicDesigner.CompileMode == enCompileMode.Debug)
             {
@@ -211,8 +210,8 @@ namespace DiagramLib
 
                 textBrush = new SolidBrush(Color.Black);
 
-                commentColor = Color.Violet;
-                commentBorderColor = Color.Black;
+                commentBackColor = Color.Violet;
+                commentTextColor = Color.Black;
             }
             else
             {
@@ -226,8 +225,8 @@ namespace DiagramLib
 
                 textBrush = new System.Drawing.SolidBrush(Color.FromArgb(80, Color.Black));
 
-                commentColor = Color.FromArgb(80, Color.LightGray);
-                commentBorderColor = Color.FromArgb(80, Color.Black);
+                commentBackColor = Color.FromArgb(80, Color.LightGray);
+                commentTextColor = Color.FromArgb(80, Color.Black);
             }
 
 
@@ -242,13 +241,13 @@ namespace DiagramLib
             SizeF textSize = g.MeasureString(text, font);
             // Centred on the original x, not the shifted left edge.
             textPoint.X = originalX - (int)textSize.Width / 2;
-            textPoint.Y = markY - (int)textSize.Height / 2;
+            textPoint.Y = centerY - (int)textSize.Height / 2;
 
             g.DrawString(text, font, textBrush, textPoint);
 
             if (Description != "")
             {
-                GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size, commentColor, commentBorderColor);
+                GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size, commentBackColor, commentTextColor);
             }
             font.Dispose();
             textBrush.Dispose();

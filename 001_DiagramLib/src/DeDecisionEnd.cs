@@ -91,8 +91,8 @@ namespace DiagramLib
             int yPos = Location.Y + Size.Height / 2;
             // The connector begins half a height right of the centre: for 80x20 at x=0 that is 50,
             // up to the right edge at 80.
-            int midLevel = Location.X + Size.Width / 2 + Size.Height / 2;
-            g.DrawLine(Pens.Black, midLevel, yPos, Location.X + Size.Width, yPos);
+            int lineStartX = Location.X + Size.Width / 2 + Size.Height / 2;
+            g.DrawLine(Pens.Black, lineStartX, yPos, Location.X + Size.Width, yPos);
             pen.Dispose();
             brush.Dispose();
             p.Dispose();

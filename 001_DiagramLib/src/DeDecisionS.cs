@@ -306,7 +306,7 @@ namespace DiagramLib
 
             ptText.X = pt1.X + 2;
             // The expression text sits one pixel above the stub line, to the right of its start.
-            ptText.Y = pt1.Y - (int)(labelSize.Height + 0 + 1);
+            ptText.Y = pt1.Y - (int)(labelSize.Height + 1);
             bool errorFound = false;
             string exprString = GraphRenderer.createStringFromExpression(this.Expression, out errorFound);
             Color c = Color.DarkOrange;

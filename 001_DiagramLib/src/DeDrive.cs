@@ -417,7 +417,7 @@ namespace DiagramLib
 
             // A value of 0 is taken as "no reference run". Any other mode is passed through as its
             // numeric value.
-            if ((int)ModeRefDrive != 0)
+            if (ModeRefDrive != enReferenceMode.None)
             {
                 if (!isExternIo)
                     codeLines.Add(string.Format("{0,-8}{1,-8}{2},{3,-34}// Drive", "", "DRVSREF", 1, (int)ModeRefDrive));
@@ -492,7 +492,7 @@ namespace DiagramLib
                     {
                         // Remote direction is sent as a byte: direction 0 becomes 0 and every
                         // other direction becomes 255.
-                        writeTxSetDirection(codeLines, (byte)((int)Direction == 0 ? 0 : 255), errorLabel);
+                        writeTxSetDirection(codeLines, (byte)(Direction == enDirection.Left ? 0 : 255), errorLabel);
                         // In the remote branch the constant is loaded into R0 through the operand,
                         // because the transfer helper only accepts a register.
                         NumberOfSteps.AddCodeLines(codeLines, "R0", "",Panel, SelectedDevice, cg);
@@ -521,7 +521,7 @@ namespace DiagramLib
                         codeLines.Add(string.Format("{0,-8}{1,-8}{2},{3},{4,-34}", "", "DRVMOVE", 1, (int)Direction, "R0"));
                     else
                     {
-                        writeTxSetDirection(codeLines, (byte)((int)Direction== 0 ? 0 : 255), errorLabel);
+                        writeTxSetDirection(codeLines, (byte)(Direction == enDirection.Left ? 0 : 255), errorLabel);
                         writeTxDriveRel(codeLines, "R0", errorLabel);
                     }
                 }
@@ -605,17 +605,17 @@ namespace DiagramLib
             Font f = new Font("Verdana", 8);
 
             Point textpos = new Point();
-            string strPos = "";
+            string lineText = "";
             if (_isPosAbsolut.Value)
             {
-                strPos = "Dir: Absolut";
+                lineText = "Dir: Absolut";
             }
             else
             {
                 if (Direction == enDirection.Left)
-                    strPos = "Dir: Links";
+                    lineText = "Dir: Links";
                 else
-                    strPos = "Dir: Rechts";
+                    lineText = "Dir: Rechts";
             }
             textpos.X = pos.X + 8;
             textpos.Y = pos.Y + 3;
@@ -627,52 +627,52 @@ namespace DiagramLib
             else
                 g.DrawImage(Properties.Resources.hourglassDisabledTrans_20_20, textpos.X + 30, textpos.Y);
 
-            if ((int)ModeRefDrive != 0)
+            if (ModeRefDrive != enReferenceMode.None)
                 g.DrawImage(Properties.Resources.RefFahrtTrans_20_20, textpos.X + 60, textpos.Y);
             else
                 g.DrawImage(Properties.Resources.RefFahrtTransDisabled_20_20, textpos.X + 60, textpos.Y);
 
             textpos.Y = pos.Y + 23;
-            g.DrawString(strPos, f, Brushes.Black, textpos);
-            strPos = "";
+            g.DrawString(lineText, f, Brushes.Black, textpos);
+            lineText = "";
             if (NumberOfSteps is ConstantOperand)
             {
-                strPos = string.Format("{1}: {0}", (NumberOfSteps as ConstantOperand).Value, (IsPosAbsolut ? "Pos" : "Steps"));
+                lineText = string.Format("{1}: {0}", (NumberOfSteps as ConstantOperand).Value, (IsPosAbsolut ? "Pos" : "Steps"));
             }
             else if (NumberOfSteps is VariableOperand)
             {
-                strPos = string.Format("{1}: {0}", NumberOfSteps.SymbolName, (IsPosAbsolut ? "Pos" : "Steps"));
+                lineText = string.Format("{1}: {0}", NumberOfSteps.SymbolName, (IsPosAbsolut ? "Pos" : "Steps"));
             }
             else
             {
-                strPos = "Steps: 0";
+                lineText = "Steps: 0";
             }
             // Line height is measured once and reused for every text row.
             SizeF szf = g.MeasureString("Test", f);
             textpos.Y += (int)szf.Height + 2;
-            g.DrawString(strPos, f, Brushes.Black, textpos);
-            strPos = "";
+            g.DrawString(lineText, f, Brushes.Black, textpos);
+            lineText = "";
             if (DriveFrequency is ConstantOperand)
             {
-                strPos = string.Format("Freq: {0}", (DriveFrequency as ConstantOperand).Value);
+                lineText = string.Format("Freq: {0}", (DriveFrequency as ConstantOperand).Value);
             }
             else if (DriveFrequency is VariableOperand)
             {
-                strPos = string.Format("Freq: {0}", DriveFrequency.SymbolName);
+                lineText = string.Format("Freq: {0}", DriveFrequency.SymbolName);
             }
             else
-                strPos = "Freq: 0";
+                lineText = "Freq: 0";
             textpos.Y += (int)szf.Height + 2;
-            g.DrawString(strPos, f, Brushes.Black, textpos);
+            g.DrawString(lineText, f, Brushes.Black, textpos);
             if (SetDriveCurrentEnable)
             {
                 // A constant current is shown with a percent sign, and a variable current by its
                 // name only.
-                strPos = string.Format("I: {0}", DriveCurrent.SymbolName);
+                lineText = string.Format("I: {0}", DriveCurrent.SymbolName);
                 if (DriveCurrent is ConstantOperand)
-                    strPos += "%";
+                    lineText += "%";
                 textpos.Y += (int)szf.Height + 2;
-                g.DrawString(strPos, f, Brushes.Black, textpos);
+                g.DrawString(lineText, f, Brushes.Black, textpos);
 
             }
             f.Dispose();

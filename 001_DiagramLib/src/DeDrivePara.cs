@@ -362,10 +362,10 @@ namespace DiagramLib
             List<string> codeLines = new List<string>();
 
             //hole 2 Temp-LABELS
-            string endLabel = cg.GetTempLabelName();
+            string errorLabel = cg.GetTempLabelName();
             // The second label marks the shared store to _comm_error, so the success path can jump
             // over the line that sets the error value.
-            string endLabel1 = cg.GetTempLabelName();
+            string exitLabel = cg.GetTempLabelName();
 
             // Emits nothing unless a frequency operand exists and the frequency flag is set.
             if (DriveFrequency != null && SetDriveFrequencyEnable)
@@ -383,7 +383,7 @@ namespace DiagramLib
                             // The remote device takes the divided value, not the frequency itself.
                             // For example, 1000 gives 7500000 / 1000 = 7500 in R0.
                             codeLines.Add(string.Format("{0,-8}{1,-8}{2,-34}", "", "MOVI.L", "R0, " + (7500000 / drvFrequ).ToString()));
-                            writeTxDrvFreq(codeLines, endLabel);
+                            writeTxDrvFreq(codeLines, errorLabel);
                         }
                     }
                 }
@@ -403,7 +403,7 @@ namespace DiagramLib
                         DriveFrequency.AddCodeLines(codeLines, "R1", "// Drive", Panel, SelectedDevice, cg);
                         codeLines.Add(string.Format("{0,-8}{1,-8}{2,-34}", "", "MOVI.L", "R0, 7500000"));
                         codeLines.Add(string.Format("{0,-8}{1,-8}{2,-34}", "", "DIV", "R0, R1"));
-                        writeTxDrvFreq(codeLines, endLabel);
+                        writeTxDrvFreq(codeLines, errorLabel);
                     }
                 }
             }
@@ -420,7 +420,7 @@ namespace DiagramLib
                 }
                 else
                 {
-                    writeTxDrvCurrent(codeLines, "R0", endLabel);
+                    writeTxDrvCurrent(codeLines, "R0", errorLabel);
                 }
             }
 
@@ -432,7 +432,7 @@ namespace DiagramLib
                     codeLines.Add(string.Format("{0,-8}{1,-8}{2},{3,-31}", "", "DRVDIRI", 1, dir));
                 }
                 else
-                    writeTxSetDirection(codeLines, (Direction == enDirection.Left) ? (byte)0 : (byte)255, endLabel);
+                    writeTxSetDirection(codeLines, (Direction == enDirection.Left) ? (byte)0 : (byte)255, errorLabel);
             }
 
             if (OnOffOutputStageEnable)
@@ -445,9 +445,9 @@ namespace DiagramLib
                 else
                 {
                     if (OnOffOutputStage)
-                        writeTxDriveEnable(codeLines, endLabel);
+                        writeTxDriveEnable(codeLines, errorLabel);
                     else
-                        writeTxDriveDisable(codeLines, endLabel);
+                        writeTxDriveDisable(codeLines, errorLabel);
                 }
             }
 
@@ -455,9 +455,9 @@ namespace DiagramLib
             if (isExternIo)
             {
                 codeLines.Add(string.Format("{0,-8}{1,-8}{2,-34}", "", "MOVI.L", "R0, 0"));
-                codeLines.Add(string.Format("{0,-8}{1,-8}{2,-34}", "", "JUMP", endLabel1));
-                codeLines.Add(string.Format("{0,-8}{1,-8}{2,-34}", endLabel, "MOVI.L", "R0, 1"));
-                codeLines.Add(string.Format("{0,-8}{1,-8}{2,-34}", endLabel1, "ST.L", "_comm_error, R0"));
+                codeLines.Add(string.Format("{0,-8}{1,-8}{2,-34}", "", "JUMP", exitLabel));
+                codeLines.Add(string.Format("{0,-8}{1,-8}{2,-34}", errorLabel, "MOVI.L", "R0, 1"));
+                codeLines.Add(string.Format("{0,-8}{1,-8}{2,-34}", exitLabel, "ST.L", "_comm_error, R0"));
             }
 
             return codeLines.ToArray();
@@ -471,14 +471,14 @@ namespace DiagramLib
         {
             // Counts the enabled settings to size the box. For example, 3 enabled gives a height
             // of 50 + 2 * 20 = 90. With none enabled the count is treated as 1, giving 50.
-            int iNenner = 0;
-            if (DirectionEnable) iNenner++;
-            if (SetDriveCurrentEnable) iNenner++;
-            if (SetDriveFrequencyEnable) iNenner++;
-            if (OnOffOutputStageEnable) iNenner++;
-            if (iNenner == 0) iNenner = 1;
+            int enabledCount = 0;
+            if (DirectionEnable) enabledCount++;
+            if (SetDriveCurrentEnable) enabledCount++;
+            if (SetDriveFrequencyEnable) enabledCount++;
+            if (OnOffOutputStageEnable) enabledCount++;
+            if (enabledCount == 0) enabledCount = 1;
 
-            Size newSize = new Size(Size.Width, 50 + (iNenner - 1) * 20);
+            Size newSize = new Size(Size.Width, 50 + (enabledCount - 1) * 20);
             this.Size = newSize;
 
             int mittelPunkt = pos.X;
@@ -491,20 +491,20 @@ namespace DiagramLib
             if (g == null) return;
 
             GraphicsPath gp = GraphRenderer.CreateRoundedRectangle(Size, Location);
-            Brush fillColor = new SolidBrush(Color.LightGray);
-            g.FillPath(fillColor, gp);
-            Pen penColor;
+            Brush fillBrush = new SolidBrush(Color.LightGray);
+            g.FillPath(fillBrush, gp);
+            Pen borderPen;
             if (State == ElementState.SELECTED)
-                penColor = new Pen(Brushes.Red, 2);
+                borderPen = new Pen(Brushes.Red, 2);
             else
-                penColor = new Pen(Color.Gray);
-            g.DrawPath(penColor, gp);
+                borderPen = new Pen(Color.Gray);
+            g.DrawPath(borderPen, gp);
 
             Font font = new Font("Verdana", 8);
             Point point;
             point = new System.Drawing.Point();
-            System.Drawing.SizeF textWidth = g.MeasureString("Drive-Parameter", font);
-            point.X = mittelPunkt - (int)textWidth.Width / 2;
+            System.Drawing.SizeF textSize = g.MeasureString("Drive-Parameter", font);
+            point.X = mittelPunkt - (int)textSize.Width / 2;
 
             point.Y = pos.Y + 8;
             g.DrawString("Drive-Parameter", font, Brushes.Black, point);
@@ -524,13 +524,13 @@ namespace DiagramLib
 
                 // Each enabled setting adds one line, spaced by the title's text height plus 2
                 // pixels, in the same order as the count above.
-                point.Y += (int)textWidth.Height + 2;
+                point.Y += (int)textSize.Height + 2;
                 g.DrawString(printSymbol, font, Brushes.Black, point);
             }
             if (SetDriveCurrentEnable)
             {
                 printSymbol = string.Format("I: {0}%", DriveCurrentPercent);
-                point.Y += (int)textWidth.Height + 2;
+                point.Y += (int)textSize.Height + 2;
                 g.DrawString(printSymbol, font, Brushes.Black, point);
             }
             if (DirectionEnable)
@@ -540,7 +540,7 @@ namespace DiagramLib
                 else
                     printSymbol = string.Format("Dir: {0}", "Right");
 
-                point.Y += (int)textWidth.Height + 2;
+                point.Y += (int)textSize.Height + 2;
                 g.DrawString(printSymbol, font, Brushes.Black, point);
             }
             if (OnOffOutputStageEnable)
@@ -550,7 +550,7 @@ namespace DiagramLib
                 else
                     printSymbol = "Enstufe: Aus";
 
-                point.Y += (int)textWidth.Height + 2;
+                point.Y += (int)textSize.Height + 2;
                 g.DrawString(printSymbol, font, Brushes.Black, point);
             }
 
@@ -559,10 +559,10 @@ namespace DiagramLib
                 font.Dispose();
                 font = new Font("Verdana", 7 );
                 string devName = SelectedDevice.Name;
-                textWidth = g.MeasureString(devName, font);
+                textSize = g.MeasureString(devName, font);
                 // The device name is right-aligned in the bottom corner, 12 pixels above the
                 // bottom edge.
-                point.X = pos.X + Size.Width - (int)textWidth.Width;
+                point.X = pos.X + Size.Width - (int)textSize.Width;
                 point.Y = pos.Y + Size.Height - 12;
                 g.DrawString(devName, font, Brushes.Red, point);
             }
@@ -572,8 +572,8 @@ namespace DiagramLib
                 GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size);
             }
             font.Dispose();
-            penColor.Dispose();
-            fillColor.Dispose();
+            borderPen.Dispose();
+            fillBrush.Dispose();
             gp.Dispose();
 
             base.Render(g, pos);
@@ -761,23 +761,23 @@ namespace DiagramLib
             // Fixed width reserved to the right for the comment label.
             int textLaenge = 110;   //textLaenge fixer geher vom Mittelpunkt nach rechts
 
-            int xLeft = Size.Width;//links vom Mittelpunkt
+            int width = Size.Width;
             // For example, with width 120: Left gives 60; Right gives 60, or 170 with a
             // description; All gives 120, or 230 with a description.
             switch (side)
             {
                 case enPathWidthSide.All:
-                    if (Description != "") xLeft += textLaenge;
+                    if (Description != "") width += textLaenge;
                     break;
                 case enPathWidthSide.Left:
-                    xLeft /= 2;
+                    width /= 2;
                 break;
                 case enPathWidthSide.Right:
-                    if (Description != "") xLeft = (xLeft / 2 + textLaenge);
-                    else xLeft /= 2;
+                    if (Description != "") width = (width / 2 + textLaenge);
+                    else width /= 2;
                 break;
             }
-            return new Size(xLeft, Size.Height);
+            return new Size(width, Size.Height);
         }
  
     }

@@ -44,14 +44,13 @@ namespace DiagramLib
         /// <param name="pos">Positon des Bausteins</param>
         public override void Render(Graphics g, Point pos)
         {
-            // Despite its name this keeps the centre X; the vertical line is drawn along it over
-            // the full height.
-            int yPos = pos.X;
+            // The vertical line is drawn along the centre X over the full height.
+            int centerX = pos.X;
             pos.X = pos.X - Size.Width / 2;
             Location = pos;
             if (g == null)
                 return;
-            g.DrawLine(Pens.Black, yPos, pos.Y, yPos, pos.Y + Size.Height);
+            g.DrawLine(Pens.Black, centerX, pos.Y, centerX, pos.Y + Size.Height);
 
             base.Render(g, pos);
         }

@@ -184,17 +184,17 @@ namespace DiagramLib
 
         public override object Clone()
         {
-            DeIoOperations o = new DeIoOperations(Panel);
-            o.Description = Description;
-            o.Function = Function;
-            o.Input = Input;
-            o.AnaInput = AnaInput;
-            o.Output = Output;
+            DeIoOperations clone = new DeIoOperations(Panel);
+            clone.Description = Description;
+            clone.Function = Function;
+            clone.Input = Input;
+            clone.AnaInput = AnaInput;
+            clone.Output = Output;
             // The operand is deep-copied, the device is shared by reference.
             if (SourceObject != null)
-                o.SourceObject = (DecisionOperandBase)SourceObject.Clone();
-            o.SelectedDevice = SelectedDevice;
-            return o;
+                clone.SourceObject = (DecisionOperandBase)SourceObject.Clone();
+            clone.SelectedDevice = SelectedDevice;
+            return clone;
         }
 
         /// <summary>
@@ -336,7 +336,7 @@ namespace DiagramLib
             Font font = new Font("Verdana", 8);
             SizeF strSize = g.MeasureString(renderString, font);
             // Captions wider than 100 px widen the block to text width plus 40.
-            if (strSize.Width > 100) Size = new Size((int)strSize.Width + 0x28, this.Size.Height);
+            if (strSize.Width > 100) Size = new Size((int)strSize.Width + 40, this.Size.Height);
             else if (Size.Width != standardWidth) Size = new Size(standardWidth, this.Size.Height);
 
             int centerX = pos.X;
@@ -422,10 +422,10 @@ namespace DiagramLib
                     sdi.Name = elem.InnerText;
                     SelectedDevice = sdi;
                 }
-                XmlNode elem2 = node["object"];
-                if (elem2 != null)
+                XmlNode objectNode = node["object"];
+                if (objectNode != null)
                 {
-                    elem = elem2["optype"];
+                    elem = objectNode["optype"];
                     if (elem != null)
                     {
                         switch (elem.InnerText)
@@ -448,7 +448,7 @@ namespace DiagramLib
                         }
                     }
                     if (SourceObject != null)
-                        SourceObject.ReadFromXmlNode(elem2);
+                        SourceObject.ReadFromXmlNode(objectNode);
                 }
             }
         }

@@ -94,45 +94,45 @@ namespace DiagramLib
             this.Location = pos;
             if (g != null)
             {
-                var gp1 = GraphRenderer.CreateInOut(Size, Location);
+                var path = GraphRenderer.CreateInOut(Size, Location);
 
                 // draw box with brushes to fill the box
-                Brush b1 = new SolidBrush(Color.LightGray);
-                Pen p1;
+                Brush fillBrush = new SolidBrush(Color.LightGray);
+                Pen borderPen;
                 if (this.State == ElementState.SELECTED)
-                    p1 = new Pen(Brushes.Red, 2);
+                    borderPen = new Pen(Brushes.Red, 2);
                 else
-                    p1 = new Pen(Color.Gray);
+                    borderPen = new Pen(Color.Gray);
 
-                SolidBrush br1 = new SolidBrush(Color.Black);
+                SolidBrush textBrush = new SolidBrush(Color.Black);
 
-                Color cCol = Color.Violet;
+                Color commentBackColor = Color.Violet;
                 Color cText = Color.Black;
 
-                g.FillPath(b1, gp1);
-                g.DrawPath(p1, gp1);
+                g.FillPath(fillBrush, path);
+                g.DrawPath(borderPen, path);
 
                 // write the text in the middle of the box
-                Font f1 = new Font("Verdana", 8.0f);
+                Font font = new Font("Verdana", 8.0f);
                 Point pText = new Point();
                 string text = "LCD Clear";
-                SizeF size = g.MeasureString(text, f1);
+                SizeF size = g.MeasureString(text, font);
 
                 pText.X = colCenter - (int)size.Width / 2;
                 pText.Y = rowCenter - (int)size.Height / 2;
-                g.DrawString(text, f1, br1, pText);
+                g.DrawString(text, font, textBrush, pText);
 
                 // The comment label is drawn only for a non-empty description, matching the extra
                 // width added in GetSize.
                 if (this.Description != "")
                 {
-                    GraphRenderer.DrawCommentLabel(g, this.Description, f1, this.Location, this.Size, cCol, cText);
+                    GraphRenderer.DrawCommentLabel(g, this.Description, font, this.Location, this.Size, commentBackColor, cText);
                 }
-                f1.Dispose();
-                br1.Dispose();
-                p1.Dispose();
-                b1.Dispose();
-                gp1.Dispose();
+                font.Dispose();
+                textBrush.Dispose();
+                borderPen.Dispose();
+                fillBrush.Dispose();
+                path.Dispose();
 
                 base.Render(g, pos);
             }

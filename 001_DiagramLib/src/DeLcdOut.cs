@@ -280,7 +280,7 @@ namespace DiagramLib
             if (SelectedDevice != null)
             {
                 // Panel.Parent must be a GraphDesignerTabPage; the cast throws if it is not.
-                if ((((GraphDesignerTabPage)Panel.Parent).TheDesigner.HostDevice.Name != SelectedDevice.Name))
+                if (((GraphDesignerTabPage)Panel.Parent).TheDesigner.HostDevice.Name != SelectedDevice.Name)
                 {
                     // The constant is added only when a StateOperand is read from a device other
                     // than the host device.
@@ -371,8 +371,8 @@ namespace DiagramLib
                 mypen = new Pen(Color.Gray);
 
             SolidBrush stringBrush = new SolidBrush(Color.Black);
-            Color labelColor = System.Drawing.Color.Violet;
-            Color labelBorder = System.Drawing.Color.Black;
+            Color labelBackColor = System.Drawing.Color.Violet;
+            Color labelTextColor = System.Drawing.Color.Black;
 
             g.FillPath(mybrush, path);
             g.DrawPath(mypen, path);
@@ -394,7 +394,7 @@ namespace DiagramLib
 
             if (Description != "")
             {
-                GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size, labelColor, labelBorder);
+                GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size, labelBackColor, labelTextColor);
             }
             font.Dispose();
             stringBrush.Dispose();

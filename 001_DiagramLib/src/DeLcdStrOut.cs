@@ -86,13 +86,13 @@ namespace DiagramLib
         {
             // Position values are ints and strings are immutable, so these assignments are enough
             // for an independent copy.
-            DeLcdStrOut lo = new DeLcdStrOut(Panel);
-            lo.Description = Description;
-            lo.PositionX = PositionX;
-            lo.PositionY = PositionY;
-            lo.Text = Text;
-            lo.EnablePosition = EnablePosition;
-            return lo;
+            DeLcdStrOut clone = new DeLcdStrOut(Panel);
+            clone.Description = Description;
+            clone.PositionX = PositionX;
+            clone.PositionY = PositionY;
+            clone.Text = Text;
+            clone.EnablePosition = EnablePosition;
+            return clone;
         }
 
         /// <summary>
@@ -184,9 +184,9 @@ namespace DiagramLib
                 pen = new Pen(Brushes.Red, 2);
             else
                 pen = new Pen(Color.Gray);
-            SolidBrush b = new SolidBrush(Color.Black);
-            Color c = Color.Violet;
-            Color c1 = Color.Black;
+            SolidBrush textBrush = new SolidBrush(Color.Black);
+            Color commentBackColor = Color.Violet;
+            Color commentTextColor = Color.Black;
 
             g.FillPath(brush, path);
             g.DrawPath(pen, path);
@@ -196,15 +196,15 @@ namespace DiagramLib
             SizeF size = g.MeasureString(text, font);
             textPos.X = centerX - (int)size.Width / 2;
             textPos.Y = centerY - (int)size.Height / 2;
-            g.DrawString(text, font, b, textPos);
+            g.DrawString(text, font, textBrush, textPos);
 
             // The comment label is drawn in violet with black text beside the block.
             if (Description != "")
             {
-                GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size, c, c1);
+                GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size, commentBackColor, commentTextColor);
             }
             font.Dispose();
-            b.Dispose();
+            textBrush.Dispose();
             pen.Dispose();
             brush.Dispose();
             path.Dispose();

@@ -177,8 +177,8 @@ namespace DiagramLib
                 mypen = new Pen(Color.Gray);
 
             SolidBrush stringBrush = new SolidBrush(Color.Black);
-            Color labelColor = System.Drawing.Color.Violet;
-            Color labelBorder = System.Drawing.Color.Black;
+            Color labelBackColor = System.Drawing.Color.Violet;
+            Color labelTextColor = System.Drawing.Color.Black;
 
             g.FillPath(mybrush, path);
             g.DrawPath(mypen, path);
@@ -194,7 +194,7 @@ namespace DiagramLib
 
             if (Description != "")
             {
-                GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size, labelColor, labelBorder);
+                GraphRenderer.DrawCommentLabel(g, Description, font, Location, Size, labelBackColor, labelTextColor);
             }
             font.Dispose();
             stringBrush.Dispose();

@@ -21,12 +21,12 @@ namespace DiagramLib
 
         GraphDesignerTabPage    _graphicPage;
 
-        private System.Windows.Forms.PictureBox picboxTypeSymbol;
-        private System.Windows.Forms.TextBox tbSourceName;
-        private System.Windows.Forms.Button btnSelectSource;
+        private System.Windows.Forms.PictureBox picboxVariableType;
+        private System.Windows.Forms.TextBox tbVariableName;
+        private System.Windows.Forms.Button btnSelectVariable;
         private System.Windows.Forms.Button button1;
-        private System.Windows.Forms.TextBox textBoxOperand2;
-        private System.Windows.Forms.PictureBox picBoxTypeSymbolOp2;
+        private System.Windows.Forms.TextBox tbSourceObjectName;
+        private System.Windows.Forms.PictureBox picboxSourceObjectType;
         private System.Windows.Forms.GroupBox groupBox1;
         private System.Windows.Forms.GroupBox groupBox2;
 
@@ -75,8 +75,8 @@ namespace DiagramLib
                 // Textbox setzen
                 if (_variable != null)
                 {
-                    tbSourceName.Text = _variable.SymbolName;
-                    picboxTypeSymbol.Image = _variable.TypeImage;
+                    tbVariableName.Text = _variable.SymbolName;
+                    picboxVariableType.Image = _variable.TypeImage;
                 }
             }
         }
@@ -92,8 +92,8 @@ namespace DiagramLib
                 _sourceObject = value;
                 if (_sourceObject != null)
                 {
-                    textBoxOperand2.Text = _sourceObject.SymbolName;
-                    picBoxTypeSymbolOp2.Image = _sourceObject.TypeImage;
+                    tbSourceObjectName.Text = _sourceObject.SymbolName;
+                    picboxSourceObjectType.Image = _sourceObject.TypeImage;
                 }
             }
         }
@@ -114,7 +114,7 @@ namespace DiagramLib
 
         #region control events
 
-        private void btnSelectSource_Click(object sender, EventArgs e)
+        private void btnSelectVariable_Click(object sender, EventArgs e)
         {
             // The dialog always gets a source: the current target, or a new VariableOperand when
             // none is set.
@@ -126,14 +126,14 @@ namespace DiagramLib
 
             if (dlg.ShowDialog() == DialogResult.OK)
             {
-                DecisionOperandBase source = dlg.GetSourceObject();
+                DecisionOperandBase chosenVariable = dlg.GetSourceObject();
 
                 // Any other operand type returned by the dialog is dropped without an event.
-                if (source is VariableOperand || source is TimerOperand)
+                if (chosenVariable is VariableOperand || chosenVariable is TimerOperand)
                 {
-                    picboxTypeSymbol.Image = source.TypeImage;
-                    tbSourceName.Text = source.SymbolName;
-                    Variable = source;
+                    picboxVariableType.Image = chosenVariable.TypeImage;
+                    tbVariableName.Text = chosenVariable.SymbolName;
+                    Variable = chosenVariable;
 
                     if (OnVariableChanged != null)
                         OnVariableChanged(Variable);
@@ -156,8 +156,8 @@ namespace DiagramLib
                 // A null result leaves the current source and its display unchanged.
                 if (source != null)
                 {
-                    picBoxTypeSymbolOp2.Image = source.TypeImage;
-                    textBoxOperand2.Text = source.SymbolName;
+                    picboxSourceObjectType.Image = source.TypeImage;
+                    tbSourceObjectName.Text = source.SymbolName;
                     SourceObject = source;
 
                     if (OnSourceObjectChanged != null)
@@ -186,46 +186,46 @@ namespace DiagramLib
         /// </summary>
         private void InitializeComponent()
         {
-            this.tbSourceName = new System.Windows.Forms.TextBox();
-            this.btnSelectSource = new System.Windows.Forms.Button();
-            this.picboxTypeSymbol = new System.Windows.Forms.PictureBox();
+            this.tbVariableName = new System.Windows.Forms.TextBox();
+            this.btnSelectVariable = new System.Windows.Forms.Button();
+            this.picboxVariableType = new System.Windows.Forms.PictureBox();
             this.button1 = new System.Windows.Forms.Button();
-            this.textBoxOperand2 = new System.Windows.Forms.TextBox();
-            this.picBoxTypeSymbolOp2 = new System.Windows.Forms.PictureBox();
+            this.tbSourceObjectName = new System.Windows.Forms.TextBox();
+            this.picboxSourceObjectType = new System.Windows.Forms.PictureBox();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
-            ((System.ComponentModel.ISupportInitialize)(this.picboxTypeSymbol)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.picBoxTypeSymbolOp2)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picboxVariableType)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picboxSourceObjectType)).BeginInit();
             this.groupBox1.SuspendLayout();
             this.groupBox2.SuspendLayout();
             this.SuspendLayout();
             // 
-            // tbSourceName
+            // tbVariableName
             // 
-            this.tbSourceName.Location = new System.Drawing.Point(29, 19);
-            this.tbSourceName.Name = "tbSourceName";
-            this.tbSourceName.ReadOnly = true;
-            this.tbSourceName.Size = new System.Drawing.Size(203, 20);
-            this.tbSourceName.TabIndex = 1;
+            this.tbVariableName.Location = new System.Drawing.Point(29, 19);
+            this.tbVariableName.Name = "tbVariableName";
+            this.tbVariableName.ReadOnly = true;
+            this.tbVariableName.Size = new System.Drawing.Size(203, 20);
+            this.tbVariableName.TabIndex = 1;
             // 
-            // btnSelectSource
+            // btnSelectVariable
             // 
-            this.btnSelectSource.Location = new System.Drawing.Point(238, 16);
-            this.btnSelectSource.Name = "btnSelectSource";
-            this.btnSelectSource.Size = new System.Drawing.Size(25, 24);
-            this.btnSelectSource.TabIndex = 2;
-            this.btnSelectSource.Text = "...";
-            this.btnSelectSource.UseVisualStyleBackColor = true;
-            this.btnSelectSource.Click += new System.EventHandler(this.btnSelectSource_Click);
+            this.btnSelectVariable.Location = new System.Drawing.Point(238, 16);
+            this.btnSelectVariable.Name = "btnSelectVariable";
+            this.btnSelectVariable.Size = new System.Drawing.Size(25, 24);
+            this.btnSelectVariable.TabIndex = 2;
+            this.btnSelectVariable.Text = "...";
+            this.btnSelectVariable.UseVisualStyleBackColor = true;
+            this.btnSelectVariable.Click += new System.EventHandler(this.btnSelectVariable_Click);
             // 
-            // picboxTypeSymbol
+            // picboxVariableType
             // 
-            this.picboxTypeSymbol.BackColor = System.Drawing.Color.Transparent;
-            this.picboxTypeSymbol.Location = new System.Drawing.Point(7, 21);
-            this.picboxTypeSymbol.Name = "picboxTypeSymbol";
-            this.picboxTypeSymbol.Size = new System.Drawing.Size(16, 16);
-            this.picboxTypeSymbol.TabIndex = 0;
-            this.picboxTypeSymbol.TabStop = false;
+            this.picboxVariableType.BackColor = System.Drawing.Color.Transparent;
+            this.picboxVariableType.Location = new System.Drawing.Point(7, 21);
+            this.picboxVariableType.Name = "picboxVariableType";
+            this.picboxVariableType.Size = new System.Drawing.Size(16, 16);
+            this.picboxVariableType.TabIndex = 0;
+            this.picboxVariableType.TabStop = false;
             // 
             // button1
             // 
@@ -237,28 +237,28 @@ namespace DiagramLib
             this.button1.UseVisualStyleBackColor = true;
             this.button1.Click += new System.EventHandler(this.button1_Click);
             // 
-            // textBoxOperand2
+            // tbSourceObjectName
             // 
-            this.textBoxOperand2.Location = new System.Drawing.Point(29, 19);
-            this.textBoxOperand2.Name = "textBoxOperand2";
-            this.textBoxOperand2.ReadOnly = true;
-            this.textBoxOperand2.Size = new System.Drawing.Size(203, 20);
-            this.textBoxOperand2.TabIndex = 6;
+            this.tbSourceObjectName.Location = new System.Drawing.Point(29, 19);
+            this.tbSourceObjectName.Name = "tbSourceObjectName";
+            this.tbSourceObjectName.ReadOnly = true;
+            this.tbSourceObjectName.Size = new System.Drawing.Size(203, 20);
+            this.tbSourceObjectName.TabIndex = 6;
             // 
-            // picBoxTypeSymbolOp2
+            // picboxSourceObjectType
             // 
-            this.picBoxTypeSymbolOp2.BackColor = System.Drawing.Color.Transparent;
-            this.picBoxTypeSymbolOp2.Location = new System.Drawing.Point(7, 21);
-            this.picBoxTypeSymbolOp2.Name = "picBoxTypeSymbolOp2";
-            this.picBoxTypeSymbolOp2.Size = new System.Drawing.Size(16, 16);
-            this.picBoxTypeSymbolOp2.TabIndex = 5;
-            this.picBoxTypeSymbolOp2.TabStop = false;
+            this.picboxSourceObjectType.BackColor = System.Drawing.Color.Transparent;
+            this.picboxSourceObjectType.Location = new System.Drawing.Point(7, 21);
+            this.picboxSourceObjectType.Name = "picboxSourceObjectType";
+            this.picboxSourceObjectType.Size = new System.Drawing.Size(16, 16);
+            this.picboxSourceObjectType.TabIndex = 5;
+            this.picboxSourceObjectType.TabStop = false;
             // 
             // groupBox1
             // 
-            this.groupBox1.Controls.Add(this.tbSourceName);
-            this.groupBox1.Controls.Add(this.picboxTypeSymbol);
-            this.groupBox1.Controls.Add(this.btnSelectSource);
+            this.groupBox1.Controls.Add(this.tbVariableName);
+            this.groupBox1.Controls.Add(this.picboxVariableType);
+            this.groupBox1.Controls.Add(this.btnSelectVariable);
             this.groupBox1.Location = new System.Drawing.Point(3, 0);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.Size = new System.Drawing.Size(285, 55);
@@ -268,8 +268,8 @@ namespace DiagramLib
             // 
             // groupBox2
             // 
-            this.groupBox2.Controls.Add(this.textBoxOperand2);
-            this.groupBox2.Controls.Add(this.picBoxTypeSymbolOp2);
+            this.groupBox2.Controls.Add(this.tbSourceObjectName);
+            this.groupBox2.Controls.Add(this.picboxSourceObjectType);
             this.groupBox2.Controls.Add(this.button1);
             this.groupBox2.Location = new System.Drawing.Point(3, 79);
             this.groupBox2.Name = "groupBox2";
@@ -278,16 +278,16 @@ namespace DiagramLib
             this.groupBox2.TabStop = false;
             this.groupBox2.Text = "Zuzuweisendes Objekt";
             // 
-            // DecisionControl
+            // AssignVarControl
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.groupBox2);
             this.Controls.Add(this.groupBox1);
-            this.Name = "DecisionControl";
+            this.Name = "AssignVarControl";
             this.Size = new System.Drawing.Size(293, 140);
-            ((System.ComponentModel.ISupportInitialize)(this.picboxTypeSymbol)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.picBoxTypeSymbolOp2)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picboxVariableType)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picboxSourceObjectType)).EndInit();
             this.groupBox1.ResumeLayout(false);
             this.groupBox1.PerformLayout();
             this.groupBox2.ResumeLayout(false);

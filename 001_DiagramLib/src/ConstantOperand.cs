@@ -65,37 +65,36 @@ namespace DiagramLib
         {
             if (node != null)
             {
-                XmlElement xmlAttrib;
+                XmlElement element;
 
-                xmlAttrib = node["name"];
-                if (xmlAttrib != null)
+                element = node["name"];
+                if (element != null)
                 {
-                    SymbolName = xmlAttrib.InnerText;
+                    SymbolName = element.InnerText;
                 }
 
-                xmlAttrib = node["type"];
-                if (xmlAttrib != null)
+                element = node["type"];
+                if (element != null)
                 {
                     try
                     {
                         // An unknown type name falls back to UNSIGNED_32, but a missing type
                         // element leaves the type unchanged.
-                        ConstType = (enVariableType)Enum.Parse(typeof(enVariableType), xmlAttrib.InnerText);
+                        ConstType = (enVariableType)Enum.Parse(typeof(enVariableType), element.InnerText);
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
-                        string str = ex.Message;
                         ConstType = enVariableType.UNSIGNED_32;
                     }
                 }
 
-                xmlAttrib = node["value"];
-                if (xmlAttrib != null)
+                element = node["value"];
+                if (element != null)
                 {
                     uint result;
                     // A value that fails to parse (negative, above 4294967295 or not numeric)
                     // leaves the earlier value and name in place.
-                    if (UInt32.TryParse(xmlAttrib.InnerText, out result))
+                    if (UInt32.TryParse(element.InnerText, out result))
                         Value = result;
                 }
             }

@@ -208,13 +208,13 @@ namespace DiagramLib
                 // ausserdem den Condition-String malen, falls es einer ist
                 if (str == "condition")
                 {
-                    bool test;
+                    bool errorFound;
                     p.X = x+2;
                     p.Y = pos.Y-(int)size.Height;
-                    string condition = "Exit: " + GraphRenderer.createStringFromExpression(LoopStart.Expression, out test);
+                    string condition = "Exit: " + GraphRenderer.createStringFromExpression(LoopStart.Expression, out errorFound);
                     Color color = Color.DarkOrange;
                     // The out flag from createStringFromExpression switches the label to red.
-                    if (test) color = Color.Red;
+                    if (errorFound) color = Color.Red;
 
                     GraphRenderer.DrawTextLabel(g, condition, font, p, color);
                 }
@@ -242,17 +242,17 @@ namespace DiagramLib
         /// <returns></returns>
         public override Size GetSize(Graphics g, enPathWidthSide side)
         {
-            int measuredNumberWidth = 0;
+            int expressionWidth = 0;
             if (LoopStart.LoopMode == enLoopMode.CONDITION && LoopStart.LoopTestPosition == enLoopTestPosition.TAIL)
             {
-                bool test;
-                string str = "Exit: " + GraphRenderer.createStringFromExpression(LoopStart.Expression, out test);
+                bool errorFound;
+                string str = "Exit: " + GraphRenderer.createStringFromExpression(LoopStart.Expression, out errorFound);
                 using (Font font = new Font("Verdana", 8))
-                    measuredNumberWidth = (int)g.MeasureString(str, font).Width;
+                    expressionWidth = (int)g.MeasureString(str, font).Width;
 
                 // runden
-                measuredNumberWidth /= 10;
-                measuredNumberWidth *= 10;
+                expressionWidth /= 10;
+                expressionWidth *= 10;
             }
 
             int max = 0;
@@ -260,7 +260,7 @@ namespace DiagramLib
             if (LoopStart.DescriptionEnd != "")
                 max = 110;
 
-            max = (measuredNumberWidth > max ? measuredNumberWidth : max);
+            max = (expressionWidth > max ? expressionWidth : max);
 
             int width = Size.Width;
 

@@ -16,7 +16,6 @@ namespace DiagramLib
     // Path1 = Loop Kante
     // PathEnd = Ausgang der Schleife
     // Loopende wird mit DeLoopEnd gemacht.
-    // Einsprung und Ausspring der Schleife mit DeSprungZiel & DeSprung
     public class DeLoopStart : DiagramElement
     {
         /// <summary>
@@ -398,16 +397,16 @@ namespace DiagramLib
                 expressionwidth = expressionwidth * 10;
             }
 
-            int ownDescriptionWidth = 0;
-            if (DescriptionStart != "") ownDescriptionWidth = 110;
+            int extraWidth = 0;
+            if (DescriptionStart != "") extraWidth = 110;
             // The right side grows by the larger of the expression width and the 110-pixel comment
             // width.
-            ownDescriptionWidth = expressionwidth > ownDescriptionWidth ? expressionwidth : ownDescriptionWidth;
+            extraWidth = expressionwidth > extraWidth ? expressionwidth : extraWidth;
             int width = Size.Width;
             switch (side)
             {
                 case enPathWidthSide.All:
-                    width += ownDescriptionWidth;
+                    width += extraWidth;
                     break;
                 case enPathWidthSide.Left:
                     width = width / 2;
@@ -415,7 +414,7 @@ namespace DiagramLib
                 case enPathWidthSide.Right:
                     // Right side is half the block or the extra width, whichever is larger: with
                     // 120 and 130 that gives 130, not 60 + 130.
-                    width = width / 2 > ownDescriptionWidth ? width / 2 : ownDescriptionWidth;
+                    width = width / 2 > extraWidth ? width / 2 : extraWidth;
                     break;
             }
 

@@ -109,12 +109,12 @@ namespace DiagramLib
         public override void Render(Graphics g, Point pos)
         {
             // Die Zeichenflaeche sind die linke obere Ecke, der Drucktext hingegen im Zentrum des alten Rechtecks
-            int posx1 = pos.X;
+            int centerX = pos.X;
             // pos arrives as the top centre of the element and is turned into the top-left corner.
-            // posx1 and posy2 keep the centre for the text. For pos (200, 50) and 120 x 40,
+            // centerX and centerY keep the centre for the text. For pos (200, 50) and 120 x 40,
             // Location becomes (140, 50) and the text centre (200, 70).
             pos.X = pos.X - Size.Width / 2;
-            int posy2 = pos.Y + Size.Height / 2;
+            int centerY = pos.Y + Size.Height / 2;
 
             // Location is updated before the null check, so a call without Graphics still
             // positions the element.
@@ -154,8 +154,8 @@ namespace DiagramLib
             SizeF textSize = g.MeasureString(macroName, f);
 
             // Text mittig ausdrucken
-            textPos.X = posx1 - (int)textSize.Width / 2;
-            textPos.Y = posy2 - (int)textSize.Height / 2;
+            textPos.X = centerX - (int)textSize.Width / 2;
+            textPos.Y = centerY - (int)textSize.Height / 2;
             g.DrawString(macroName, f, Brushes.Black, textPos);
 
             // Comment Label generieren wenn Comment nicht leer
@@ -200,13 +200,13 @@ namespace DiagramLib
             // A missing child element leaves the current value unchanged.
             if (node != null)
             {
-                XmlElement xmlNode = (XmlElement)node["description"];
+                XmlElement xmlNode = node["description"];
                 if (xmlNode != null)
                 {
                     Description = xmlNode.InnerText;
                 }
 
-                xmlNode = (XmlElement)node["macroname"];
+                xmlNode = node["macroname"];
                 if (xmlNode != null)
                 {
                     MacroName = xmlNode.InnerText;

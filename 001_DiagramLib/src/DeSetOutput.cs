@@ -191,7 +191,7 @@ namespace DiagramLib
             SizeF strSize = g.MeasureString(renderString, font);
             // Captions wider than 100 px widen the block to text width plus 40; otherwise it
             // returns to 140.
-            if (strSize.Width > 100) Size = new Size((int)strSize.Width + 0x28, this.Size.Height);
+            if (strSize.Width > 100) Size = new Size((int)strSize.Width + 40, this.Size.Height);
             else if (Size.Width != standardWidth) Size = new Size(standardWidth, this.Size.Height);
 
             int centerX = pos.X;
@@ -261,10 +261,10 @@ namespace DiagramLib
                 {
                     Output = int.Parse(elem.InnerText);
                 }
-                XmlNode elem2 = node["object"];
-                if (elem2 != null)
+                XmlNode objectNode = node["object"];
+                if (objectNode != null)
                 {
-                    elem = elem2["optype"];
+                    elem = objectNode["optype"];
                     if (elem != null)
                     {
                         // An unknown optype leaves the current SourceObject in place and reads the
@@ -289,7 +289,7 @@ namespace DiagramLib
                         }
                     }
                     if (SourceObject != null)
-                        SourceObject.ReadFromXmlNode(elem2);
+                        SourceObject.ReadFromXmlNode(objectNode);
                 }
                 // Rebuilds the caption once at the end, in case later reads changed fields the
                 // setters had not seen.
@@ -299,7 +299,7 @@ namespace DiagramLib
 
         public override Size GetSize(Graphics g, enPathWidthSide side)
         {
-            int colWidth = 100 + 10;
+            int colWidth = GraphConstants.COMMENT_LABEL_WIDTH + GraphConstants.COMMENT_LABEL_SPACING;
             int width = Size.Width;
             switch (side)
             {

@@ -18,9 +18,9 @@ namespace DiagramLib
     ///     <variable>
     ///         _siehe DecisionOperandBase.WriteToXml()_
     ///     </variable>
-    ///     <source>
+    ///     <object>
     ///         _siehe DecisionOperandBase.WriteToXml()_
-    ///     </source>
+    ///     </object>
     /// </element>
     /// </summary>
     public class DeSetVar : DiagramElement
@@ -295,8 +295,6 @@ namespace DiagramLib
 
             writer.WriteElementString("type","setvariable");
             
-            // The source is saved under "object", and LoadFromXml reads that same name, not
-            // "source".
             writer.WriteElementString("description", Description);            
 
             // Variable 
@@ -391,21 +389,21 @@ namespace DiagramLib
         public override Size GetSize(Graphics g, enPathWidthSide side)
         {
             // 110 is the width reserved for the comment label drawn beside the element.
-            int max = 110;
+            int descWidth = 110;
 
             int width = Size.Width;
             switch (side)
             {
                 case enPathWidthSide.All:                    
                     if (Description != "")
-                        width += max;
+                        width += descWidth;
                     break;
                 case enPathWidthSide.Left:
                     width /= 2;
                     break;
                 case enPathWidthSide.Right:
                     if (Description != "")
-                        width = (width / 2 + max);
+                        width = (width / 2 + descWidth);
                     else width /= 2;
                     break;
             }

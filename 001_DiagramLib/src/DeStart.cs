@@ -37,9 +37,9 @@ namespace DiagramLib
         public override string[] WriteCode(CodeGenerator cg)
         {
             // Text is passed through CorrectLabelName so it becomes a valid assembler label.
-            string s = cg.CorrectLabelName(Text);
+            string label = cg.CorrectLabelName(Text);
             string[] pdmasm = new string[1];
-            pdmasm[0] = string.Format("{0,-12} {1}\t\t// Start", s, "");
+            pdmasm[0] = string.Format("{0,-12} {1}\t\t// Start", label, "");
             return pdmasm;
         }
 

@@ -273,14 +273,14 @@ namespace DiagramLib
             if (g == null) return;
 
             GraphicsPath gp = GraphRenderer.CreateRoundedRectangle(Size, Location);
-            Brush fillColor = new SolidBrush(Color.LightGray);
-            g.FillPath(fillColor, gp);
-            Pen penColor;
+            Brush fillBrush = new SolidBrush(Color.LightGray);
+            g.FillPath(fillBrush, gp);
+            Pen borderPen;
             if (State == ElementState.SELECTED)
-                penColor = new Pen(Brushes.Red, 2);
+                borderPen = new Pen(Brushes.Red, 2);
             else
-                penColor = new Pen(Color.Gray);
-            g.DrawPath(penColor, gp);
+                borderPen = new Pen(Color.Gray);
+            g.DrawPath(borderPen, gp);
 
             Font font = new Font("Verdana", 8);
             // The 20-pixel hourglass is drawn 4 pixels in from the corner. Text starts 22 pixels
@@ -324,8 +324,8 @@ namespace DiagramLib
 
             }
             font.Dispose();
-            penColor.Dispose();
-            fillColor.Dispose();
+            borderPen.Dispose();
+            fillBrush.Dispose();
             gp.Dispose();
 
             base.Render(g, pos);
@@ -397,23 +397,23 @@ namespace DiagramLib
         {
             int textLaenge = 110;   //textLaenge fixer geher vom Mittelpunkt nach rechts
 
-            int xLeft = Size.Width;//links vom Mittelpunkt
+            int width = Size.Width;
             // For example, with width 140: Left gives 70; Right gives 70, or 180 with a
             // description; All gives 140, or 250 with a description.
             switch (side)
             {
                 case enPathWidthSide.All:
-                    if (Description != "") xLeft += textLaenge;
+                    if (Description != "") width += textLaenge;
                     break;
                 case enPathWidthSide.Left:
-                    xLeft /= 2;
+                    width /= 2;
                     break;
                 case enPathWidthSide.Right:
-                    if (Description != "") xLeft = (xLeft / 2 + textLaenge);
-                    else xLeft /= 2;
+                    if (Description != "") width = (width / 2 + textLaenge);
+                    else width /= 2;
                     break;
             }
-            return new Size(xLeft, Size.Height);
+            return new Size(width, Size.Height);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace DiagramLib
 
         private GraphDesignerTabPage _graphicPage;
 
-        private ComboBox cbOperand;
+        private ComboBox cbOperator;
 
         public Label labelHeadline;
 
@@ -102,7 +102,7 @@ namespace DiagramLib
                     // The combo items are listed in the same order as enDecisionOperator, so the
                     // index and the enum value must stay aligned; reordering either list silently
                     // changes the saved operator.
-                    this.cbOperand.SelectedIndex = (int)this._expression.Operator;
+                    this.cbOperator.SelectedIndex = (int)this._expression.Operator;
 
                     if (this._expression.Operand2 != null)
                     {
@@ -192,9 +192,9 @@ namespace DiagramLib
 
             if (dlg.ShowDialog() == DialogResult.OK)
             {
-                DecisionOperandBase de = dlg.GetSourceObject();
-                this.picboxTypeSymbol.Image = de.TypeImage;
-                this.tbSourceName.Text = de.SymbolName;
+                DecisionOperandBase operand = dlg.GetSourceObject();
+                this.picboxTypeSymbol.Image = operand.TypeImage;
+                this.tbSourceName.Text = operand.SymbolName;
 
                 // The device chosen in the dialog becomes the default for the next dialog opened
                 // from this control.
@@ -205,7 +205,7 @@ namespace DiagramLib
                 if (this._expression == null)
                     this._expression = new DecisionExpression();
 
-                this._expression.Source = de;
+                this._expression.Source = operand;
 
                 // The operator handler below does not raise this event; only operand selections
                 // notify listeners.
@@ -220,14 +220,14 @@ namespace DiagramLib
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void cbOperand_SelectedIndexChanged(object sender, EventArgs e)
+        private void cbOperator_SelectedIndexChanged(object sender, EventArgs e)
         {
             // The first index change can come before any expression was assigned, so one is
             // created to hold the operator.
             if (this._expression == null)
                 this._expression = new DecisionExpression();
 
-            this.DecExpression.Operator = (enDecisionOperator)this.cbOperand.SelectedIndex;
+            this.DecExpression.Operator = (enDecisionOperator)this.cbOperator.SelectedIndex;
         }
 
         private void button1_Click(object sender, EventArgs e)
@@ -249,14 +249,14 @@ namespace DiagramLib
 
             if (dlg.ShowDialog() == DialogResult.OK)
             {
-                DecisionOperandBase de = dlg.GetSourceObject();
-                this.picBoxTypeSymbolOp2.Image = de.TypeImage;
-                this.textBoxOperand2.Text = de.SymbolName;
+                DecisionOperandBase operand = dlg.GetSourceObject();
+                this.picBoxTypeSymbolOp2.Image = operand.TypeImage;
+                this.textBoxOperand2.Text = operand.SymbolName;
 
                 if (this._expression == null)
                     this._expression = new DecisionExpression();
 
-                this._expression.Operand2 = de;
+                this._expression.Operand2 = operand;
                 // The setter switches between text box and number box for the new operand.
                 this.DecExpression = this._expression;
 
@@ -298,7 +298,7 @@ namespace DiagramLib
         private void InitializeComponent()
         {
             this.labelHeadline = new Label();
-            this.cbOperand = new ComboBox();
+            this.cbOperator = new ComboBox();
             this.button1 = new Button();
             this.textBoxOperand2 = new TextBox();
             this.picBoxTypeSymbolOp2 = new PictureBox();
@@ -319,16 +319,16 @@ namespace DiagramLib
             this.labelHeadline.TabIndex = 3;
             this.labelHeadline.Text = "Überschrift";
 
-            // cbOperand
-            this.cbOperand.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.cbOperand.FlatStyle = FlatStyle.Flat;
-            this.cbOperand.FormattingEnabled = true;
-            this.cbOperand.Items.AddRange(new object[] { "=", "<>", "<", ">", "<=", ">=" });
-            this.cbOperand.Location = new Point(100, 50);
-            this.cbOperand.Name = "cbOperand";
-            this.cbOperand.Size = new Size(64, 21);
-            this.cbOperand.TabIndex = 4;
-            this.cbOperand.SelectedIndexChanged += new EventHandler(this.cbOperand_SelectedIndexChanged);
+            // cbOperator
+            this.cbOperator.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.cbOperator.FlatStyle = FlatStyle.Flat;
+            this.cbOperator.FormattingEnabled = true;
+            this.cbOperator.Items.AddRange(new object[] { "=", "<>", "<", ">", "<=", ">=" });
+            this.cbOperator.Location = new Point(100, 50);
+            this.cbOperator.Name = "cbOperator";
+            this.cbOperator.Size = new Size(64, 21);
+            this.cbOperator.TabIndex = 4;
+            this.cbOperator.SelectedIndexChanged += new EventHandler(this.cbOperator_SelectedIndexChanged);
 
             // button1
             this.button1.Location = new Point(232, 77);
@@ -393,7 +393,7 @@ namespace DiagramLib
             this.Controls.Add(this.button1);
             this.Controls.Add(this.textBoxOperand2);
             this.Controls.Add(this.picBoxTypeSymbolOp2);
-            this.Controls.Add(this.cbOperand);
+            this.Controls.Add(this.cbOperator);
             this.Controls.Add(this.labelHeadline);
             this.Controls.Add(this.btnSelectSource);
             this.Controls.Add(this.tbSourceName);

@@ -6,7 +6,7 @@ namespace DiagramLib
     /// <summary>
     /// Declares a Decision expression. Allowed for Case and If commands.
     /// Source operand is checked toward Operand2 while Operand2 could be
-    /// constant or Variable.
+    /// a variable, input, constant, timer or state.
     /// </summary>
     public class DecisionExpression : ICloneable
     {
@@ -179,13 +179,13 @@ namespace DiagramLib
         /// <returns>New instance.</returns>
         public virtual object Clone()
         {
-            DecisionExpression p = new DecisionExpression();
+            DecisionExpression clone = new DecisionExpression();
             // An operand that is missing, as in a loaded expression that was never set, stays
             // missing in the copy.
-            p.Source = this.Source != null ? (DecisionOperandBase)this.Source.Clone() : null;
-            p.Operator = this.Operator;
-            p.Operand2 = this.Operand2 != null ? (DecisionOperandBase)this.Operand2.Clone() : null;
-            return p;
+            clone.Source = this.Source != null ? (DecisionOperandBase)this.Source.Clone() : null;
+            clone.Operator = this.Operator;
+            clone.Operand2 = this.Operand2 != null ? (DecisionOperandBase)this.Operand2.Clone() : null;
+            return clone;
         }
 
         #endregion Public Methods and Operators

@@ -52,37 +52,37 @@ namespace DiagramLib
         {
             if (node != null)
             {
-                XmlElement v = node["name"];
-                if (v != null)
+                XmlElement element = node["name"];
+                if (element != null)
                 {
-                    SymbolName = v.InnerText;
+                    SymbolName = element.InnerText;
                 }
 
                 // Values that are missing or cannot be parsed leave the current setting unchanged
                 // instead of throwing.
-                v = node["input"];
-                if (v != null)
+                element = node["input"];
+                if (element != null)
                 {
-                    enDigitalInput ddi;
-                    if (Enum.TryParse<enDigitalInput>(v.InnerText, out ddi))
-                        Input = ddi;
+                    enDigitalInput parsedInput;
+                    if (Enum.TryParse<enDigitalInput>(element.InnerText, out parsedInput))
+                        Input = parsedInput;
                 }
 
-                v = node["invert"];
-                if (v != null)
+                element = node["invert"];
+                if (element != null)
                 {
                     bool b;
-                    if (bool.TryParse(v.InnerText, out b))
+                    if (bool.TryParse(element.InnerText, out b))
                     {
                         Invert = b;
                     }
                 }
 
-                v = node["debounce"];
-                if (v != null)
+                element = node["debounce"];
+                if (element != null)
                 {
                     bool b;
-                    if (bool.TryParse(v.InnerText, out b))
+                    if (bool.TryParse(element.InnerText, out b))
                     {
                         Debounce = b;
                     }
@@ -93,17 +93,17 @@ namespace DiagramLib
         public override void AddCodeLines(List<string> cl, string register, string comment, DiagramPanel Panel, SmartStepDeviceInfo SelectedDevice, CodeGenerator codeGen)
         {
             // Die Eingaenge beginnen bei 1 (Ausgaenge bei 1 !!!!)
-            int d0 = ((int)Input + 1);
+            int inputNumber = (int)Input + 1;
             // INDBC is the debounced form of IN. The columns are padded as label (12), mnemonic
             // (8) and operands, and the trailing comment is added only when one is given.
             if (!Debounce)
               cl.Add(String.Format("{0,-12} {1,-8} {2}, {3}  {4}", ""
                   , "IN", register,
-                  d0.ToString(), comment != "" ? "// " + comment : ""));
+                  inputNumber.ToString(), comment != "" ? "// " + comment : ""));
             else
               cl.Add(String.Format("{0,-12} {1,-8} {2}, {3}  {4}", ""
                   , "INDBC", register,
-                  d0.ToString(), comment != "" ? "// " + comment : ""));
+                  inputNumber.ToString(), comment != "" ? "// " + comment : ""));
             // Inversion XORs the loaded value with 1, which flips bit 0 of the register.
             if (Invert)
                 cl.Add(String.Format("{0,-12} {1,-8} {2}, {3}", "", "EORI.L", register, "1"));

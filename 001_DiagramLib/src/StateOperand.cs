@@ -86,13 +86,13 @@ namespace DiagramLib
             // read here.
             if (node != null)
             {
-                XmlElement xmlNode = (XmlElement)node["name"];
+                XmlElement xmlNode = node["name"];
                 if (xmlNode != null)
                 {
                     this.SymbolName = xmlNode.InnerText;
                 }
 
-                xmlNode = (XmlElement)node["state"];
+                xmlNode = node["state"];
                 if (xmlNode != null)
                 {
                     enSystemAndDriveState val;
@@ -102,7 +102,7 @@ namespace DiagramLib
                         this.State = val;
                 }
 
-                xmlNode = (XmlElement)node["invert"];
+                xmlNode = node["invert"];
                 if (xmlNode != null)
                 {
                     bool b;

@@ -41,10 +41,10 @@ namespace DiagramLib
         {   
             if (node != null)
             {
-                XmlElement ss = node["name"];
-                if (ss != null)
+                XmlElement nameElement = node["name"];
+                if (nameElement != null)
                 {
-                    SymbolName = ss.InnerText;
+                    SymbolName = nameElement.InnerText;
                     // Timer is always derived from the saved name, so an unknown name silently
                     // becomes TIMER_1.
                     Timer = GetTimerEnumFromSymbolName(SymbolName);
@@ -57,7 +57,7 @@ namespace DiagramLib
             string[] timerNames = { "MSTIMER1", "MSTIMER2", "MSTIMER3", "MSTIMER4" };
             // Enum values past the fourth name give null, which AddCodeLines turns into an
             // "Unknown Timer!" line.
-            if (((int)Timer) < timerNames.Length) 
+            if ((int)Timer < timerNames.Length) 
                 return timerNames[(int)Timer];
             else
                 return null;

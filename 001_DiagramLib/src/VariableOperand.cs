@@ -43,24 +43,23 @@ namespace DiagramLib
         {
             if (node != null)
             {
-                XmlElement ss = node["name"];
-                if (ss != null)
+                XmlElement element = node["name"];
+                if (element != null)
                 {
-                    SymbolName = ss.InnerText;
+                    SymbolName = element.InnerText;
                 }
 
-                ss = node["type"];
+                element = node["type"];
                 // A missing type element keeps the current VarType. An unparsable one falls back
                 // to UNSIGNED_32.
-                if (ss != null)
+                if (element != null)
                 {
                     try
                     {
-                        VarType = (enVariableType)Enum.Parse(typeof(enVariableType), ss.InnerText);
+                        VarType = (enVariableType)Enum.Parse(typeof(enVariableType), element.InnerText);
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
-                        string s = ex.Message;
                         VarType = enVariableType.UNSIGNED_32;
                     }
                 }

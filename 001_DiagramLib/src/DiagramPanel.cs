@@ -37,7 +37,7 @@ namespace DiagramLib
         private HScrollBar hScrollBar;
         private DataFormats.Format myFormat;
         private Graphics myGraphics = null;
-        private Size _gridSize = new Size(15, 15);
+        private Size _gridSize = new Size(GraphConstants.GridSize, GraphConstants.GridSize);
         private Bitmap gridBitmap = null;
         private string id;
         private System.Drawing.Color _gridColor = System.Drawing.Color.LightBlue;
@@ -407,32 +407,32 @@ namespace DiagramLib
                         if (!((el is DeStart) || (el is DeEnd)))
                         {
                             int index;
-                            DiagramPath p1 = FindPathAndIndex(el, out index);
+                            DiagramPath elementPath = FindPathAndIndex(el, out index);
                             // Decisions and loops are always removed as a start/end pair. Deleting
                             // a decision also recursively drops its branch path and all branch
                             // paths nested inside it.
                             if (el is DeDecisionEnd || el is DeDecisionS)
                             {
-                                DeDecisionS deds; DeDecisionEnd deds1;
+                                DeDecisionS decisionStart; DeDecisionEnd decisionEnd;
                                 // Decision start or end
                                 if (el is DeDecisionEnd)
                                 {
-                                    deds = (el as DeDecisionEnd).DecisionStart;
-                                    deds1 = (DeDecisionEnd)el;
+                                    decisionStart = (el as DeDecisionEnd).DecisionStart;
+                                    decisionEnd = (DeDecisionEnd)el;
                                 }
                                 else
                                 {
-                                    deds = (DeDecisionS)el;
-                                    deds1 = (el as DeDecisionS).DecisionEnd;
+                                    decisionStart = (DeDecisionS)el;
+                                    decisionEnd = (el as DeDecisionS).DecisionEnd;
                                 }
-                                if (deds != null)
+                                if (decisionStart != null)
                                 {
-                                    removeNestedPaths(deds.DestinationPath);
-                                    p1.Remove(deds);
+                                    removeNestedPaths(decisionStart.DestinationPath);
+                                    elementPath.Remove(decisionStart);
                                 }
-                                if (deds1 != null)
+                                if (decisionEnd != null)
                                 {
-                                    p1.Remove(deds1);
+                                    elementPath.Remove(decisionEnd);
                                 }
                             }
                             else if (el is DeLoopEnd || el is DeLoopStart)
@@ -450,18 +450,18 @@ namespace DiagramLib
                                 }
                                 if (deloopstart != null)
                                 {
-                                    p1.Remove(deloopstart);
+                                    elementPath.Remove(deloopstart);
                                 }
                                 if (deloopend != null)
                                 {
-                                    p1.Remove(deloopend);
+                                    elementPath.Remove(deloopend);
                                 }
                             }
                             else
                             {
                                 el.State = ElementState.NONE;
 
-                                p1.Remove(el);
+                                elementPath.Remove(el);
                                 el = null;
                             }
                             // Recomputes the layout after each removal so that the scroll range
@@ -513,9 +513,8 @@ namespace DiagramLib
         /// <returns></returns>
         private DiagramPath getHighesPriorityPathWithSelectedElement(DiagramPath startPath)
         {
-            // Searches breadth-first within a level. If the given path holds any selected element,
-            // that path is returned before descending into branch paths. Returns null when nothing
-            // is selected anywhere.
+            // Checks the given path first, then searches each branch path depth-first in order.
+            // Returns null when nothing is selected anywhere.
             foreach (DiagramElement el in startPath.Items)
             {
                 if (el.State == ElementState.SELECTED)
@@ -893,35 +892,35 @@ namespace DiagramLib
                     DeDecisionS deds = (el as DeDecisionEnd).DecisionStart;
                     if (deds != null)
                     {
-                        Point lastDecisionElement;
-                        lastDecisionElement = new Point();
+                        Point subPathLocation;
+                        subPathLocation = new Point();
                         DiagramPath subPath = deds.DestinationPath;
                         if (subPath == null) throw new Exception("DestinationPath Ref in DecisionStart-Element = null");
                         int maxSubPathWidth = getPathWidth(subPath, enPathWidthSide.Left);
                         // A nested decision is placed relative to the accumulated local width, so
                         // that inner branches step further right than the outer branch they sit
                         // in.
-                        if (deds.IsNested) lastDecisionElement.X = lokWidth + maxSubPathWidth + 40;
-                        else lastDecisionElement.X = nextX + maxSubPathWidth + 40;
-                        lastDecisionElement.Y = deds.Location.Y;
-                        lastDecisionElement.Y = lastDecisionElement.Y + deds.GetSize(myGraphics, enPathWidthSide.All).Height;
+                        if (deds.IsNested) subPathLocation.X = lokWidth + maxSubPathWidth + GraphConstants.ELEMENTSPACING_X;
+                        else subPathLocation.X = nextX + maxSubPathWidth + GraphConstants.ELEMENTSPACING_X;
+                        subPathLocation.Y = deds.Location.Y;
+                        subPathLocation.Y = subPathLocation.Y + deds.GetSize(myGraphics, enPathWidthSide.All).Height;
                         // Position des Pfades festlegen
-                        subPath.Location = lastDecisionElement;
+                        subPath.Location = subPathLocation;
                         // Pfad rendern
-                        Size ss = DrawPath(subPath, g);
-                        if (ss.Width > lokWidth)
+                        Size subPathSize = DrawPath(subPath, g);
+                        if (subPathSize.Width > lokWidth)
                         {
-                            lokWidth = ss.Width;
+                            lokWidth = subPathSize.Width;
                             if (lokWidth > maxWidthOverall) maxWidthOverall = lokWidth;
                         }
                         // When the branch ends lower than the current y, the difference is added
                         // to this path's height, so that the end block lines up with the bottom of
                         // the branch.
-                        if (subPath.Location.Y + ss.Height > iP.Y)
+                        if (subPath.Location.Y + subPathSize.Height > iP.Y)
                         {
-                            int dist = (subPath.Location.Y + ss.Height) - iP.Y;
+                            int dist = (subPath.Location.Y + subPathSize.Height) - iP.Y;
                             maxSize.Height += dist;
-                            iP.Y = subPath.Location.Y + ss.Height;
+                            iP.Y = subPath.Location.Y + subPathSize.Height;
                         }
                         if (nextX > lokWidth)
                         {
@@ -942,7 +941,7 @@ namespace DiagramLib
                         // Linie vom Unterpfad zum Ende (nächstes Element)
                         Point[] pp2 = new Point[3];
                         Size size2 = el.GetSize(myGraphics, enPathWidthSide.All);
-                        pp2[0] = new Point(subPath.Location.X, subPath.Location.Y + ss.Height);
+                        pp2[0] = new Point(subPath.Location.X, subPath.Location.Y + subPathSize.Height);
                         pp2[1] = new Point(subPath.Location.X, iP.Y + size2.Height / 2);
                         pp2[2] = new Point(path.Location.X + size2.Width / 2, iP.Y + size2.Height / 2);
                         if (g != null) g.DrawLines(Pens.Black, pp2);
@@ -978,9 +977,9 @@ namespace DiagramLib
                 // Each element advances the y position by its height plus a 20-unit gap. The
                 // height sum uses the same numbers, so the returned height equals the stacked
                 // height.
-                iP.Y = iP.Y + (el.GetSize(myGraphics, enPathWidthSide.All).Height + 20);
+                iP.Y = iP.Y + (el.GetSize(myGraphics, enPathWidthSide.All).Height + GraphConstants.ELEMENTSPACING_Y);
                 maxSize.Height = maxSize.Height + el.GetSize(myGraphics, enPathWidthSide.All).Height;
-                maxSize.Height += 20;
+                maxSize.Height += GraphConstants.ELEMENTSPACING_Y;
                 if (el.GetSize(myGraphics, enPathWidthSide.Right).Width + path.Location.X > nextX)
                 {
                     nextX = el.GetSize(myGraphics, enPathWidthSide.Right).Width + path.Location.X;
@@ -1245,11 +1244,10 @@ namespace DiagramLib
         /// <param name="e"></param>
         private MouseEventArgs GetScaledMouseEventArgs(MouseEventArgs e)
         {
-            MouseEventArgs ev = new MouseEventArgs(e.Button, e.Clicks,
+            return new MouseEventArgs(e.Button, e.Clicks,
                 (int)((e.X + horizontalScrollValue) / _scaleFactor),
                 (int)((e.Y + verticalScrollValue) / _scaleFactor),
                 (int)(e.Delta / _scaleFactor));
-            return ev;
         }
         /// <summary>
         /// 
@@ -1272,7 +1270,7 @@ namespace DiagramLib
         }
         protected override void OnMouseMove(MouseEventArgs e)
         {
-            bool mStatus = false;
+            bool hasMiscElements = false;
             base.OnMouseMove(e);
             MouseEventArgs em = GetScaledMouseEventArgs(e);
             if (pressedElement != null)
@@ -1302,9 +1300,9 @@ namespace DiagramLib
             foreach (AddControlBase ac in MiscElementsList)
             {
                 ac.OnMouseMove(em);
-                mStatus = true;
+                hasMiscElements = true;
             }
-            if ((pressedElement != null) || mStatus)
+            if ((pressedElement != null) || hasMiscElements)
             {
                 Invalidate();
             }
@@ -1423,8 +1421,8 @@ namespace DiagramLib
         {
             base.OnMouseUp(e);
             MouseEventArgs ev = GetScaledMouseEventArgs(e);
-            // Releasing the button ends any pending drag start. pressedElement is the only
-            // condition OnMouseMove checks to begin a drag.
+            // Releasing the button ends any pending drag start: OnMouseMove begins a drag only
+            // while pressedElement is set and dragBoxFromMouseDown is not empty.
             dragBoxFromMouseDown = System.Drawing.Rectangle.Empty;
             pressedElement = null;
             foreach (AddControlBase ac in MiscElementsList)
@@ -1762,10 +1760,10 @@ namespace DiagramLib
             // Converts the screen point into diagram units for the repeat check. Drag coordinates
             // are in screen space, and this converts without PointToClient, unlike the hit-test
             // point below.
-            Point l = new Point((int)((e.X + horizontalScrollValue) / _scaleFactor), (int)((e.Y + verticalScrollValue) / _scaleFactor));
+            Point dragPoint = new Point((int)((e.X + horizontalScrollValue) / _scaleFactor), (int)((e.Y + verticalScrollValue) / _scaleFactor));
             base.OnDragOver(e);
-            if (lastDragOverPoint == new Point(l.X, l.Y)) return;
-            lastDragOverPoint = new Point(l.X, l.Y);
+            if (lastDragOverPoint == dragPoint) return;
+            lastDragOverPoint = dragPoint;
 
             Point p = PointToClient(new Point(e.X, e.Y));
             p.X = (int)((p.X + horizontalScrollValue) / _scaleFactor);

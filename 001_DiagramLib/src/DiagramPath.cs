@@ -281,13 +281,13 @@ namespace DiagramLib
             {
                 if (n.Name == "element")
                 {
-                    XmlElement v = n["type"];
-                    if (v != null)
+                    XmlElement typeElement = n["type"];
+                    if (typeElement != null)
                     {
-                        DiagramElement de = CreateObjectFromName(v.InnerText);
+                        DiagramElement de = CreateObjectFromName(typeElement.InnerText);
 
-                        // An element whose type name is not handled above is skipped, as are
-                        // unknown sheets. Loading goes through AddItem, so a saved leading "empty"
+                        // An element whose type name is not handled above is skipped. Loading
+                        // goes through AddItem, so a saved leading "empty"
                         // element is dropped as soon as a second element follows it.
                         if (de == null) continue;
                         de.LoadFromXml(n);

@@ -37,12 +37,12 @@ namespace DiagramLib
 
             // Trick um das Fenster zu aktualisieren, normalerweise
             // wird dies erkannt und das Fenster bleibt unveraendert
-            float f = currentScaleFactor;
+            float savedScale = currentScaleFactor;
             SetScale(currentScaleFactor);
             System.Threading.Thread.Sleep(10);
             SetScale(0.9f);
             System.Threading.Thread.Sleep(10);
-            SetScale(f);
+            SetScale(savedScale);
         }
 
         private void Vsb_ValueChanged(object sender, EventArgs e)
@@ -157,16 +157,16 @@ namespace DiagramLib
 
         public override void LoadFromXmlNode(XmlNode node)
         {
-            XmlElement v = node["name"];
-            if (v != null)
-                SetTabText(v.InnerText);
+            XmlElement child = node["name"];
+            if (child != null)
+                SetTabText(child.InnerText);
 
-            v = node["ismacro"];
-            if (v != null)
+            child = node["ismacro"];
+            if (child != null)
             {
-                // bool.Parse throws on any text other than "True" or "False", which is the form
-                // SaveToXml writes.
-                IsMacroTabPage = bool.Parse(v.InnerText);
+                // bool.Parse takes "True" or "False" in any case, which is the form SaveToXml
+                // writes; any other text throws.
+                IsMacroTabPage = bool.Parse(child.InnerText);
                 if (IsMacroTabPage)
                     ImageIndex = 0;     
                 else

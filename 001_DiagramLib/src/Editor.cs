@@ -90,15 +90,15 @@ namespace DiagramLib
                 int linepos = sstart - linestart;
 
                 // Anzahl Zeichen für TAB-Position X
-                int nn = stepsize - (linepos % (stepsize));
+                int spaceCount = stepsize - (linepos % (stepsize));
                 string tabstr = "";
-                for (int k = 0; k < nn; k++)
+                for (int k = 0; k < spaceCount; k++)
                     tabstr += " ";      // so viele trennen
                 // SendWait feeds the spaces back in as keystrokes, so they come through OnKeyPress
                 // again as normal characters.
                 System.Windows.Forms.SendKeys.SendWait(tabstr);
 
-                SelectionStart = sstart + nn;      // Position Cursor anpassen
+                SelectionStart = sstart + spaceCount;      // Position Cursor anpassen
             }
             else if (e.KeyChar == '\r')
             {
@@ -157,10 +157,10 @@ namespace DiagramLib
         internal void LoadFromXml(XmlNode node)
         {
             Text = "";
-            XmlNode nodd = node["lines"];
-            if (nodd != null)
+            XmlNode linesNode = node["lines"];
+            if (linesNode != null)
             {
-                foreach (XmlElement n in nodd)     // path-Tag durchlaufen
+                foreach (XmlElement n in linesNode)     // lines-Tag durchlaufen
                 {
                     if (n.Name == "line")
                     {
@@ -172,8 +172,7 @@ namespace DiagramLib
             }
 
             // Hack um die Zeichen besser verarbeiten zu koennen, muessen die durch eine dreckige
-            // Methode durch die Textbox gejagt werden (wie eingefuegt, aber ohne die Zwischenablage
-            // des Benutzers zu ueberschreiben).
+            // Methode durch die Textbox gejagt werden (wie eingefuegt).
             SelectedText = "\r";
 
         }

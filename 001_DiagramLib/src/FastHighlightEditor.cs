@@ -97,26 +97,26 @@ namespace DiagramLib
                         System.Diagnostics.Debug.WriteLine(sWord);
                         TooTipShown = true;
 
-                        AutocompleteItem al = null;
-                        foreach (AutocompleteItem k in autocompleteItems)
+                        AutocompleteItem matchingItem = null;
+                        foreach (AutocompleteItem candidate in autocompleteItems)
                         {
                             // The match is exact and case-sensitive against the item's Text, and
                             // the first match wins. Only command names produce a hint; operands
                             // such as "R0," do not.
-                            if (k.Text == sWord)
+                            if (candidate.Text == sWord)
                             {
-                                al = k;
+                                matchingItem = candidate;
                                 break;
                             }
                         }
-                        if (al != null)
+                        if (matchingItem != null)
                         {
                             // Each hint gets a new ToolTip, shown below the mouse for 10000 ms, with
                             // its title and body taken from the matching autocomplete item.
                             this.ToolTip = new System.Windows.Forms.ToolTip();
                             this.ToolTip.UseFading = true;
-                            this.ToolTip.ToolTipTitle = al.ToolTipTitle;
-                            this.ToolTip.Show(al.ToolTipText, this, new Point(mousePoint.X + 10, mousePoint.Y + 16), 10000);
+                            this.ToolTip.ToolTipTitle = matchingItem.ToolTipTitle;
+                            this.ToolTip.Show(matchingItem.ToolTipText, this, new Point(mousePoint.X + 10, mousePoint.Y + 16), 10000);
 
                         }
 
@@ -341,7 +341,7 @@ namespace DiagramLib
         }
 
         /// <summary>
-        /// This file never reads or writes SheetName.
+        /// Set by SourceEditorTabPage; the editor itself does not use it.
         /// </summary>
         public string SheetName
         {
@@ -358,23 +358,23 @@ namespace DiagramLib
             // appending to it.
             this.Text = "";
 
-            XmlNode laynode = node["lines"];
-            if (laynode != null)
+            XmlNode linesNode = node["lines"];
+            if (linesNode != null)
             {
-                // i counts all child nodes of "lines", and a line break goes after each "line"
-                // element while i is still above zero. For three "line" children a, b and c, the
-                // result is "a\r\nb\r\nc", with no trailing break.
-                int i = laynode.ChildNodes.Count;
+                // remaining counts all child nodes of "lines", and a line break goes after each
+                // "line" element while remaining is still above zero. For three "line" children a,
+                // b and c, the result is "a\r\nb\r\nc", with no trailing break.
+                int remaining = linesNode.ChildNodes.Count;
 
-                foreach (XmlElement j in laynode)
+                foreach (XmlElement lineElement in linesNode)
                 {
-                    if (j.Name == "line")
+                    if (lineElement.Name == "line")
                     {
                         // Text is reassigned once per line, so the whole document is rebuilt on
                         // each step.
-                        this.Text = this.Text + j.InnerText;
-                        i--;
-                        if (i > 0)
+                        this.Text = this.Text + lineElement.InnerText;
+                        remaining--;
+                        if (remaining > 0)
                             this.Text = this.Text + "\r\n";
                     }
                 }
@@ -423,19 +423,19 @@ namespace DiagramLib
         {
             // A word is delimited only by spaces and tabs. Commas and other punctuation stay part
             // of it.
-            string lines = this.Lines[place.iLine];
+            string line = this.Lines[place.iLine];
 
             int start = place.iChar;
             // This scans left from the mouse column to the first blank or to column 0. In "  ADD
             // R0" with iChar 4, start stops at 1, the space before "ADD".
-            while ((start > 0) && (lines[start] != ' ' && lines[start] != '\t'))
+            while ((start > 0) && (line[start] != ' ' && line[start] != '\t'))
             {
                 start--;
             }
 
             // Step past the blank that was found. If the scan stopped at column 0 on a non-blank,
             // start stays at 0 so the first character is kept.
-            if ((lines[start] == ' ') || (lines[start] == '\t'))
+            if ((line[start] == ' ') || (line[start] == '\t'))
             {
                 start++;
             }
@@ -445,7 +445,7 @@ namespace DiagramLib
             int end = start;
             // This scans right to the next blank or to the end of the line. For the example above,
             // end becomes 5 and the result is "ADD".
-            while ((end < lines.Length) && (lines[end] != ' ' && lines[end] != '\t'))
+            while ((end < line.Length) && (line[end] != ' ' && line[end] != '\t'))
             {
                 end++;
             }
@@ -454,7 +454,7 @@ namespace DiagramLib
             // When start and end meet, no characters lie between them and an empty string is
             // returned, which the caller ignores.
             if (end > start)
-                result = lines.Substring(start, end - start);
+                result = line.Substring(start, end - start);
 
             return result;
         }

@@ -26,21 +26,19 @@ namespace DiagramLib
             int diameter = 8;
 
             // Die Maximalwerte um die Mittelachsen herum
-            float maxWith = size.Height;
-            // maxWith holds the height and maxHeigth the width, so right and bottom below come out
-            // as X + Width and Y + Height. The other shape methods use the same naming.
-            float maxHeigth = size.Width;
-            float halfWidth = maxHeigth / 2;
-            float halfHeight = maxWith / 2;
+            float height = size.Height;
+            float width = size.Width;
+            float halfWidth = width / 2;
+            float halfHeight = height / 2;
             float x = location.X;
             float y = location.Y;
-            float right = location.X + maxHeigth;
-            float bottom = location.Y + maxWith;
+            float right = location.X + width;
+            float bottom = location.Y + height;
 
 
             GraphicsPath gp = new GraphicsPath(FillMode.Winding);
 
-            // 8-er Radius bei den Ecken
+            // Ecken mit 8-er Durchmesser
             gp.AddArc(x, y, diameter, diameter, 180, 90);
             // Corners are added clockwise from top-left. GraphicsPath joins each arc to the next
             // with a straight segment, which gives the top, right and bottom edges.
@@ -64,16 +62,15 @@ namespace DiagramLib
         {
 
             // Die Maximalwerte um die Mittelachsen herum
-            float maxWidth = size.Height;
-            // As above, maxHeight is the width and maxWidth the height.
-            float maxHeight = size.Width;
-            float halfWidth = maxHeight / 2;
-            float halfHeight = maxWidth / 2;
+            float height = size.Height;
+            float width = size.Width;
+            float halfWidth = width / 2;
+            float halfHeight = height / 2;
 
             float x = location.X;
             float y = location.Y;
-            float right = location.X + maxHeight;
-            float bottom = location.Y + maxWidth;
+            float right = location.X + width;
+            float bottom = location.Y + height;
 
 
 
@@ -82,8 +79,8 @@ namespace DiagramLib
             // Two half circles use the height as diameter. The segment between them forms the top
             // edge and CloseFigure the bottom edge. For 120 x 40 the half circles sit in the 40 px
             // boxes starting at x and x + 80. A width below the height makes them overlap.
-            gp.AddArc(x, y, maxWidth, maxWidth, 90, 180);
-            gp.AddArc(right - maxWidth, y, maxWidth, maxWidth, 270, 180);
+            gp.AddArc(x, y, height, height, 90, 180);
+            gp.AddArc(right - height, y, height, height, 270, 180);
             gp.CloseFigure();
             return gp;
 
@@ -98,15 +95,15 @@ namespace DiagramLib
         public static GraphicsPath CreateDecisionStart(SizeF size, PointF location)
         {
             // Die Maximalwerte um die Mittelachsen herum
-            float maxWidth = size.Height;
-            float maxHeight = size.Width;
-            float halfWidth = maxHeight / 2;
-            float halfHeight = maxWidth / 2;
+            float height = size.Height;
+            float width = size.Width;
+            float halfWidth = width / 2;
+            float halfHeight = height / 2;
 
             float x = location.X;
             float y = location.Y;
-            float right = location.X + maxHeight;
-            float bottom = location.Y + maxWidth;
+            float right = location.X + width;
+            float bottom = location.Y + height;
 
             GraphicsPath gp = new GraphicsPath(FillMode.Winding);
 
@@ -127,19 +124,19 @@ namespace DiagramLib
         public static GraphicsPath CreateDecisionEnd(SizeF size, PointF location)
         {
             // Die Maximalwerte um die Mittelachsen herum
-            float maxWidth = size.Height;
-            float maxHeight = size.Width;
-            float halfWidth = maxHeight / 2;
-            float halfHeight = maxWidth / 2;
+            float height = size.Height;
+            float width = size.Width;
+            float halfWidth = width / 2;
+            float halfHeight = height / 2;
 
             float x = location.X;
             float y = location.Y;
-            float right = location.X + maxHeight;
-            float bottom = location.Y + maxWidth;
+            float right = location.X + width;
+            float bottom = location.Y + height;
 
             GraphicsPath gp = new GraphicsPath(FillMode.Winding);
 
-            gp.AddArc(x + halfWidth - maxWidth / 2, y, maxWidth, maxWidth, 0, 360);
+            gp.AddArc(x + halfWidth - height / 2, y, height, height, 0, 360);
 
             return gp;
         }
@@ -154,25 +151,25 @@ namespace DiagramLib
         public static GraphicsPath CreateLoopStart(SizeF size, PointF location)
         {
             // Die Maximalwerte um die Mittelachsen herum
-            float maxWidth = size.Height;
+            float height = size.Height;
             // The outline is a trapezoid: full width at the bottom, with the top edge inset by a
             // quarter of the width on each side. For width 120 the top runs from x + 30 to x + 90.
-            float maxHeight = size.Width;
-            float halfWidth = maxHeight / 2;
-            float halfHeight = maxWidth / 2;
+            float width = size.Width;
+            float halfWidth = width / 2;
+            float halfHeight = height / 2;
 
             float x = location.X;
             float y = location.Y;
-            float right = location.X + maxHeight;
-            float bottom = location.Y + maxWidth;
+            float right = location.X + width;
+            float bottom = location.Y + height;
 
             GraphicsPath gp = new GraphicsPath(FillMode.Winding);
 
             // four lines are needed
             Point[] points = { new Point((int)x, (int)bottom),
                                new Point((int)right, (int)bottom),
-                               new Point((int)(right - maxHeight / 4), (int)y),// X-Punkt verkleinert wegen Hilfslinien, damit die Parallelogramme nicht überlappend sind
-                               new Point((int)(x + maxHeight / 4), (int)y),
+                               new Point((int)(right - width / 4), (int)y),// X-Punkt verkleinert wegen Hilfslinien, damit die Parallelogramme nicht überlappend sind
+                               new Point((int)(x + width / 4), (int)y),
                                new Point((int)x, (int)bottom)
             };
             // Points are truncated to int, so fractional positions lose up to one pixel. The fifth
@@ -192,25 +189,25 @@ namespace DiagramLib
         public static GraphicsPath CreateLoopEnd(SizeF size, PointF location)
         {
             // Die Maximalwerte um die Mittelachsen herum
-            float maxWidth = size.Height;
+            float height = size.Height;
             // Mirror of the loop-start outline: full width at the top, with the bottom edge inset
             // by a quarter of the width on each side.
-            float maxHeight = size.Width;
-            float halfWidth = maxHeight / 2;
-            float halfHeight = maxWidth / 2;
+            float width = size.Width;
+            float halfWidth = width / 2;
+            float halfHeight = height / 2;
 
             float x = location.X;
             float y = location.Y;
-            float right = location.X + maxHeight;
-            float bottom = location.Y + maxWidth;
+            float right = location.X + width;
+            float bottom = location.Y + height;
 
             GraphicsPath gp = new GraphicsPath(FillMode.Winding);
             // four lines are needed
-            Point[] points = { new Point((int)(x + maxHeight / 4), (int)bottom),
-                               new Point((int)(right - maxHeight / 4), (int)bottom),
+            Point[] points = { new Point((int)(x + width / 4), (int)bottom),
+                               new Point((int)(right - width / 4), (int)bottom),
                                new Point((int)right, (int)y),
                                new Point((int)x, (int)y),
-                               new Point((int)(x + maxHeight / 4), (int)bottom)};
+                               new Point((int)(x + width / 4), (int)bottom)};
             gp.AddLines(points);
 
             
@@ -226,15 +223,15 @@ namespace DiagramLib
         public static GraphicsPath CreateEmptyLine(SizeF size, PointF location)
         {
             // Die Maximalwerte um die Mittelachsen herum
-            float maxWidth = size.Height;
+            float height = size.Height;
             // Only a vertical line through the horizontal centre, from top to bottom. halfWidth is
             // half of size.Width. The path encloses no area, so filling it draws nothing.
-            float maxHeight = size.Width;
-            float halfWidth = maxHeight / 2;
+            float width = size.Width;
+            float halfWidth = width / 2;
 
             float x = location.X;
             float y = location.Y;
-            float bottom = location.Y + maxWidth;
+            float bottom = location.Y + height;
 
 
             GraphicsPath gp = new GraphicsPath(FillMode.Winding);
@@ -256,18 +253,18 @@ namespace DiagramLib
         public static GraphicsPath CreateInOut(SizeF size, PointF location)
         {
             // Die Maximalwerte um die Mittelachsen herum
-            float maxWidth = size.Height;
+            float height = size.Height;
             // Parallelogram slanted by a fixed 20 px, independent of the size. For 120 x 40 the
             // top runs from x + 20 to x + 120 and the bottom from x to x + 100. Widths under 20 px
             // make the sides cross.
-            float maxHeight = size.Width;
-            float halfWidth = maxHeight / 2;
-            float halfHeight = maxWidth / 2;
+            float width = size.Width;
+            float halfWidth = width / 2;
+            float halfHeight = height / 2;
 
             float x = location.X;
             float y = location.Y;
-            float right = location.X + maxHeight;
-            float bottom = location.Y + maxWidth;
+            float right = location.X + width;
+            float bottom = location.Y + height;
 
             GraphicsPath gp = new GraphicsPath(FillMode.Winding);
             // four lines are needed
@@ -439,11 +436,11 @@ namespace DiagramLib
 
                 if (exp.Operand2 != null)
                 {
-                    string tmp = createStringFromOperand(exp.Operand2);
-                    if (tmp == "")
+                    string operand2Text = createStringFromOperand(exp.Operand2);
+                    if (operand2Text == "")
                         error = true;
                     else
-                        result += " " + tmp;
+                        result += " " + operand2Text;
                 }
                 else
                 {
@@ -476,12 +473,11 @@ namespace DiagramLib
             Brush backBrush = new SolidBrush(Color.FromArgb(180, backColor));
             // The background is backColor at alpha 180 and exactly the size of the measured text.
             // The text is always white, whatever the background.
-            g.FillRectangle(backBrush, location.X, location.Y, size.Width+0, size.Height+0);
+            g.FillRectangle(backBrush, location.X, location.Y, size.Width, size.Height);
             backBrush.Dispose();
 
             //Text ausgabe
-            Point p = new Point(location.X, location.Y);
-            g.DrawString(text, f, Brushes.White, p);
+            g.DrawString(text, f, Brushes.White, location);
         }
 
 
@@ -536,11 +532,11 @@ namespace DiagramLib
         {
             // TEXT
             // position ist immer 10 pixel vom Kasten weg
-            Point p = new Point(Location.X + size.Width + 10, Location.Y);
+            Point p = new Point(Location.X + size.Width + GraphConstants.COMMENT_LABEL_SPACING, Location.Y);
             // The label box starts 10 px right of the element's right edge, is a fixed 100 px wide
             // and is as tall as the element. DeMacro.GetSize reserves 110 px for it: the gap plus
             // the box. Text wraps inside the box instead of widening it.
-            Rectangle r = new Rectangle(p, new Size(100, size.Height));
+            Rectangle r = new Rectangle(p, new Size(GraphConstants.COMMENT_LABEL_WIDTH, size.Height));
 
             //Hintergrund
             Brush backBrush = new SolidBrush(Color.FromArgb(150, backColor));

@@ -289,7 +289,7 @@ namespace DiagramLib
                     {
                         if (node.Name == "sheet")
                         {
-                            XmlElement sheetType = (XmlElement)node["sheettype"];
+                            XmlElement sheetType = node["sheettype"];
                             if (sheetType != null)
                             {
                                 // Unknown sheet types are skipped without notice.
@@ -349,7 +349,7 @@ namespace DiagramLib
                         {
                             if (node.Name == "sheet")
                             {
-                                XmlElement sheetType = (XmlElement)node["sheettype"];
+                                XmlElement sheetType = node["sheettype"];
                                 if (sheetType != null)
                                 {
                                     switch (sheetType.InnerText)
@@ -634,8 +634,7 @@ namespace DiagramLib
             }
             catch (Exception ex)
             {
-                string msg = ex.Message;
-                cg_OnMessageOut("Fehler: " + msg, Color.Red, enMessageIcon.Error);
+                cg_OnMessageOut("Fehler: " + ex.Message, Color.Red, enMessageIcon.Error);
                 errorCode = CodeGenerator.enCGErrorCodes.CG_ERROR;
             }
             finally

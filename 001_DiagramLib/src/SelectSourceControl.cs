@@ -90,25 +90,25 @@ namespace DiagramLib
 
         private void button1_Click(object sender, EventArgs e)
         {       
-            DialogChooseAndEditVar d = new DialogChooseAndEditVar(AllowedViews, GraphicPage);
-            d.Devices = Devices;
-            d.SelectedDevice = SelectedDevice;
-            d.Source = SourceObject;
+            DialogChooseAndEditVar dialog = new DialogChooseAndEditVar(AllowedViews, GraphicPage);
+            dialog.Devices = Devices;
+            dialog.SelectedDevice = SelectedDevice;
+            dialog.Source = SourceObject;
             
-            if (d.ShowDialog() == DialogResult.OK)
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
                 // The chosen device is kept even when the returned operand is rejected below.
-                SelectedDevice = d.SelectedDevice;
+                SelectedDevice = dialog.SelectedDevice;
                 
-                DecisionOperandBase s2 = d.GetSourceObject();
-                if (s2 != null)
+                DecisionOperandBase chosenOperand = dialog.GetSourceObject();
+                if (chosenOperand != null)
                 {
-                    picBoxTypeSymbolOp2.Image = s2.TypeImage;
-                    textBoxOperand2.Text = s2.SymbolName;
+                    picBoxTypeSymbolOp2.Image = chosenOperand.TypeImage;
+                    textBoxOperand2.Text = chosenOperand.SymbolName;
 
                     // Assigning through the property reruns the field switch for the new operand's
                     // kind.
-                    SourceObject = s2;
+                    SourceObject = chosenOperand;
 
                     if (OnSourceObjectChanged != null)
                         OnSourceObjectChanged(SourceObject);
@@ -118,7 +118,7 @@ namespace DiagramLib
                     MessageBox.Show("Der Operand ist ungültig");
                 }
             }
-            d.Dispose();
+            dialog.Dispose();
         }
 
         /// <summary>

@@ -82,7 +82,7 @@ namespace DiagramLib
         /// <param name="deviceInfo">XML-Datei Node</param>
         internal void ReadFromXmlNode(XmlNode deviceInfo)
         {
-            XmlElement xmlNode = (XmlElement)deviceInfo["type"];
+            XmlElement xmlNode = deviceInfo["type"];
 
             if (xmlNode != null)
             {
@@ -90,7 +90,7 @@ namespace DiagramLib
                 // instead of keeping the previous one.
                 Enum.TryParse<enBoardType>(xmlNode.InnerText, out _boardType);
             }
-            xmlNode = (XmlElement)deviceInfo["name"];
+            xmlNode = deviceInfo["name"];
             if (xmlNode != null)
             {
                 Name = xmlNode.InnerText;

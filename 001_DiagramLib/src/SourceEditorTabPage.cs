@@ -72,8 +72,8 @@ namespace DiagramLib
             writer.WriteStartElement("sheet");
             writer.WriteElementString("name", this.Text);
             writer.WriteElementString("sheettype", "source");
-            // bool.ToString writes "True" or "False", which Boolean.Parse reads back. Any other
-            // text makes loading throw.
+            // bool.ToString writes "True" or "False", which Boolean.Parse reads back in any case.
+            // Any other text makes loading throw.
             writer.WriteElementString("ismacro", IsMacroTabPage.ToString());
 
             sourceEditor.SaveToXml(writer);           
@@ -84,13 +84,13 @@ namespace DiagramLib
         public override void LoadFromXmlNode(XmlNode node)
         {
             // A missing name or ismacro element keeps the current value.
-            XmlElement isn = node["name"];
-            if (isn != null)
-                SetTabText(isn.InnerText);
+            XmlElement child = node["name"];
+            if (child != null)
+                SetTabText(child.InnerText);
 
-            isn = node["ismacro"];
-            if (isn != null)
-                IsMacroTabPage = Boolean.Parse(isn.InnerText);            
+            child = node["ismacro"];
+            if (child != null)
+                IsMacroTabPage = Boolean.Parse(child.InnerText);            
 
             sourceEditor.LoadFromXml(node);            
             // Runs after the name is applied, so the editor gets the loaded tab text.

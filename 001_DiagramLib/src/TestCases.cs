@@ -25,8 +25,8 @@ namespace DiagramLib
             DeStart dStart = new DeStart();
             dp.AddItem(dStart);
 
-            DeEnd dEnd2 = new DeEnd();
-            dp.AddItem(dEnd2);
+            DeEnd dEnd = new DeEnd();
+            dp.AddItem(dEnd);
         }
     }
 }

@@ -23,15 +23,15 @@ namespace DiagramLib
         /// Arguments map in order to name, length, code, paraCount and the three operand widths;
         /// nothing here checks that length equals 1 plus the used widths.
         /// </summary>
-        public clMacroItem(string mName, byte mLength, byte mCode, byte mParaCount, byte mcountParameter1, byte mcountParameter2, byte mcountParameter3)
+        public clMacroItem(string mName, byte mLength, byte mCode, byte mParaCount, byte mLenParameter1, byte mLenParameter2, byte mLenParameter3)
         {
             name = mName;
             length = mLength;
             code = mCode;
             paraCount = mParaCount;
-            lenParameter[0] = mcountParameter1;
-            lenParameter[1] = mcountParameter2;
-            lenParameter[2] = mcountParameter3;
+            lenParameter[0] = mLenParameter1;
+            lenParameter[1] = mLenParameter2;
+            lenParameter[2] = mLenParameter3;
         }
     }
 

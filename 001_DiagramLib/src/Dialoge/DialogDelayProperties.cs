@@ -10,7 +10,6 @@ namespace DiagramLib.Dialoge
         public DialogDelayProperties(GraphDesignerTabPage page)
         {
             InitializeComponent();
-            // DeDelay.WriteCode kennt nur Konstanten und Variablen.
             selectSourceControl1.AllowedViews = enDialogChooseEditVarViews.VARS | enDialogChooseEditVarViews.CONSTANTS;
             selectSourceControl1.GraphicPage = page;
             selectSourceControl1.OnShouldCloseWithOk += selectSourceControl1_OnShouldCloseWithOk;

@@ -58,12 +58,12 @@ namespace DiagramLib.Dialoge {
         public DialogIoOperations(GraphDesignerTabPage page) {
             InitializeComponent();
 
-            selectSourceControlInput.OnSourceObjectChanged += selectSourceControl1_OnSourceObjectChanged;
+            selectSourceControlInput.OnSourceObjectChanged += selectSourceControl_OnSourceObjectChanged;
             selectSourceControlInput.AllowedViews = enDialogChooseEditVarViews.VARS;
             selectSourceControlInput.SourceObject = new VariableOperand();
             selectSourceControlInput.GraphicPage = page;
 
-            selectSourceControlAnaInput.OnSourceObjectChanged += selectSourceControl1_OnSourceObjectChanged;
+            selectSourceControlAnaInput.OnSourceObjectChanged += selectSourceControl_OnSourceObjectChanged;
             selectSourceControlAnaInput.AllowedViews = enDialogChooseEditVarViews.VARS;
             selectSourceControlAnaInput.SourceObject = new VariableOperand();
             selectSourceControlAnaInput.GraphicPage = page;
@@ -229,13 +229,13 @@ namespace DiagramLib.Dialoge {
             }
         }
 
-        private void selectSourceControl1_OnSourceObjectChanged(DecisionOperandBase obj)
+        private void selectSourceControl_OnSourceObjectChanged(DecisionOperandBase sourceObject)
         {
-            SourceObject = obj;
+            SourceObject = sourceObject;
         }
 
-        private void selectSourceControlOutput_OnSourceObjectChanged(DecisionOperandBase obj) {
-            SourceObject = obj;
+        private void selectSourceControlOutput_OnSourceObjectChanged(DecisionOperandBase sourceObject) {
+            SourceObject = sourceObject;
         }
 
         private void FillChannelCombobox(int numberOfChannels) {
@@ -624,7 +624,7 @@ namespace DiagramLib.Dialoge {
             constantOperandAnaInput.Value = 0u;
             this.selectSourceControlAnaInput.SourceObject = constantOperandAnaInput;
             this.selectSourceControlAnaInput.TabIndex = 3;
-            this.selectSourceControlAnaInput.OnSourceObjectChanged += new Action<DecisionOperandBase>(this.selectSourceControl1_OnSourceObjectChanged);
+            this.selectSourceControlAnaInput.OnSourceObjectChanged += new Action<DecisionOperandBase>(this.selectSourceControl_OnSourceObjectChanged);
             // 
             // label9
             // 

@@ -184,11 +184,11 @@ namespace DiagramLib.Dialoge
             _loopTestPosition = enLoopTestPosition.TAIL;
         }
 
-        private void decisionControl1_OnExpressionChanged(DecisionExpression obj)
+        private void decisionControl1_OnExpressionChanged(DecisionExpression expression)
         {
             // Goes through the property, so the value is also written back to
             // decisionControl1.DecExpression.
-            Expression = obj;
+            Expression = expression;
         }
 
         #endregion

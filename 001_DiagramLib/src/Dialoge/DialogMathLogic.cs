@@ -17,8 +17,7 @@ namespace DiagramLib.Dialoge
                 comboBoxOperator.Items.Add(GraphRenderer.getSymbolFromEnMathLogicOperators(op));
             comboBoxOperator.SelectedIndex = 0;
 
-            // DeMathLogic.WriteCode lädt nur Variablen und Konstanten und speichert in eine
-            // Variable oder einen Timer.
+            // DeMathLogic.WriteCode speichert nur in eine Variable oder einen Timer.
             selectSourceControlDest.AllowedViews = enDialogChooseEditVarViews.VARS | enDialogChooseEditVarViews.TIMERS;
             selectSourceControlDest.GraphicPage = page;
             selectSourceControlOp1.AllowedViews = enDialogChooseEditVarViews.VARS | enDialogChooseEditVarViews.CONSTANTS;

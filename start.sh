@@ -2,6 +2,6 @@
 # Builds and starts the program under Mono; without a display it runs inside Xvfb.
 set -eu
 cd "$(dirname "$0")"
-dotnet build 003_SmartStepApp/SmartStepApp.csproj -nologo -v q
-cd 003_SmartStepApp/bin/Debug/net48
+dotnet build SmartStepApp/SmartStepApp.csproj -nologo -v q
+cd SmartStepApp/bin/Debug/net48
 if [ -n "${DISPLAY:-}" ]; then exec mono SmartStepApp.exe; else exec xvfb-run -a mono SmartStepApp.exe; fi

@@ -1,14 +1,11 @@
 namespace DiagramLib.StateDiagram
 {
     /// <summary>
-    /// Connection point type
+    /// Connection point type. This type shares its name with the one in DiagramLib, so code that
+    /// imports both namespaces must qualify the name.
     /// </summary>
     public enum enConnectionPointType
     {
-        /// <summary>
-        /// This type shares its name with the one in DiagramLib, so code that imports both
-        /// namespaces must qualify the name.
-        /// </summary>
         CPT_INPUT,
         CPT_OUTPUT
     }
